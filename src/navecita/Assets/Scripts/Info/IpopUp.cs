@@ -1,0 +1,6 @@
+using UnityEngine;
+
+abstract public class IpopUp : MonoBehaviour
+{
+    abstract public void Close();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+abstract public class Ireciver : MonoBehaviour 
+{
+    abstract public void Receive(object arg);
+}
