@@ -1,0 +1,114 @@
+// Stand-in for Unity rendering and 2D types (Canvas, Camera, Sprite, textures, renderers): state only, nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Canvas : Behaviour
+	{
+		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+		public Camera worldCamera;
+		public float scaleFactor = 1f;
+
+		public Rect pixelRect
+		{
+			get
+			{
+				Vector2 s = ((RectTransform)transform).sizeDelta * scaleFactor;
+				return new Rect(0f, 0f, s.x, s.y);
+			}
+		}
+	}
+
+	public class Camera : Behaviour { }
+
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		Color[] m_Pixels;
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+		{
+			this.width = width;
+			this.height = height;
+		}
+
+		Color[] pixels => m_Pixels ??= new Color[width * height];
+
+		public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, pixels.Length);
+
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			var block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				Array.Copy(pixels, (y + j) * width + x, block, j * blockWidth, blockWidth);
+			return block;
+		}
+
+		public void Apply() { }
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class Sprite : Object
+	{
+		Sprite() { }
+
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+		}
+	}
+
+	public class Material : Object { }
+
+	public class Renderer : Component
+	{
+		public Material material;
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer { }
+
+	public class LineRenderer : Renderer
+	{
+		Vector3[] m_Positions = new Vector3[2];
+
+		public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+	}
+
+	public class TextMesh : Component
+	{
+		public string text;
+	}
+
+	public static class RectTransformUtility
+	{
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
+			localPoint = new Vector2(p.x, p.y);
+			return true;
+		}
+	}
+}
