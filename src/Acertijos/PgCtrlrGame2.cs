@@ -191,6 +191,47 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 		showCluesText = onoff;
 		ResetPistas();
 	}
+	public void SetLang() {
+		for (int n = 0, ntot = LangTexts.Length; n < ntot; n++) {
+			if (LangTextsIds[n] >= 0) LangTexts[n].text = player.dicc1[LangTextsIds[n]];
+		}
+		if (txtoMasPistasNormalId >= 0) txtoMasPistasNormal = player.dicc1[txtoMasPistasNormalId];
+		if (txtoMasPistasAdicId >= 0) txtoMasPistasAdic = player.dicc1[txtoMasPistasAdicId];
+		if (txtoMasPistasFinId >= 0) txtoMasPistasFin = player.dicc1[txtoMasPistasFinId];
+	}
+	public void CollectLang(List<string> collectLangArray) {
+		for (int n = 0, ntot = LangTexts.Length; n < ntot; n++) {
+			if (!collectLangArray.Contains(LangTexts[n].text)) collectLangArray.Add(LangTexts[n].text);
+		}
+		if (!collectLangArray.Contains(txtoMasPistasNormal)) collectLangArray.Add(txtoMasPistasNormal);
+		if (!collectLangArray.Contains(txtoMasPistasAdic)) collectLangArray.Add(txtoMasPistasAdic);
+		if (!collectLangArray.Contains(txtoMasPistasFin)) collectLangArray.Add(txtoMasPistasFin);
+	}
+	public void ResetIndexLang(List<string> collectLangArray) {
+		int num = LangTexts.Length;
+		LangTextsIds = new int[num];
+		for (int n = 0; n < num; n++) {
+			LangTextsIds[n] = collectLangArray.IndexOf(LangTexts[n].text);
+			if (LangTextsIds[n] < 0) Debug.Log("ResetIndexLang >> texto no encontrado >> PgCtrlrGame2 >>  uiText: " + LangTexts[n].name + "  texto: " + LangTexts[n].text);
+		}
+		txtoMasPistasNormalId = collectLangArray.IndexOf(txtoMasPistasNormal);
+		txtoMasPistasAdicId = collectLangArray.IndexOf(txtoMasPistasAdic);
+		txtoMasPistasFinId = collectLangArray.IndexOf(txtoMasPistasFin);
+		if (txtoMasPistasNormalId < 0 || txtoMasPistasAdicId < 0 || txtoMasPistasFinId < 0) Debug.Log("ResetIndexLang >> texto no encontrado >> PgCtrlrGame2 >>  txtoMasPistas");
+	}
+	public void CollectUiTexts() {
+		LangTexts = GetComponentsInChildren<Text>(true);
+	}
+	public void SetUiTextIndexLang(List<string> langArray) {
+		for (int n = 0, ntot = LangTextsIds.Length; n < ntot; n++) {
+			int ix = LangTextsIds[n];
+			if (ix < 0) Debug.Log("SetUiTextIndexLang >> uiTextID < 0  " + transform.name + " >>  uiText: " + LangTexts[n].name + "  texto: " + LangTexts[n].text);
+			else LangTexts[n].text = langArray[ix];
+		}
+		if (txtoMasPistasNormalId >= 0) txtoMasPistasNormal = langArray[txtoMasPistasNormalId];
+		if (txtoMasPistasAdicId >= 0) txtoMasPistasAdic = langArray[txtoMasPistasAdicId];
+		if (txtoMasPistasFinId >= 0) txtoMasPistasFin = langArray[txtoMasPistasFinId];
+	}
 	private void SolverVarsInfo() {
 		int numV = pnlGame1ctrlr.gamedef.numVars, numD = pnlGame1ctrlr.gamedef.numCols;
 		valVars = new int[numV];
@@ -564,6 +605,120 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 		ArrayListV2i olddd = rCdisjxVar[ivar];
 		for (int i = (olddd != null ? olddd.listV2i.Count : 0), c = 0; c < i; c++) {
 			res.Add(SymbFirstCompatibleDupla_PoC("C", olddd.listV2i[c], ivar));
+		}
+		return res;
+	}
+	private int CountElemsDD(ArrayListDuplas ld) {
+		int n = 0;
+		foreach (Dupla d in ld.listDuplas) {
+			if (d.di.i != -1 || d.di.f != -1) n++;
+			if (d.df.i != -1 || d.df.f != -1) n++;
+		}
+		return n;
+	}
+	private int CountElemsPP(ArrayListDuplas ld) {
+		int n = 0;
+		foreach (Dupla d in ld.listDuplas) {
+			if (d.di.i != -1) n++;
+			if (d.df.i != -1) n++;
+		}
+		return n;
+	}
+	private int CountElemsPPd(ArrayListDuplas ld) {
+		List<int> elems = new List<int>();
+		foreach (Dupla d in ld.listDuplas) {
+			if (d.di.i != -1 && !elems.Contains(d.di.i)) elems.Add(d.di.i);
+			if (d.df.i != -1 && !elems.Contains(d.df.i)) elems.Add(d.df.i);
+		}
+		return elems.Count;
+	}
+	private int CountElemsCC(ArrayListDuplas ld) {
+		int n = 0;
+		foreach (Dupla d in ld.listDuplas) {
+			if (d.di.f != -1) n++;
+			if (d.df.f != -1) n++;
+		}
+		return n;
+	}
+	private int CountElemsCCd(ArrayListDuplas ld) {
+		List<int> elems = new List<int>();
+		foreach (Dupla d in ld.listDuplas) {
+			if (d.di.f != -1 && !elems.Contains(d.di.f)) elems.Add(d.di.f);
+			if (d.df.f != -1 && !elems.Contains(d.df.f)) elems.Add(d.df.f);
+		}
+		return elems.Count;
+	}
+	private int DuplasDisjuntas(List<V2i> duplas, ArrayListV2i disj) {
+		return Kdb.DuplasDisjuntas(duplas, disj.listV2i);
+	}
+	// valor: uniones fijadas en la fila = elementos encadenados - cadenas (cadenas = duplas - elementos compartidos)
+	private int DeducvValVarP(int ivar, int numDigits) {
+		if (kD_PP[ivar] == 0) return 0;
+		int cadenas = Mathf.Max(1, kD_PP[ivar] - (kE_PP[ivar] - kEd_PP[ivar]));
+		return Mathf.Clamp(kEd_PP[ivar] - cadenas, 0, numDigits - 1);
+	}
+	private int DeducvValVarC(int ivar, int numDigits) {
+		if (kD_CC[ivar] == 0) return 0;
+		int cadenas = Mathf.Max(1, kD_CC[ivar] - (kE_CC[ivar] - kEd_CC[ivar]));
+		return Mathf.Clamp(kEd_CC[ivar] - cadenas, 0, numDigits - 1);
+	}
+	private int DeducvValVarD(int ivar, int numDigits) {
+		return Mathf.Min(kD_DD[ivar], numDigits - 1);
+	}
+	private bool SymbDuplaDeVar(int c, int ivar, out V2i pi, out V2i pf) {
+		AnotatSymb symbol = lsSymbs[c];
+		pi = new V2i(-1, -1);
+		pf = new V2i(-1, -1);
+		if (symbol.realTF != 1 || symbol.duplaVar != ivar) return false;
+		if (symbol.ixProp == 1 || (symbol.ixProp == 4 && symbol.isims[0].idVar == ivar)) {
+			pi = symbol.isims[0].ToV2i();
+			pf = symbol.isims[1].ToV2i();
+		} else if (symbol.ixProp == 4) {
+			pi = symbol.isims[2].ToV2i();
+			pf = symbol.isims[3].ToV2i();
+		} else return false;
+		return true;
+	}
+	private int SymbFirstCompatibleDupla(Dupla d, int ivar) {
+		bool esSenci = solvereye.EsSenci(ivar);
+		V2i pi, pf;
+		for (int i = (lsSymbs != null ? lsSymbs.Count : 0), c = 0; c < i; c++) {
+			if (!SymbDuplaDeVar(c, ivar, out pi, out pf)) continue;
+			if (!esSenci && (pi.i == -1 || pf.i == -1 || pi.f == -1 || pf.f == -1)) continue;
+			if (d.Compatible(new Dupla(pi, pf))) return c;
+		}
+		return -1;
+	}
+	private int SymbFirstCompatibleDupla_PoC(string poc, V2i d, int ivar) {
+		V2i pi, pf;
+		for (int i = (lsSymbs != null ? lsSymbs.Count : 0), c = 0; c < i; c++) {
+			if (!SymbDuplaDeVar(c, ivar, out pi, out pf)) continue;
+			V2i sd = (poc == "P") ? new V2i(pi.i, pf.i) : new V2i(pi.f, pf.f);
+			if (sd.i != -1 && sd.f != -1 && sd.Compatible(d)) return c;
+		}
+		return -1;
+	}
+	private List<int> SymbFromDuplas(int ivar) {
+		List<int> res = new List<int>();
+		if (rDxVar == null || ivar < 0 || ivar >= rDxVar.Length || rDxVar[ivar] == null) return res;
+		bool esSenci = solvereye.EsSenci(ivar);
+		V2i pi, pf;
+		for (int i = (lsSymbs != null ? lsSymbs.Count : 0), c = 0; c < i; c++) {
+			if (!SymbDuplaDeVar(c, ivar, out pi, out pf)) continue;
+			if (!esSenci && (pi.i == -1 || pf.i == -1 || pi.f == -1 || pf.f == -1)) continue;
+			if (rDxVar[ivar].Compatible(new Dupla(pi, pf))) res.Add(c);
+		}
+		return res;
+	}
+	private List<int> SymbFromDuplasPoC(string poc, int ivar) {
+		List<int> res = new List<int>();
+		ArrayListV2i[] rxVar = (poc == "P") ? rPxVar : rCxVar;
+		if (rxVar == null || ivar < 0 || ivar >= rxVar.Length || rxVar[ivar] == null) return res;
+		V2i pi, pf;
+		for (int i = (lsSymbs != null ? lsSymbs.Count : 0), c = 0; c < i; c++) {
+			if (!SymbDuplaDeVar(c, ivar, out pi, out pf)) continue;
+			V2i sd = (poc == "P") ? new V2i(pi.i, pf.i) : new V2i(pi.f, pf.f);
+			if (sd.i != -1 && sd.f != -1 && rxVar[ivar].Compatible(sd)) res.Add(c);
 		}
 		return res;
 	}

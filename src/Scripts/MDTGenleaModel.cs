@@ -38,7 +38,7 @@ public class TransaccIap
         this.iProdId = iProdId; this.tGoldens = tGoldens; this.tPro = tPro; this.status = status;
     }
 
-    public static TransaccIap TransaccIapPromo(string tPrchsrId, string tCfgId, string tPromoId, int iProdId, int tGoldens, int status) 
+    public static TransaccIap TransaccIapPromo(string tPrchsrId, string tCfgId, string tPromoId, int iProdId, int tGoldens, int status = 0) 
     {
         return new TransaccIap("promoerr", tPrchsrId, tCfgId, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, tPromoId, iProdId, tGoldens, "0", status);
     }

@@ -69,7 +69,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
                 int ixsymb = gpistas[npist].pistaSymbsIx[nprop];
                 if (ixsymb==ixSymb) {
                     // hemos encontrado el simbolo en la pista con la marca
-                    PropCtrlr propctrlr = listaPistasAnotCtrlrs[npist].arrayPropsCtrlrs[nprop];
+                    AnotPropCtrlr propctrlr = listaPistasAnotCtrlrs[npist].arrayPropsCtrlrs[nprop];
                     propctrlr.ResaltaMarcos(col);
 
                 }
@@ -717,6 +717,42 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 
         player.PlayAudioHud(player.click);
 
+    }
+
+    private System.Collections.IEnumerator DoFillInPanel(RectTransform rt, float timeToFill) {
+        float duration = timeToFill;
+        float starttime = Time.time;
+        rt.localScale = new Vector3(scaleX ? 0f : 1f, scaleY ? 0f : 1f, 1f);
+        rt.gameObject.SetActive(true);
+        while (true) {
+            float ctime = Time.time - starttime;
+            if (ctime > duration) {
+                break;
+            }
+            float t = ctime / duration;
+            float factor = animUseCurves ? acOpen.Evaluate(t) : Mathf.Lerp(0f, 1f, Mathf.Sin(t * Mathf.PI * 0.5f));
+            rt.localScale = new Vector3(scaleX ? factor : 1f, scaleY ? factor : 1f, 1f);
+            yield return new WaitForSeconds(0f);
+        }
+        rt.localScale = new Vector3(1f, 1f, 1f);
+    }
+
+    private System.Collections.IEnumerator DoFillOutPanel(RectTransform rt, float timeToFill) {
+        float duration = timeToFill;
+        float starttime = Time.time;
+        rt.localScale = new Vector3(1f, 1f, 1f);
+        while (true) {
+            float ctime = Time.time - starttime;
+            if (ctime > duration) {
+                break;
+            }
+            float t = ctime / duration;
+            float factor = animUseCurves ? acClose.Evaluate(t) : Mathf.Lerp(0f, 1f, Mathf.Cos(t * Mathf.PI * 0.5f));
+            rt.localScale = new Vector3(scaleX ? factor : 1f, scaleY ? factor : 1f, 1f);
+            yield return new WaitForSeconds(0f);
+        }
+        rt.localScale = new Vector3(0f, 0f, 1f);
+        rt.gameObject.SetActive(false);
     }
     #endregion Activacion de paneles
 }

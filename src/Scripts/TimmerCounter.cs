@@ -156,7 +156,7 @@ public class TimmerCounter : MonoBehaviour
         return adelante ? (nd < 5) ? (nd + 1) : 0 : (nd > 0) ? (nd - 1) : 5;
     }
 
-    public void TimeToDIgits(float num, int[] an) {
+    public virtual void TimeToDIgits(float num, int[] an) {
         if (num > 356400) num = 0;
         int nh = Mathf.FloorToInt(num / 3600f);
         int nm = Mathf.FloorToInt((num - nh * 3600) / 60);

@@ -606,7 +606,7 @@ public partial class Kdb : MonoBehaviour{
 
             XDupla xdupla = xddKDB_D_true[i];
 
-            if (xdupla.df.idVar != qvar1 || xdupla.di.idVar != qvar2) {
+            if (xdupla.di.idVar != qvar1 || xdupla.df.idVar != qvar2) {
 
                 continue;
 
@@ -671,7 +671,7 @@ public partial class Kdb : MonoBehaviour{
 
             XDupla xdupla = xddKDB_D_false[i];
 
-            if (xdupla.df.idVar != qvar1 || xdupla.di.idVar != qvar2) {
+            if (xdupla.di.idVar != qvar1 || xdupla.df.idVar != qvar2) {
 
                 continue;
 

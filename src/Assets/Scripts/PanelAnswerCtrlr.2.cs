@@ -681,7 +681,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 	// 
 
 	void StartFormGetGolden () {
-		StartCoroutine (DoScaleIn(rtNoneReward, timePanelNoneRewardScale));
+		StartCoroutine (DoScaleInRt(rtNoneReward, timePanelNoneRewardScale));
 	}
 
 	public void btGotoAdvPag (int qPag) {
@@ -689,7 +689,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 	}
 
 	IEnumerator DoGoAdvWait (int qPag) {
-		yield return DoScaleOut(rtNoneReward, 0.3f);
+		yield return DoScaleOutRt(rtNoneReward, 0.3f);
 		player.ActiveAdvPag(qPag);
 	}
 
@@ -699,7 +699,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 	}
 
 	IEnumerator WaitAndCancelNone () {
-		yield return StartCoroutine (DoScaleOut(rtNoneReward, 0.3f));
+		yield return StartCoroutine (DoScaleOutRt(rtNoneReward, 0.3f));
 		panelGameCtrlr.ExternalSelectBut (sSelectablePpal);
 
 	}
@@ -744,7 +744,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 
 	public void CloseVideoReward () {
 		if (rtPanelSponsorVr.gameObject.activeInHierarchy) {
-			StartCoroutine (DoScaleOut(rtPanelSponsorVr, timePanelNoneRewardScale));
+			StartCoroutine (DoScaleOutRt(rtPanelSponsorVr, timePanelNoneRewardScale));
 		} else {
 			rtPanelSponsorVr.gameObject.SetActive(false);
 		}
@@ -818,6 +818,119 @@ public partial class PanelAnswerCtrlr : Ireciver {
 		txNoVideoReward.enabled = false;
 		txWatchVideoReward.enabled = true;
 		imWatchWait.gameObject.SetActive (false);
+	}
+
+	public void setReceiver () {
+		if (Conectador._instance != null) Conectador._instance.reciver = this;
+	}
+
+	public void PrepAdv () {
+		if (Conectador._instance != null) Conectador._instance.SendToUWP ("isReadyAdv");
+	}
+
+	public void ShowAdv () {
+		if (Conectador._instance != null) Conectador._instance.SendToUWP ("showAdv");
+	}
+
+	public override void Receive (object arg) {
+		if (arg is string) {
+			string a = (arg as string).Trim ();
+			if (a == "requestAd video") {
+				uwpRequestOn = true;
+				uwpfailsCount = 0;
+			} else if (a == "request failed") {
+				uwpRequestOn = false;
+			} else if (a == "ReadyAdv") {
+				uwpAdvReady = true;
+				IsReadyAdvRecived ();
+			} else if (a == "NotReadyAdv") {
+				uwpAdvReady = false;
+				IsNotReadyAdvRecived ();
+			} else if (a.StartsWith ("ResultAdv:")) {
+				uwpRequestOn = false;
+				string result = a.Substring ("ResultAdv:".Length);
+				if (result == "Finished") {
+					VideoCallback (ShowResult.Finished);
+				} else if (result == "Skipped") {
+					VideoCallback (ShowResult.Skipped);
+				} else if (result == "Ready") {
+					uwpAdvReady = true;
+				} else {
+					VideoCallback (ShowResult.Failed);
+				}
+			}
+			Debug.Log ("PanelAnswerCtrlr >> Receive >> " + a);
+		}
+	}
+
+	//
+	// dpad en el form de video vr
+	//
+
+	void InicDp () {
+		player.dpaNavApp = false;
+		ixSelectableActual = -1;
+		int lls = selectables != null ? selectables.Length : 0;
+		if (player.modeDpad && lls > 0) {
+			ixSelectableActual = (ixVideo >= 0 && ixVideo < lls) ? ixVideo : 0;
+			selectables[ixSelectableActual].Select ();
+		}
+	}
+
+	public void dpaVideoVrNavigation () {
+		int mov = player.DpaInput ();
+		if (mov == Dp.NONE) {
+			return;
+		}
+		if (mov < 0) {
+			mov = -mov;
+		}
+		int lls = selectables != null ? selectables.Length : 0;
+		if (mov == Dp.ESC) {
+			player.PlayAudioHud (player.popupOff);
+			if (ixCancel >= 0 && ixCancel < lls) {
+				ExecuteEvents.Execute (selectables[ixCancel].gameObject, new BaseEventData (EventSystem.current), ExecuteEvents.submitHandler);
+			} else {
+				CloseVideoReward ();
+			}
+			return;
+		}
+		if (lls == 0) {
+			return;
+		}
+		if (ixSelectableActual < 0 || ixSelectableActual >= lls) {
+			ixSelectableActual = (ixVideo >= 0 && ixVideo < lls) ? ixVideo : 0;
+			if (player.modeDpad) selectables[ixSelectableActual].Select ();
+			return;
+		}
+		int lls2 = selectMovs != null ? selectMovs.Length : 0;
+		if (mov >= Dp.LF && mov <= Dp.DN) {
+			player.PlayAudioHud (player.click);
+			for (int n = 0; n < lls; n++) {
+				int vix;
+				if (ixSelectableActual < lls2) {
+					SelMovTo sm = selectMovs[ixSelectableActual];
+					vix = mov == Dp.LF ? sm.lf : (mov == Dp.RI ? sm.ri : (mov == Dp.UP ? sm.up : sm.dn));
+					if (vix < 0 || vix >= lls) break;
+				} else {
+					vix = ((mov == Dp.LF || mov == Dp.UP) ? ixSelectableActual - 1 + lls : ixSelectableActual + 1) % lls;
+				}
+				ixSelectableActual = vix;
+				Selectable sel = selectables[ixSelectableActual];
+				if (sel.gameObject.activeInHierarchy && sel.enabled && sel.IsInteractable ()) {
+					break;
+				}
+			}
+			if (player.modeDpad) selectables[ixSelectableActual].Select ();
+		} else if (mov == Dp.RET) {
+			player.PlayAudioHud (player.click);
+			GameObject goSel = selectables[ixSelectableActual].gameObject;
+			if (EventSystem.current.currentSelectedGameObject == goSel) {
+				ExecuteEvents.Execute (goSel, new BaseEventData (EventSystem.current), ExecuteEvents.submitHandler);
+			} else {
+				selectables[ixSelectableActual].Select ();
+			}
+		}
 	}
 	
 }

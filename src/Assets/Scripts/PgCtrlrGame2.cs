@@ -182,6 +182,8 @@ public partial class PgCtrlrGame2 : MonoBehaviour
        public int txtoMasPistasNormalId;
        public int txtoMasPistasAdicId;
        public int txtoMasPistasFinId;
+       public Text[] LangTexts;
+       public int[] LangTextsIds;
        [Space(10)]
        public string txtoMasPistasNormal = "more clues";
        public string txtoMasPistasAdic = "aditional clue";

@@ -14,9 +14,9 @@ public partial class naveCtrlr : MonoBehaviour
         int ngrto = gradosTo.Length;
         for (int i = 0; i < ngrto; i++)
         {
-            Color c = gradosTo[i].color;
-            c.a = 0;
-            gradosTo[i].color = c;
+            Color cg = gradosTo[i].color;
+            cg.a = 0;
+            gradosTo[i].color = cg;
         }
         ShowGradosTo();
         Sprite[] spritesCircDelCto = repoSprites.spritesCircles[gamedefsCtrlr.circuits[circuitSelecc].idSpritesCircles].arraySprites;

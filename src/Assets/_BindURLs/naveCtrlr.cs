@@ -555,6 +555,15 @@ public partial class naveCtrlr : MonoBehaviour
             FirebaseAnalytics.SetUserProperty("grReset", "GReset3");
     }
 
+    public void SendGstats()
+    {
+        this.iapctrlr.SendGstats();
+    }
+    public void ShowErr(string msg)
+    {
+        this.txwErr.text = msg;
+        this.werr.OpenPoup();
+    }
     public void EsTimeToSave()
     {
         float realTime = Time.realtimeSinceStartup;
@@ -764,5 +773,11 @@ public partial class naveCtrlr : MonoBehaviour
         }
 
         return csg;
+    }
+    public void PlayStoredGame(CfgStoredGame cfg)
+    {
+        this.gameAnsersCtrlr.InicGame(cfg.game, cfg.answers, cfg.pistasinic, false);
+        this.gamePistasCtrlr.InicPistas(cfg.pistas, cfg.game.gamevars, cfg.minPistas, cfg.maxPistas, cfg.maxPistasAdic, cfg.zoomPistas);
+        this.UpadteActivePanels(2);
     }
 }

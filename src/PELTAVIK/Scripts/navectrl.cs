@@ -30,7 +30,7 @@ public partial class naveCtrlr : MonoBehaviour {
 	public RepoSprite repoSprites;
 	public RepoAvatars repoAvatars;
 	public RepoLangs repoLangs;
-	public RepoLangV2 repoLangsV2;
+	public RepoLangs repoLangsV2;
 	public PnlCtrltGame pnlCtrlrGame;
 	public PanelAnswerCtrlr panelAnswers;
 

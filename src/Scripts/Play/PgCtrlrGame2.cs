@@ -1255,6 +1255,37 @@ public partial class PgCtrlrGame2 : MonoBehaviour
 		ChkAnswersInMenus();
 		corutNextNpistas = null;
 	}
+	private IEnumerator AnimResaltaImagen(Image im, float dur)
+	{
+		Color col = im.color;
+		im.gameObject.SetActive(true);
+		float starttime = Time.time;
+		float ctime;
+		while ((ctime = Time.time - starttime) < dur)
+		{
+			col.a = acResaltamgMoreClues.Evaluate(Mathf.PingPong(2f * ctime / dur, 1f));
+			im.color = col;
+			yield return new WaitForSeconds(0);
+		}
+		col.a = 1f;
+		im.color = col;
+		im.gameObject.SetActive(false);
+		corutAnimResaltaImagen = null;
+	}
+	private IEnumerator AnimDedo(RectTransform dedo, RectTransform target, float dur)
+	{
+		dedo.gameObject.SetActive(true);
+		Vector3 posOrigen = dedo.position;
+		float starttime = Time.time;
+		float ctime;
+		while ((ctime = Time.time - starttime) < dur)
+		{
+			dedo.position = Vector3.Lerp(posOrigen, target.position, acResaltaDedo.Evaluate(ctime / dur));
+			yield return new WaitForSeconds(0);
+		}
+		dedo.position = target.position;
+		corutAnimDedo = null;
+	}
 	public void NextNhastapista(int HastaPista)
 	{
 		if (corutNextNpistas != null)

@@ -147,6 +147,213 @@ public partial class naveCtrlr : MonoBehaviour
 
 	#endregion --------------------------------------------------------------
 
+	#region ' Paneles, telon y cpit -----------------------------------------
+
+	// activa el panel qPanel (y cierra los demas), como en DoUpdateOrientation y CountDwn
+	public void UpadteActivePanels(int qPanel)
+	{
+		if (coUpdateActivePanel != null)
+			StopCoroutine (coUpdateActivePanel);
+		coUpdateActivePanel = StartCoroutine (DoUpadteActivePanels (qPanel));
+	}
+
+	IEnumerator DoUpadteActivePanels(int qPanel)
+	{
+		if (qPanel != panelActivo)
+			panelsCtrlr [panelActivo].End ();
+
+		//stats del panel que se deja
+		GstUpdt_PanelsTime (null);
+		gstLastPanel = qPanel;
+		gstLastPanelTime = Time.time;
+
+		panelActivo = qPanel;
+		lastNumPags = -99;
+		lastqPags = -99;
+		SetAppPanelsBut (panelActivo);
+
+		//telon de paneles
+		telonPaneles.gameObject.SetActive (true);
+		telonPaneles.fillAmount = 1f;
+		Color ct = telonPaneles.color; ct.a = 1; telonPaneles.color = ct;
+
+		scnW = cpc.transform.GetComponent<RectTransform> ().sizeDelta.x;
+		scnH = cpc.transform.GetComponent<RectTransform> ().sizeDelta.y;
+
+		for (int p = 0; p < numPanels; p++) {
+			if (p == panelActivo) {
+				panels [p].SetActive (true);
+				ChkCpitIcos (p);	//activar cpits y pags indicadores
+				panelsCtrlr [p].RecalcScreenPos (scnW);
+				float nuevaH = (CpitEsVisible ()) ? CpitHmin () : CpitHmax ();
+				ResizePanel (p, nuevaH, reSizePanelAnimTime, appMnuButSpriteOn, colorButtonVarOff);
+			} else {
+				panels [p].SetActive (false);
+			}
+		}
+
+		ChkAudioFondo ();
+
+		yield return new WaitForSeconds(0f);
+		yield return StartCoroutine(DoFadeOutImage(telonPaneles, panelAnimTime));
+		telonPaneles.gameObject.SetActive(false);
+
+		panelsCtrlr [panelActivo].Ready ();
+		coUpdateActivePanel = null;
+	}	//s:update active panel
+
+	public void ActivaTelon(bool on, float qTime)
+	{
+		StartCoroutine (Telon (on, qTime));
+	}
+
+	// on: cierra el telon (fade in), !on: lo abre (fade out)
+	IEnumerator Telon(bool on, float qTime)
+	{
+		telonCanvas.gameObject.SetActive (true);
+		Color c = telonImage.color;
+		float from = on ? 0f : 1f;
+		float to = on ? 1f : 0f;
+		float starttime = Time.time;
+		while (true) {
+			float ctime = Time.time - starttime;
+			if (ctime > qTime)
+				break;
+			c.a = Mathf.Lerp (from, to, ctime / qTime);
+			telonImage.color = c;
+			yield return new WaitForSeconds (0f);
+		}
+		c.a = to;
+		telonImage.color = c;
+		if (!on)
+			telonCanvas.gameObject.SetActive (false);
+	}	//s:telon
+
+	IEnumerator DoFadeOutImage(Image img, float timeToFill)
+	{
+		img.enabled = true;
+		Color c = img.color;
+		c.a = 1f;
+		img.color = c;
+
+		float duration = timeToFill;
+		float starttime = Time.time;
+		while (true) {
+			float ctime = Time.time - starttime;
+			if (ctime > duration)
+				break;
+			c.a = 1f - ctime / duration;
+			img.color = c;
+			yield return new WaitForSeconds (0f);
+		}
+		c.a = 0f;
+		img.color = c;
+	}	//s:fade out image
+
+	// indicador de paginas: pags2..pags5 segun numPags, actPag resaltada
+	public void ShowPags(int numPags, int actPag = 0)
+	{
+		if (!panelsCpit [panelActivo])
+			return;
+		if (numPags == lastNumPags && actPag == lastqPags)
+			return;
+		lastNumPags = numPags;
+		lastqPags = actPag;
+
+		SetImgsPagsOnOff (numPags > 1);
+
+		UnityEngine.UI.Image[][] pagsXnum = { pags2, pags3, pags4, pags5 };
+		for (int n = 0; n < pagsXnum.Length; n++) {
+			bool on = (n + 2 == numPags);
+			for (int i = 0; i < pagsXnum [n].Length; i++) {
+				pagsXnum [n] [i].gameObject.SetActive (on);
+				pagsXnum [n] [i].color = (i == actPag) ? cpitButSettOn : cpitButSettOff;
+			}
+		}
+	}	//f:show pags
+
+	// resalta el boton del panel activo
+	void SetAppPanelsBut(int qPanel)
+	{
+		for (int i = 0; i < npanelsBut; i++) {
+			panelsButImages [i].color = (i == qPanel) ? cpitButFondoSettOn : cpitButFondoSettOff;
+		}
+	}
+
+	void ResizePanel(int qPanel, float toH, float qTime, Sprite sp, Color col)
+	{
+		StartCoroutine (DoResizePanel (qPanel, toH, qTime, sp, col));
+	}
+
+	// el alto del panel (offset top) segun el cpit
+	IEnumerator DoResizePanel(int qPanel, float toH, float qTime, Sprite sp, Color col)
+	{
+		panelAppButImage.sprite = sp;
+		panelAppButImage.color = col;
+
+		RectTransform rt = panelsRects [qPanel];
+		float fromH = rt.offsetMax.y;
+		float starttime = Time.time;
+		while (true) {
+			float ctime = Time.time - starttime;
+			if (ctime > qTime)
+				break;
+			float t = ctime / qTime;
+			rt.offsetMax = new Vector2 (rt.offsetMax.x, Mathf.Lerp (fromH, toH, Mathf.Sin (t * Mathf.PI * 0.5f)));
+			yield return new WaitForSeconds (0f);
+		}
+		rt.offsetMax = new Vector2 (rt.offsetMax.x, toH);
+	}	//s:resize panel
+
+	IEnumerator MoveVerticalRT(RectTransform rt, float toY)
+	{
+		cpitCentralMoving = true;
+		float fromY = rt.anchoredPosition.y;
+		float duration = reSizePanelAnimTime;
+		float starttime = Time.time;
+		while (true) {
+			float ctime = Time.time - starttime;
+			if (ctime > duration)
+				break;
+			float t = ctime / duration;
+			rt.anchoredPosition = new Vector2 (rt.anchoredPosition.x, Mathf.Lerp (fromY, toY, Mathf.Sin (t * Mathf.PI * 0.5f)));
+			yield return new WaitForSeconds (0f);
+		}
+		rt.anchoredPosition = new Vector2 (rt.anchoredPosition.x, toY);
+		cpitCentralMoving = false;
+	}	//s:move vertical
+
+	public void ShowCpitCentral()
+	{
+		StartCoroutine (WaitShowCpitCentral ());
+	}
+
+	void ShowCpitCentralInmed()
+	{
+		cpitCentralRT.anchoredPosition = new Vector2 (cpitCentralRT.anchoredPosition.x, CpitCentralMax ());
+	}
+
+	void HideCpitCentralInmed()
+	{
+		cpitCentralRT.anchoredPosition = new Vector2 (cpitCentralRT.anchoredPosition.x, cpitCentralMin);
+	}
+
+	// recoloca el cpit con el overscan actual
+	void UpdatePosCpit()
+	{
+		if (CpitEsVisible ())
+			ShowCpitCentralInmed ();
+	}
+
+	//is android (also TV): con mando d-pad desde el inicio
+	void SetIsAndroidTV()
+	{
+		if (Application.platform == RuntimePlatform.Android && tgATV.isOn)
+			modeDpad = true;
+	}
+
+	#endregion --------------------------------------------------------------
+
 
 	#region ' Variaciones de overscan y de zoom -------------------------------
 
@@ -308,6 +515,60 @@ public partial class naveCtrlr : MonoBehaviour
 			panels[p].SetActive(false);	//mantener cerrados
 		}
 	}	//f: close all panels
+
+	// pausa: panel de salida (panelESC)
+	public void Pause()
+	{
+		isPaused = true;
+		panelESC.Show ();
+	}
+
+	public void DesPause()
+	{
+		isPaused = false;
+		panelESC.Close ();
+	}
+
+	public void Quit()
+	{
+		Application.Quit ();
+	}
+
+	// desde la pausa: al menu de la app (en un panel que lo tenga)
+	public void GoAppMenu()
+	{
+		DesPause ();
+		if (!panelsMenuApp [panelActivo])
+			UpadteActivePanels (1);	//start
+		icoAppButPanel.ShowPanel (true);
+	}
+
+	// al panel de juego; nuevoGame: crea el game del circuito/grado/circulo/nivel/game seleccionado
+	public void GoGamePanel(bool nuevoGame)
+	{
+		if (nuevoGame || startnewgame) {
+			startnewgame = false;
+			gamedefsCtrlr.StartGameFromCtoIx (circuitSelecc, gradoSelecc, circuloSelecc, levelSelecc, gameSelecc, newgameNumVars);
+		}
+		UpadteActivePanels (2);	//game
+	}
+
+	public void ActiveAdvPag(int qPag)
+	{
+		panelsCtrlr [3].SetPagActual (qPag);
+		UpadteActivePanels (3);	//adv
+	}
+
+	public void ActiveInfopag(int qPag)
+	{
+		panelsCtrlr [7].SetPagActual (qPag);
+		UpadteActivePanels (7);	//info
+	}
+
+	public void OpenInfoOps(string codPanel)
+	{
+		panelInfoOps.Open (codPanel);
+	}
 
 
 	// question bank inic or reinic
@@ -505,7 +766,7 @@ public partial class naveCtrlr : MonoBehaviour
 		panelsButImages = new Image[npanelsBut];
 		for(int i = 0; i < npanelsBut; i++){
 			//obtener botón 
-			GameObject gcpitBut =  cpitButPanels[i];
+			GameObject gcpitBut =  cpitButPanels[i].gameObject;
 			Transform tr = gcpitBut.transform;
 			//image button is the first child
 			Transform trIm = tr.GetChild(0);
@@ -976,6 +1237,63 @@ public partial class naveCtrlr : MonoBehaviour
 	{
 		StartCoroutine (WaitPrepMenuLat ());
 	}	//prepnavcpit
+
+	IEnumerator WaitPrepMenuLat()
+	{
+		dpaNavApp = true;
+		yield return new WaitForSeconds(0f);
+		ixMenu = ixMenuInic;
+		int tot = (selectablesMenu != null) ? selectablesMenu.Length : 0;
+		if (modeDpad && ixMenu >= 0 && ixMenu < tot)
+			selectablesMenu [ixMenu].Select ();
+	}	//i
+
+	// el menu lateral toma o devuelve el dpad
+	public void ExternalMenuLat(bool open)
+	{
+		if (open) {
+			PrepNavMenuLat ();
+		} else {
+			ixMenu = ixMenuExit;
+			if (dpaNavAppCtrlr == 0)	//no hay otro pop-up con el dpad
+				CancelNavCpit ();
+		}
+	}	//f
+
+	// el panel de salida (pausa) toma o devuelve el dpad
+	public void ExternalExit(bool entering)
+	{
+		if (entering) {
+			dpaNavApp = true;
+			ixExit = ixExitInic;
+			StartCoroutine (WaitAndSelectExit ());
+		} else {
+			ixExit = ixExitExit;
+			if (dpaNavAppCtrlr == 0)
+				CancelNavCpit ();
+		}
+	}	//f
+
+	public void ExternalExitSelectBut(string qSelectableName)
+	{
+		int ls = (selectablesExit != null) ? selectablesExit.Length : 0;
+		for (int i = 0; i < ls; i++) {
+			if (selectablesExit [i].name == qSelectableName) {
+				ixExit = i;
+				if (modeDpad)
+					selectablesExit [ixExit].Select ();
+				break;
+			}
+		}
+	}	//f
+
+	IEnumerator WaitAndSelectExit()
+	{
+		yield return new WaitForSeconds(0f);
+		int tot = (selectablesExit != null) ? selectablesExit.Length : 0;
+		if (modeDpad && ixExit >= 0 && ixExit < tot)
+			selectablesExit [ixExit].Select ();
+	}	//i
 
 
 	#endregion

@@ -58,7 +58,9 @@ public enum PanelAnim
 [Serializable]
 public enum TipoPista
 {
-	Y, Xor, Or, Impl
+	Y, Xor, Or, Impl,
+	Un, No, Falsas, Desactiv, dosPistasTrue, dosPistasFalse,
+	unaP = Y, xtodos = Xor, dosPistas = Or, compuesta = Impl, And = Y
 }
 
 public enum TipoVarColor { sprite, color, both }
@@ -144,7 +146,8 @@ public enum ArrsLangsRef
 
 public enum TipoVar
 {
-	sencilla, doble
+	sencilla, doble,
+	tpuStd = sencilla, unitario = sencilla, ent = sencilla
 }
 
 [Serializable]
@@ -162,7 +165,9 @@ public enum ModoTestVar
 [Serializable]
 public enum TipoAnswers
 {
-	all, xRrows, xCols
+	all, xRrows, xCols,
+	xRows, fijos,
+	xColumns = xCols, xColor = all, unaFila = all
 }
 
 [Serializable]
@@ -188,7 +193,8 @@ public enum SimulFailStart
 [Serializable]
 public enum SimulIapProcess
 {
-	startFail, purchaseFail, purcahseOk, deferred, deferredAproved, deferredCanceled
+	startFail, purchaseFail, purcahseOk, deferred, deferredAproved, deferredCanceled,
+	start = startFail
 }
 
 [Serializable]
@@ -264,7 +270,8 @@ public delegate void IntWarning(int elemento);
 public enum ModoPagina
 {
 	sencilla,
-	doble
+	doble,
+	pag1Tercio = sencilla, porCinco = sencilla, MpOcupaMedscr = sencilla, CompletoPorPag = sencilla, UnoYMitadMedia = sencilla
 }
 
 [Serializable]
@@ -278,5 +285,6 @@ public enum ModoEchoTest
 {
 	none,
 	min,
-	max
+	max,
+	disable = none
 }

@@ -178,7 +178,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour
         return false;
     }
 
-    private bool ChkSymInResumenFiltro(int ixSymb, bool resetAll)
+    private bool ChkSymInResumenFiltro(int ixSymb, bool resetAll = false)
     {
         int n = lsSymbs != null ? lsSymbs.Count : 0;
         if (ixSymb < 0 || ixSymb >= n) return true;

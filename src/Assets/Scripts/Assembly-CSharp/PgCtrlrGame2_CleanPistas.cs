@@ -179,7 +179,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 
                 if (tll>0 || colSimb>fPropIni)
                 {
-                    int ttt = (rTipoPista==(int)TipPis.impl) ? ((colSimb < pIxStartImpl) ? rTpImpl1 : rTpImpl2) : rTipoPista;
+                    int ttt = (rTipoPista==(int)TipoPista.Impl) ? ((colSimb < pIxStartImpl) ? rTpImpl1 : rTpImpl2) : rTipoPista;
 
                     RectTransform opT = Object.Instantiate (op) as RectTransform;
                     opT.transform.SetParent (tContent);
@@ -499,6 +499,41 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
         contentRect.sizeDelta = new Vector2 (contentRect.sizeDelta.x, -posY);
 
         RecalcVarsPos();
+    }
+    public void SetZoomPistas(float nuevoZoom)
+    {
+        if (Mathf.Abs(nuevoZoom - zoomX) < deltaMinToZoom) {return;}
+        if (nuevoZoom >= zoomMinPActual && nuevoZoom <= zoomMaxPActual) {
+            zoomX = nuevoZoom;
+            sliderZoom.value = zoomX;
+            RecalcPosPistas();
+        }
+    }
+    public void SetTouchZoomPistas(float nuevoZoom)
+    {
+        nuevoZoom = nuevoZoom > 1.0f ? zoomX * 1.1f : zoomX * 0.9f;
+        if (nuevoZoom >= zoomMinPActual && nuevoZoom <= zoomMaxPActual) {
+            zoomX = nuevoZoom;
+            sliderZoom.value = zoomX;
+            RecalcPosPistas();
+        }
+    }
+    public void SetZoomPistasS1(float nuevoZoom)
+    {
+        if (Mathf.Abs(nuevoZoom - zoomX) < deltaMinToZoom) {return;}
+        ReSetZoomPistasS1(nuevoZoom);
+    }
+    public void SetTouchZoomPistasS1(float nuevoZoom)
+    {
+        ReSetZoomPistasS1(nuevoZoom > 1.0f ? zoomX * 1.1f : zoomX * 0.9f);
+    }
+    public void ReSetZoomPistasS1(float nuevoZoom)
+    {
+        if (nuevoZoom >= zoomMinPActual && nuevoZoom <= zoomMaxPActual) {
+            zoomX = nuevoZoom;
+            s1sliderZoom.value = zoomX;
+            RecalcPosPistas();
+        }
     }
     public void ResetPistas ()
     {

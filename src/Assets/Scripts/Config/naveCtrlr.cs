@@ -255,6 +255,88 @@ public partial class naveCtrlr : MonoBehaviour
 	}
 
 
+	//--------------------- audio
+
+	public void PlayAudioHud (AudioClip clip)
+	{
+		if (audioOn && clip != null)
+			audioHud.PlayOneShot (clip);
+	}
+
+	public void SetAudio (bool on)
+	{
+		audioOn = on;
+		ChkAudioFondo ();
+	}
+
+	public void SetAudioFondoVolume (float qVolume)
+	{
+		audioFondoVolume = qVolume;
+		audioFondo.volume = audioFondoVolume;
+	}
+
+	public void SetAudioFxVolume (float qVolume)
+	{
+		audioFxVolume = qVolume;
+		audioFx.volume = audioFxVolume;
+	}
+
+	public void SetAudioHudVolume (float qVolume)
+	{
+		audioHudVolume = qVolume;
+		audioHud.volume = audioHudVolume;
+	}
+
+	public void ReSetAudioVolumes ()
+	{
+		SetAudioFondoVolume (audioFondoVolumeBase);
+		SetAudioFxVolume (audioFxVolumeBase);
+		SetAudioHudVolume (audioHudVolumeBase);
+	}
+
+	// musica de fondo segun lo activo: tutorial, juego (por circuito), fin de juego, o la obertura
+	public void ChkAudioFondo ()
+	{
+		audioFondoOn = audioOn;
+		if (!audioFondoOn)
+		{
+			audioFondo.Stop ();
+			return;
+		}
+
+		AudioClip fondo = overtura;
+		if (scc.canvas.gameObject.activeInHierarchy)
+		{
+			fondo = story;
+		}
+		else if (panelActivo == 2)
+		{
+			fondo = gaming;
+			if (gamingByCto && circuitSelecc < gamingAudios.Length)
+				fondo = gamingAudios [circuitSelecc];
+		}
+		else if (panelActivo == 5)
+		{
+			fondo = gameEnd;
+		}
+
+		if (audioFondo.clip != fondo || !audioFondo.isPlaying)
+		{
+			audioFondo.clip = fondo;
+			audioFondo.Play ();
+		}
+	}
+
+	// pausa la musica (p.e. durante un video)
+	public void PauseAudio (bool pause)
+	{
+		if (pause)
+			audioFondo.Pause ();
+		else if (audioFondoOn)
+			audioFondo.UnPause ();
+	}
+
+
 	public string SaveLastGame()
 	{
 

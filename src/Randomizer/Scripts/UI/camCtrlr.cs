@@ -62,3 +62,9 @@ public class camCtrlr : MonoBehaviour
         uiTextFpsCounter.text = labelFpsCounter + gfps.fps.ToString("F0"); // Print fps
     }
 }
+
+// fps de la aplicacion, calculado del ultimo frame
+public static class gfps
+{
+    public static float fps { get { return 1.0f / Time.deltaTime; } }
+}

@@ -238,7 +238,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 		return player.GoldenAvailables;
 	}
 
-	IEnumerator DoReScaleImageNoSelect(Image img, float timeToFill,float maxScale,float startScale,float toScale){
+	IEnumerator DoReScaleImageNoSelect(Image img, float timeToFill,float maxScale,float startScale = 1f,float toScale = 1f){
 
 		answSelectRect.gameObject.SetActive(false);
 
@@ -295,7 +295,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 	}
 
 
-	IEnumerator DoReScaleImage(Image img, float timeToFill,float maxScale,float startScale,float toScale){
+	IEnumerator DoReScaleImage(Image img, float timeToFill,float maxScale,float startScale = 1f,float toScale = 1f){
 
 		RectTransform rectSimbolo = img.GetComponent<RectTransform>();
 		

@@ -10,7 +10,7 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
  public naveCtrlr player;
  public RepoSprite reposrites;
  public PgCtrlrGame2 gameCtrlr;
- public RepoLangV2 repoLangV2;
+ public RepoLangs repoLangV2;
  [Space(10)]
  public RectTransform rt;              // Transform del panel
  public GameObject goPanelFondo;       

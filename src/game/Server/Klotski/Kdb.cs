@@ -914,19 +914,19 @@ public partial class Kdb : MonoBehaviour
 					}
 				}
 
-				for (int x = 0; x < 3; x++)
+				for (int x = 0; x < 4; x++)
 				{
 					dA = dupTrues[x];
 					dB = new V2i();
 					dC = new V2i();
 					int uD = -1;
 					V2i dDD = new V2i();
-					for (int y = 0; y < 3; y++)
+					for (int y = 0; y < 4; y++)
 					{
 						dB = dupTrues[y];
 						if (!dB.Equals(dA))
 						{
-							for (int z = 0; z < 3; z++)
+							for (int z = 0; z < 4; z++)
 							{
 								dC = dupTrues[z];
 								if (!dC.Equals(dA) && !dC.Equals(dB))

@@ -4,63 +4,6 @@ using UnityEngine.Analytics;
 using System.Collections.Generic;
 
 public partial class naveCtrlr : MonoBehaviour {
-	// atributos gameobject repositorios de datos
-	public RepoSprite repoSprites;
-	public RepoAvatars repoAvatars;
-	// referencias a los paneles de los canvas
-	public PgCtrlrAdv1 pgCtrlrAdv1;
-	public HsScreenCtrlr hsCtrlr;
-	public GameDefs gamedefsCtrlr;
-	public PgCtrlrGame2 gamePistasCtrlr;
-	public PanelInfoOps panelInfoOps;
-	// seleccionados para el juego
-	public int circuitSelecc; // circuito seleccionado
-	public int gradoSelecc; // grado seleccionado
-	public int circuloSelecc; // circulo seleccionado
-	public int levelSelecc; // nivel seleccionado
-	public int gradoActual; // grado actual en la interfaz de grados
-	public int gameStatus; // =0 OFF, =1 équeDebo?, =2 normal
-	// estado del juego y puntuaciones
-	public int totUserPtosCto;
-	public int totUserPtosGrad;
-	public int totUserPtosLev;
-	// configuracion persistente del juego
-	[Space (20)]
-	public Cfg0 cfgActual;
-	[Space (10)]
-	public GameCircuit[] gameCircuits; // lista de circuitos, uno para el mundo + 1 x cada grupo de amigos
-	public usrCtoReg[] userCtos; // todos los grados, con valores de puntuacion y habilitacion para el usuario
-	// referencias a los utiles que genera este script
-	public AudioClip click;
-	public AudioClip clickAction;
-	public AudioClip queNo;
-	public Dropdown dGameCircuits; // grid control UserCtos Dropdown
-	public Dropdown dpUser; // panel user dropdown
-	public Dropdown dpFriends; // panel friends dropdown
-	public Sprite dpFriendsSpriteWorld;
-	public Sprite dpFriendsSpriteFriends;
-	public Dropdown dpLopAnd;  // panel Lops and dropdown 
-	public Dropdown dpLopOr; // panel Lops or dropdown 
-	public Dropdown dpLopXor; // panel Lops xor dropdown 
-	public Image imAvatarActual;  // panel Lops  imagen del avatar actual 
-	// panel INFO 
-	[Space (10)]
-	public Image userAvatarIcon;
-	public Text userAvatarName;
-	private bool dpCtosNoUpdate;
-	private bool dpFriendsNoUpdate;
-	private bool dpUsersNoUpdate;
-	private bool noUpdateLops;
-	public Toggle tgActiveIL;
-	private bool noUpdateActiveIL;
-	public Slider sldrCluesTextSize;
-	public Text txCluesTextSize_0;
-	public Text txCluesTextSize_1;
-	public Text txCluesTextSize_2;
-	private bool noUPdateTextSize;
-	// variables de interfaz GUI de estado 
-	[Space (10)]
-	public int panelActivo; // panel de la interfaz GUI que está activo: 3=config, 4=help
 
 #region MANEJO USERS INFO
 	public void DeleteUser(string nusr) { // borra de cfgActual el user nusr

@@ -1084,7 +1084,7 @@ public class GameDefsCreatePistasR1 {
         }
     }
 
-    static void AddPista_2P(List<Pista> tpistas, TipoPista tp, bool tf, InfProp A, InfProp B) {
+    public static void AddPista_2P(List<Pista> tpistas, TipoPista tp, bool tf, InfProp A, InfProp B) {
         int[] ixprops = new int[2];
         ArrayInfSim[] aarrsims = new ArrayInfSim[2];
         ixprops[0] = A.ixProp;
@@ -1097,7 +1097,7 @@ public class GameDefsCreatePistasR1 {
         tpistas.Add(new Pista(tp, ixprops, tf, aarrsims));
     }
 
-    static void AddPista_1P(List<Pista> tpistas, bool tf, InfProp A) {
+    public static void AddPista_1P(List<Pista> tpistas, bool tf, InfProp A) {
         int[] ixprops = new int[1];
         ArrayInfSim[] aarrsims = new ArrayInfSim[1];
         ixprops[0] = A.ixProp;

@@ -497,6 +497,32 @@ public partial class PanelAnswerCtrlr : Ireciver {
 		rtPanelMaxInfo.anchoredPosition = new Vector2(rtPanelMaxInfo.anchoredPosition.x, posY);
 	}
 
+    IEnumerator DoShowMaxInfo(float timeToShow)
+    {
+        float posIni = rtPanelMaxInfo.anchoredPosition.y;
+        float starttime = Time.time;
+        float ctime;
+        while ((ctime = Time.time - starttime) < timeToShow)
+        {
+            MaxInfoPosY(Mathf.Lerp(posIni, MaxInfoMaxY, acShow.Evaluate(ctime / timeToShow)));
+            yield return new WaitForSeconds(0);
+        }
+        MaxInfoPosY(MaxInfoMaxY);
+    }
+
+    IEnumerator DoHideMaxInfo(float timeToHide)
+    {
+        float posIni = rtPanelMaxInfo.anchoredPosition.y;
+        float starttime = Time.time;
+        float ctime;
+        while ((ctime = Time.time - starttime) < timeToHide)
+        {
+            MaxInfoPosY(Mathf.Lerp(MaxInfoMinY, posIni, acHide.Evaluate(ctime / timeToHide)));
+            yield return new WaitForSeconds(0);
+        }
+        MaxInfoActivar(false);
+    }
+
 
     /// <summary>
     /// Switchs the max info.
