@@ -16,12 +16,14 @@ namespace GameHost
 			naveCtrlr nc = Scene.Get<naveCtrlr>();
 			cpitCtrlr cpc = Scene.Get<cpitCtrlr>();
 
+			nc.panelActivo = (int)MainPanel.start;
+
 			// panels in MainPanel order
 			cpc.panels = new MonoBehaviour[] {
 				Scene.Get<PnlCtrlrIndiceAyuda>(), Scene.Get<PnlCtrlStart>(), Scene.Get<PnlCtrltGame>(), Scene.Get<PnlCtrlAdv>(),
 				Scene.Get<PnlCtrlWellcome>(), Scene.Get<PnlGameEndCtrlr>(), Scene.Get<PnlCtrlrPro>(), Scene.Get<PnlCtrlInfo>()
 			}.Select(p => p.gameObject).ToArray();
-			cpc.cpitButPanels = cpc.panels.Select((p, i) => Boton("cpitCtrlr.cpitButPanels" + i, cpc.transform)).ToArray();
+			cpc.cpitButPanels = cpc.panels.Select((p, i) => ConHijo<Button>("cpitCtrlr.cpitButPanels" + i, cpc.transform, 1)).ToArray();
 
 			// language tables: blank strings where the scene held text
 			string[] langs = { "English", "Spanish", "French", "German", "Italian", "Portuguese", "Russian", "Chinese", "Japanese", "Korean", "Arabic", "Hebrew" };
@@ -46,6 +48,16 @@ namespace GameHost
 			Arr(Scene.Get<PnlGameEndCtrlr>(), "txtsToAnim", 2);
 			Arr(Scene.Get<PgCtrlrAdv1>(), "mainPanelsScrolls", 1);
 			Arr(adv, "mbButtonsRt", 1);
+
+			// the answer cells: an image with its symbol image as child 0
+			PanelAnswerCtrlr pa = Scene.Get<PanelAnswerCtrlr>();
+			pa.imagenes = Enumerable.Range(0, 24).Select(i => ConHijo<Image>("PanelAnswerCtrlr.imagenes" + i, pa.transform, 1)).ToArray();
+			pa.imagenesRect = pa.imagenes.Select(im => im.rectTransform).ToArray();
+
+			// each score/time counter of the scene is an object of its own, with its six digit rollers
+			foreach (MonoBehaviour c in Scene.comps.Values.ToList())
+				foreach (System.Reflection.FieldInfo f in c.GetType().GetFields().Where(f => typeof(TimmerCounter).IsAssignableFrom(f.FieldType)))
+					f.SetValue(c, Contador(f.FieldType, c.GetType().Name + "." + f.Name, c.transform));
 
 			// repositories of sprites and colours: blank sprites, plain colours
 			RepoSprite rs = Scene.Get<RepoSprite>();
@@ -109,6 +121,27 @@ namespace GameHost
 			d.AddOptions(Enumerable.Range(0, n).Select(i => new Dropdown.OptionData("", Scene.BlankSprite())).ToList());
 		}
 
+		// a component on a new object with n child images (what the code reads with GetChild)
+		static T ConHijo<T>(string name, Transform parent, int n) where T : Component
+		{
+			T c = Scene.NewComponent<T>(name, parent);
+			for (int i = 0; i < n; i++)
+				Scene.NewComponent<Image>(name + ".child" + i, c.transform);
+			return c;
+		}
+
+		static TimmerCounter Contador(Type t, string name, Transform parent)
+		{
+			TimmerCounter tc = (TimmerCounter)Scene.NewObject(name, parent).AddComponent(t);
+			tc.digits1 = Enumerable.Range(0, 6).Select(i => Scene.NewComponent<Text>(name + ".digits1" + i, tc.transform)).ToArray();
+			tc.digits2 = Enumerable.Range(0, 6).Select(i => Scene.NewComponent<Text>(name + ".digits2" + i, tc.transform)).ToArray();
+			tc.sephm = Scene.NewComponent<Text>(name + ".sephm", tc.transform);
+			tc.sepms = Scene.NewComponent<Text>(name + ".sepms", tc.transform);
+			tc.acDelta = AnimationCurve.EaseInOut(0, 0, 1, 1);
+			tc.EdInic();
+			return tc;
+		}
+
 		static Sprite[] Sprites(int n)
 		{
 			return Enumerable.Repeat(Scene.BlankSprite(), n).ToArray();
@@ -119,12 +152,5 @@ namespace GameHost
 			return Enumerable.Range(0, numLangs).Select(i => new ArrayStrings(Enumerable.Repeat("", diccSize).ToArray())).ToArray();
 		}
 
-		// a button with the child image that the code reads with GetChild(0)
-		static Button Boton(string name, Transform parent)
-		{
-			Button b = Scene.NewComponent<Button>(name, parent);
-			Scene.NewComponent<Image>(name + ".img", b.transform);
-			return b;
-		}
 	}
 }

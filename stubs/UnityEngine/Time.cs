@@ -8,14 +8,27 @@ namespace UnityEngine
 
 		public static float time => (float)scaled;
 		public static float deltaTime => delta;
-		public static float realtimeSinceStartup => (float)real;
+		// real time also runs on while code busy-waits inside one frame (counted once it passes half a second)
+		static readonly System.Diagnostics.Stopwatch inFrame = System.Diagnostics.Stopwatch.StartNew();
+		static double busy;
+		public static float realtimeSinceStartup
+		{
+			get
+			{
+				double e = inFrame.Elapsed.TotalSeconds;
+				if (e > 0.5) busy = e;
+				return (float)(real + busy);
+			}
+		}
 		public static float timeScale { get => scale; set => scale = value; }
 
 		internal static void Advance(float step)
 		{
 			delta = step * scale;
 			scaled += delta;
-			real += step;
+			real += step + busy;
+			busy = 0;
+			inFrame.Restart();
 		}
 
 		internal static void Reset() { scaled = real = 0; delta = 0f; scale = 1f; }
