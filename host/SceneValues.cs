@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace GameHost
 {
 	// The few scene values that the code needs with content, in one place (the rest are Unity's defaults).
-	public static class SceneValues
+	public static partial class SceneValues
 	{
 		public const int numLangs = 12;
 		public const int diccSize = 2000;
@@ -89,7 +89,26 @@ namespace GameHost
 			iap.srvPageGetPurchaseToken = "GetPurchaseToken.php";
 			iap.srvPagePurchaseProErr = "PurchaseProErr.php";
 			iap.srvPageCancelToken = "CancelToken.php";
+
+			// the scene values each group of jobs needs (host/SceneValues.*.cs)
+			Paneles(nc);
+			Juegos(nc);
+			Pistas(nc);
+			Aprender(nc);
+			Usuarios(nc);
+			Ajustes(nc);
+			Tienda(nc);
+			Herramientas(nc);
 		}
+
+		static partial void Paneles(naveCtrlr nc);
+		static partial void Juegos(naveCtrlr nc);
+		static partial void Pistas(naveCtrlr nc);
+		static partial void Aprender(naveCtrlr nc);
+		static partial void Usuarios(naveCtrlr nc);
+		static partial void Ajustes(naveCtrlr nc);
+		static partial void Tienda(naveCtrlr nc);
+		static partial void Herramientas(naveCtrlr nc);
 
 		// n elements for a serialized array field of a scene component: new named objects, blank strings or zeros
 		static void Arr(MonoBehaviour c, string field, int n)
