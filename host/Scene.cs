@@ -87,7 +87,7 @@ namespace GameHost
 				return;
 			foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized)
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)))
 					continue;
 				Type t = f.FieldType;
 				object v = f.GetValue(o);
@@ -140,7 +140,7 @@ namespace GameHost
 
 		static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
 				&& !typeof(UnityEngine.Object).IsAssignableFrom(t) && t != typeof(string);
 		}
 
