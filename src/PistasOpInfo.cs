@@ -566,12 +566,15 @@ public class PistasOpInfo : MonoBehaviour
     [ContextMenu("Lee txts")]
     void LeeTxtsEn()
     {
+        string lang = "/" + player.langs0[xIxLang];
+        DiscoLangs.LeeDicc(stxTrues, xIxLang, name + "/stxTrues" + lang);
+        DiscoLangs.LeeDicc(stxFalses, xIxLang, name + "/stxFalses" + lang);
     }
 
     private string[] LoadLangFromDisk(string filename= "")
     {               
 
-        return null;
+        return DiscoLangs.Lee(filename == "" ? name + "/" + player.langs0[xIxLang] : filename);
 
     }
 }

@@ -205,7 +205,9 @@ public class RepoLangs : MonoBehaviour {
 
 	[ContextMenu("Load Languages")]
 	public void LoadLangs(){
-		
+		int qLangs = arrLangs != null ? arrLangs.Length : 0;
+		for (int i = 0; i < qLangs; i++)
+			LoadLangFromDisk(i);
 	}
 
 	[ContextMenu("Load Languages IT")]
@@ -221,11 +223,13 @@ public class RepoLangs : MonoBehaviour {
 	}
 
 	string[] LoadLangFileFromDisk(string filename = ""){
-		return null;
+		return DiscoLangs.Lee(filename == string.Empty ? name + "/" + player.langs0[0] : filename);
 	}
 
 	void LoadLangFromDisk(int qDicc, string filename = ""){
-		return;
+		string[] lineas = LoadLangFileFromDisk(filename == string.Empty ? name + "/" + player.langs0[qDicc] : filename);
+		if (lineas != null)
+			arrLangs[qDicc] = new ArrayStrings(lineas);
 	}
 
 }

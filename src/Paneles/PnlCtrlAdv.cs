@@ -921,6 +921,7 @@ public class PnlCtrlAdv : IpanelCtrlr
     }
 
     public void btPurchaseDeferredAprovedClose() {
+        pnlProds.BtClose();
     }
 
     public void PurchaseFailNoToken(int prodBdId, string estado = "deferred") {
@@ -931,6 +932,7 @@ public class PnlCtrlAdv : IpanelCtrlr
     }
 
     public void btPurchaseDeferredCancelClose() {
+        pnlProds.BtClose();
     }
 
 
@@ -953,7 +955,7 @@ public class PnlCtrlAdv : IpanelCtrlr
       
 
      public void btProdDeferredWhyClose() {
-        
+        pnlProds.BtClose();
     }
 
     public void btProdWhy() {
@@ -969,6 +971,7 @@ public class PnlCtrlAdv : IpanelCtrlr
     }
 
     public void btPrdWhyClose() {
+        pnlProds.BtClose();
     }
 
 

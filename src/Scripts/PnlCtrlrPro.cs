@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 
 // padre >>  IpanelCtrlr
@@ -37,6 +39,14 @@ public class PnlCtrlrPro : IpanelCtrlr {
 	public bool allowModoHorExp;
 	public bool activeModoHorExp = true;
 
+	[Space(10)]
+	public Text[] LangTexts;
+	public int[] LangTextsIds;
+
+	//DPAD
+	[Space(30)]
+	public Selectable [] selectables;
+	public int  ixSelectableActual=-1;
 
 
 	public override bool GetPanelCpit ()
@@ -64,10 +74,17 @@ public class PnlCtrlrPro : IpanelCtrlr {
 
 
 	public override void Ready(){
+		if(!player.dpaNavApp)
+			InicDp();
+		player.EsTimeToSave();
 	}
 	public override void End(){
 	}
 	public override void SetLang(){
+		int length = LangTexts.Length;
+		for(int n=0; n<length; n++){
+			LangTexts[n].text = player.dicc1[LangTextsIds[n]];
+		}
 	}
 
 	public override void CollectLang(List<string> collectLangArray ){
@@ -180,9 +197,53 @@ public class PnlCtrlrPro : IpanelCtrlr {
 	//DPAD
 
 	public override void ResetDp(){
+		ixSelectableActual = -1;
 	}
 	public override void EnterDpa(int enterNav){
+		int ll = selectables != null ? selectables.Length : 0;
+		if(ll == 0) return;
+		ixSelectableActual = (enterNav == 0) ? 0 : ll-1;
+		DpaSelect(ixSelectableActual);
 	}	
+
+	void InicDp(){
+		player.dpaNavApp = false;
+		ResetDp();
+		EnterDpa(0);
+	}
+
+	void DpaSelect(int ix){
+		int ll = selectables != null ? selectables.Length : 0;
+		if( ix >= 0 && ix < ll && player.modeDpad)
+			selectables[ix].Select();
+	}
+
+	// 0: ESC, 1: Izq, 2: Der, 3: Arriba, 4: Abajo, 5: enter
+	void Update(){
+		if(player.dpaNavApp) return;
+
+		int dpaQ = player.DpaInput();
+		if(dpaQ == 99) return;
+		if(dpaQ < 0) dpaQ = -dpaQ;
+
+		int ll = selectables != null ? selectables.Length : 0;
+		if(dpaQ == 0 || dpaQ == 3 || ll == 0){	//al cpit
+			player.PlayAudioHud(player.popupOff);
+			ResetDp();
+			player.PrepNavCpit(0);
+			return;
+		}
+		player.PlayAudioHud(player.click);
+		if(dpaQ == 2 || dpaQ == 4){
+			ixSelectableActual = (ixSelectableActual >= ll-1) ? 0 : ixSelectableActual+1;
+		}else if(dpaQ == 1){
+			ixSelectableActual = (ixSelectableActual <= 0) ? ll-1 : ixSelectableActual-1;
+		}else if(dpaQ == 5 && ixSelectableActual >= 0 && EventSystem.current.currentSelectedGameObject == selectables[ixSelectableActual].gameObject){
+			ExecuteEvents.Execute(selectables[ixSelectableActual].gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+			return;
+		}
+		DpaSelect(ixSelectableActual);
+	}
 
 
 

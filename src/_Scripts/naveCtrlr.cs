@@ -43,6 +43,7 @@ public partial class naveCtrlr : MonoBehaviour {
 
 
     void LoadLangFromDisk(int qDicc, string filename = "") {
+        DiscoLangs.LeeDicc(repoLangs.arrLangs, qDicc, filename == string.Empty ? repoLangs.name + "/" + langs0[qDicc] : filename);
     }
 
 

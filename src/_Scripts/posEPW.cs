@@ -255,7 +255,7 @@ public class posEPW : Ipos
             {
                 if (player.IsPanelActivoHorExp())
                 {
-                    orMode = allowHorExp ? "exp" : "ver";
+                    orMode = allowHorExp ? "exp" : "hor";
                 }
                 else
                 {

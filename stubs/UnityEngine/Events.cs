@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: a UnityEvent with runtime listeners (Button.onClick).
+// Stand-in for UnityEngine.Events: UnityEvent and UnityEvent<T0> with runtime listeners (Button.onClick, Slider.onValueChanged).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -13,6 +13,19 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToArray()) call();
+		}
+	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) => calls.Add(call);
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in calls.ToArray()) call(arg0);
 		}
 	}
 }

@@ -39,7 +39,10 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
+			format = textureFormat;
 		}
+
+		public TextureFormat format { get; private set; }
 
 		Color[] pixels => m_Pixels ??= new Color[width * height];
 
@@ -54,6 +57,21 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
+
+		// the pixels as stored, bottom row first, in the texture's format
+		public byte[] GetRawTextureData()
+		{
+			int n = format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGB24 ? 3 : 4;
+			byte[] d = new byte[pixels.Length * n];
+			for (int i = 0; i < pixels.Length; i++)
+			{
+				Color c = pixels[i];
+				float[] v = format == TextureFormat.Alpha8 ? new[] { c.a } : format == TextureFormat.ARGB32 ? new[] { c.a, c.r, c.g, c.b } : new[] { c.r, c.g, c.b, c.a };
+				for (int k = 0; k < n; k++)
+					d[i * n + k] = (byte)Mathf.Clamp(Mathf.RoundToInt(v[k] * 255f), 0, 255);
+			}
+			return d;
+		}
 	}
 
 	public class RenderTexture : Texture

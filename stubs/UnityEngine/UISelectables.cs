@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI selectables (Selectable, Button, Toggle, Slider, Scrollbar): state, selection, submit.
+// Stand-in for UnityEngine.UI selectables (Selectable, Button, Toggle, Slider, Scrollbar): state, selection, submit, slider value events.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -56,6 +56,9 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+		public class SliderEvent : UnityEvent<float> { }
+
+		public SliderEvent onValueChanged = new SliderEvent();
 
 		public RectTransform handleRect;
 		public Direction direction = Direction.LeftToRight;
@@ -81,7 +84,10 @@ namespace UnityEngine.UI
 		void Set(float input)
 		{
 			float v = input < m_MinValue ? m_MinValue : input > m_MaxValue ? m_MaxValue : input;
-			m_Value = wholeNumbers ? (float)Math.Round(v) : v;
+			v = wholeNumbers ? (float)Math.Round(v) : v;
+			if (v == m_Value) return;
+			m_Value = v;
+			onValueChanged.Invoke(v);
 		}
 	}
 

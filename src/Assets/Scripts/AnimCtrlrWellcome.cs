@@ -524,7 +524,16 @@ public class AnimCtrlrWellcome : MonoBehaviour {
 
 
     public void SetLang() {
-
+        for (int i = 0; i < asArrayIds.Length; i++) {
+            for (int j = 0; j < asArrayIds[i].arrayInts.Length; j++) {
+                if (asArrayIds[i].arrayInts[j] >= 0) {
+                    asArray[i].arrayStrings[j] = player.dicc1[asArrayIds[i].arrayInts[j]];
+                }
+            }
+        }
+        if (asDiapoIx >= 0 && asDiapoIx < asNumDiapos) {
+            asText.text = player.dicc1[asArrayIds[asDiapoIx].arrayInts[asArrayElemToShow]];
+        }
     }
 
     public void CollectLang( List<string> collectLangArray) {

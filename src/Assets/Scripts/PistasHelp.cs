@@ -829,10 +829,14 @@ public class PistasHelp : MonoBehaviour
     [ContextMenu("Lee txts")]
     void LeeTxtsEn()
     {
+        string lang = "/" + player.langs0[xIxLang];
+        DiscoLangs.LeeDicc(stxDefs, xIxLang, name + "/stxDefs" + lang);
+        DiscoLangs.LeeDicc(stxDedt, xIxLang, name + "/stxDedt" + lang);
+        DiscoLangs.LeeDicc(stxDedt2, xIxLang, name + "/stxDedt2" + lang);
     }
 
     string[] LoadLangFromDisk(string filename = "")
     {
-        return null;
+        return DiscoLangs.Lee(filename == "" ? name + "/" + player.langs0[xIxLang] : filename);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 
@@ -147,6 +148,13 @@ public class ScreenVideoMngr : MonoBehaviour {
 	}
 
 	void PrepareScreenShots(int cuantas) {
+		ssh.resWidth = resWidth;
+		ssh.resHeight = resHeight;
+		ssh.txtrFormat = txtrFormat;
+		ssh.screenshots = new Texture2D[cuantas];
+		for (int i = 0; i < cuantas; i++) {
+			ssh.screenshots [i] = new Texture2D (resWidth, resHeight, txtrFormat, false);
+		}
 	}
 
 	private void ReStartScreenShots() {
@@ -209,11 +217,47 @@ public class ScreenVideoMngr : MonoBehaviour {
 		return -1.0f;
 	}
 
+	void LateUpdate() {
+		if (recActivo) {
+			recActivo = ControlVideo ();
+		}
+	}
+
+	// un frame de la toma: tras delayFramesToStart, numImgsToSave capturas (el render no se reconstruye: quedan en blanco); luego las guarda y sigue con la toma o el idioma siguiente
 	public bool ControlVideo() {
-		return true;
+		actualFrame++;
+		if (actualFrame <= delayFramesToStart) {
+			return true;
+		}
+		actualFrameImage++;
+		if (actualFrameImage < numImgsToSave) {
+			return true;
+		}
+		if (!NoRec) {
+			SaveScreenShots (numImgsToSave);
+		}
+		if (bimages.Count > 0) {
+			PrepareIm (bimages [0]);
+			bimages.RemoveAt (0);
+			ReStartScreenShots ();
+			return recActivo;
+		}
+		if (blanguages.Count > 0) {
+			PrepareLang ();
+			return recActivo;
+		}
+		Debug.Log ("video >> terminado");
+		return false;
 	}
 
 	public bool ChkDirStruct() {
+		if (!Directory.Exists (dirBase)) {
+			return false;
+		}
+		if (autoDir) {
+			dirOut = dirBase + "/" + player.langs00 [sshotLang] + "/" + (orientation == SnapDirection.Horizontal ? "HOR_" : "VER_") + resolution.ToString () + "/" + tomaName;
+		}
+		Directory.CreateDirectory (dirOut);
 		return true;
 	}
 
@@ -262,12 +306,29 @@ public class ScreenVideoMngr : MonoBehaviour {
 	}
 
 	void SaveScreenShots(int numImgs) {
+		for (int i = 0; i < numImgs && i < ssh.screenshots.Length; i++) {
+			Texture2D im = ssh.screenshots [i];
+			File.WriteAllBytes (ScreenShotName (i), saveFormat == SaveVideoImagFormat.png ? im.EncodeToPNG () : saveFormat == SaveVideoImagFormat.jpg ? im.EncodeToJPG () : im.GetRawTextureData ());
+		}
+		if (ecoFilesWrite) {
+			Debug.Log ("video >> " + numImgs + " imagenes en: " + dirOut);
+		}
 	}
 
 	public void SelectBaseDir() {
+		if (dirBase == string.Empty) {
+			dirBase = Application.dataPath + "/ScreenVideo";
+		}
+		Directory.CreateDirectory (dirBase);
 	}
 	
 	public void SelectOutDir() {
+		if (dirOut == string.Empty) {
+			SelectBaseDir ();
+			dirOut = dirBase;
+		}
+		Directory.CreateDirectory (dirOut);
+		autoDir = false;
 	}
 
 	public void SelectStoredGame(int ix) {

@@ -83,7 +83,49 @@ public class ScreensShotsMngr : MonoBehaviour {
 	} 
 
 	public bool ChkDirStruct() {
+		if (!Directory.Exists (dirBase)) {
+			return false;
+		}
+		if (autoDir) {
+			dirOut = dirBase + "/" + player.langs00 [sshotLang] + "/" + (orientation == SnapDirection.Horizontal ? "HOR_" : "VER_") + resolution.ToString ();
+		}
+		Directory.CreateDirectory (dirOut);
 		return true;
+	}
+
+	// la captura: el lote (idiomas x resoluciones) o una sola; el render no se reconstruye, la imagen sale en blanco al tamaño pedido
+	void LateUpdate() {
+		if (allImages && !takeHiResShot) {
+			if (bresolutions.Count == 0) {
+				if (blanguages.Count == 0) {
+					allImages = false;
+					Debug.Log ("screenshots >> terminados");
+					return;
+				}
+				sshotLang = blanguages [0];
+				blanguages.RemoveAt (0);
+				player.SetLang (sshotLang);
+				PrepareBatchResolutions (sshotLang);
+				return;
+			}
+			resolution = bresolutions [0];
+			bresolutions.RemoveAt (0);
+			takeHiResShot = true;
+		}
+		if (!takeHiResShot) {
+			return;
+		}
+		takeHiResShot = false;
+		SetWH ();
+		if (!ChkDirStruct ()) {
+			Debug.Log ("dir base: " + dirBase + "  >> no existe");
+			allImages = false;
+			return;
+		}
+		Texture2D screenShot = new Texture2D (resWidth, resHeight, txtrFormat, false);
+		byte[] bytes = saveFormat == SaveImagFormat.png ? screenShot.EncodeToPNG () : saveFormat == SaveImagFormat.jpg ? screenShot.EncodeToJPG () : screenShot.GetRawTextureData ();
+		File.WriteAllBytes (ScreenShotName (), bytes);
+		Debug.Log ("screenshot >> " + ScreenShotName ());
 	}
 
 	void SetWH() {
@@ -142,9 +184,19 @@ public class ScreensShotsMngr : MonoBehaviour {
 
 	[ContextMenu ("Select Base Directory")]
 	public void SelectBaseDir() {
+		if (dirBase == string.Empty) {
+			dirBase = Application.dataPath + "/ScreenShots";
+		}
+		Directory.CreateDirectory (dirBase);
 	}
 
 	[ContextMenu ("Select Out Directory")]
 	public void SelectOutDir() {
+		if (dirOut == string.Empty) {
+			SelectBaseDir ();
+			dirOut = dirBase;
+		}
+		Directory.CreateDirectory (dirOut);
+		autoDir = false;
 	}
 }

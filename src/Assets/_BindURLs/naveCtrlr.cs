@@ -453,7 +453,7 @@ public partial class naveCtrlr : MonoBehaviour
         else if (cfgActual.gst.nDias > 50)
             FirebaseAnalytics.SetUserProperty("days", "DYS50");
         else if (cfgActual.gst.nDias > 10)
-            FirebaseAnalytics.SetUserProperty(string.Empty, "DYS10");
+            FirebaseAnalytics.SetUserProperty("days", "DYS10");
         else if (cfgActual.gst.nDias > 3)
             FirebaseAnalytics.SetUserProperty("days", "DYS3");
 
@@ -480,7 +480,7 @@ public partial class naveCtrlr : MonoBehaviour
         if (gs.tPtos > 300000)
             FirebaseAnalytics.SetUserProperty("points", "PTS300");
         else if (gs.tPtos > 100000)
-            FirebaseAnalytics.SetUserProperty(string.Empty, "PTS100");
+            FirebaseAnalytics.SetUserProperty("points", "PTS100");
         else if (gs.tPtos > 50000)
             FirebaseAnalytics.SetUserProperty("points", "PTS50");
         else if (gs.tPtos > 20000)

@@ -468,6 +468,16 @@ public partial class naveCtrlr : MonoBehaviour
 		}	//if new orientation required
 	}	//f:update orientacion
 
+	// cambio de tamaño del canvas y navegacion dpad del cpit (cuando ningun pop-up la tiene)
+	void Update()
+	{
+		if (!listo)
+			return;
+		UpdateOrientacion ();
+		if (dpaNavApp && dpaNavAppCtrlr == 0)
+			dpaNavCpit ();
+	}
+
 	public void EditorOrientation()
 	{
 		if (mccAnimOn) {	//if ending mcc animation on wait for it to end

@@ -59,8 +59,8 @@ public enum PanelAnim
 public enum TipoPista
 {
 	Y, Xor, Or, Impl,
-	Un, No, Falsas, Desactiv, dosPistasTrue, dosPistasFalse,
-	unaP = Y, xtodos = Xor, dosPistas = Or, compuesta = Impl, And = Y
+	Falsas, Desactiv,
+	unaP = Y, xtodos = Xor, dosPistas = Or, compuesta = Impl, And = Y, dosPistasTrue = Y, dosPistasFalse = Or, Un = Xor, No = Or
 }
 
 public enum TipoVarColor { sprite, color, both }

@@ -180,6 +180,7 @@ public class AnimAudioRec : MonoBehaviour
 
     public void LoadSpectrumFromDisk(string fromFile = "")
     {
+        AnimCtrlr.LeeSpectrum(fromFile == "" ? Application.dataPath + "/" + nameOnDisk + ".txt" : fromFile, ref rtimes, ref rspectrum);
     }
 
 }

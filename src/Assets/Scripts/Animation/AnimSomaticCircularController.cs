@@ -128,6 +128,30 @@ public class AnimCtrlr : MonoBehaviour {
 
 	public void LoadSpectrumFromDisk(string fromFile = "")
 	{
+		LeeSpectrum(fromFile == "" ? Application.dataPath + "/" + nameOnDisk + ".txt" : fromFile, ref rtimes, ref rspectrum);
+	}
+
+	// el espectro en disco: una línea por muestra, "tiempo valor"
+	public static void LeeSpectrum(string fname, ref float[] times, ref float[] values)
+	{
+		if (!System.IO.File.Exists(fname))
+		{
+			Debug.Log("LoadSpectrumFromDisk >> File not found: " + fname);
+			return;
+		}
+		List<float> t = new List<float>();
+		List<float> v = new List<float>();
+		foreach (string linea in System.IO.File.ReadAllLines(fname))
+		{
+			string[] s = linea.Split(new char[] { ' ', '\t', ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+			if (s.Length < 2)
+				continue;
+			t.Add(float.Parse(s[0], System.Globalization.CultureInfo.InvariantCulture));
+			v.Add(float.Parse(s[1], System.Globalization.CultureInfo.InvariantCulture));
+		}
+		times = t.ToArray();
+		values = v.ToArray();
+		Debug.Log("LoadSpectrumFromDisk >> " + values.Length + " valores de: " + fname);
 	}
 
 	[ContextMenu("Test Anim Rec")]

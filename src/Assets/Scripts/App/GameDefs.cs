@@ -1856,8 +1856,26 @@ public class GameDefs : MonoBehaviour {
 		LoadCircuitsFromDisk();
 	}
 	public void StoreCircuitsToDisk(string toFile = "") {
+		string fname = toFile == string.Empty ? Application.dataPath + "/kcircuits.json" : toFile;
+		int n = kcircuits != null ? kcircuits.Length : 0;
+		string[] lineas = new string[n];
+		for (int i = 0; i < n; i++)
+			lineas[i] = JsonUtility.ToJson(kcircuits[i]);
+		System.IO.File.WriteAllLines(fname, lineas);
+		Debug.Log("StoreCircuitsToDisk >> " + n + " circuits en: " + fname);
 	}
 
 	public void LoadCircuitsFromDisk(string fromFile = "") {
+		string fname = fromFile == string.Empty ? Application.dataPath + "/kcircuits.json" : fromFile;
+		if (!System.IO.File.Exists(fname)) {
+			Debug.Log("LoadCircuitsFromDisk >> File not found: " + fname);
+			return;
+		}
+		List<Circuit> ctos = new List<Circuit>();
+		foreach (string linea in System.IO.File.ReadAllLines(fname))
+			if (linea.Trim() != string.Empty)
+				ctos.Add(JsonUtility.FromJson<Circuit>(linea));
+		kcircuits = ctos.ToArray();
+		Debug.Log("LoadCircuitsFromDisk >> " + kcircuits.Length + " circuits de: " + fname);
 	}
 }

@@ -703,7 +703,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
             imCluesText3.color = butCluesTextColorNor;            
         }
     }
-    private void PreparePistaBase()
+    public void PreparePistaBase()
     {
         if (showTextOrden){
             (showCluesText?(anotationsOn?pistaContentTextOrdenAnot:pistaContentTextOrdenAlt):pistaContentTextOrden).enabled = showTextOrden;

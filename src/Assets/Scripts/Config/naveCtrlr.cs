@@ -345,10 +345,12 @@ public partial class naveCtrlr : MonoBehaviour
 
 	//---------------------
 
+	public string srvUrlReset = "https://www.game-server.example/";
+
 	public void ResetCfgSrvr()
 	{
 		simulaQry = false;
-		srvUrl = "https://www.game-server.example/";
+		srvUrl = srvUrlReset;
 		timeout = 4.0f;
 		waitTimeout = false;
 	}
@@ -547,6 +549,7 @@ public partial class naveCtrlr : MonoBehaviour
     [ContextMenu ("WriteFile Collect Langs")]
     void WriteFileGruposSelectors()
     {
+		DiscoLangs.Escribe (name + "/collectLangList", collectLangList);
     }
 
     [ContextMenu("Reset All Langs")]
@@ -573,6 +576,7 @@ public partial class naveCtrlr : MonoBehaviour
 	[ContextMenu("Load Lang Corregido")]
 	public void LoadCorrectLangs()
 	{
+		collectLangCorrect = DiscoLangs.LeeLista (name + "/collectLangCorrect", collectLangCorrect);
 	}
 	[ContextMenu("Pasa array Lang Corregido a array  CollectLang")]
 	public void UpdateCollectConCorrect()

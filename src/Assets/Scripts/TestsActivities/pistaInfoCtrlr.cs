@@ -133,9 +133,15 @@ public class pistaInfoCtrlr : MonoBehaviour {
     }
 
 
-    public void RecalcVarsPos() {}
+    public void RecalcVarsPos() {
+        marginListaPistas = pgPistasCtrlr.marginListaPistasNor;
+        marginPanelPistaTop = pgPistasCtrlr.marginPanelPistaTopNor;
+        marginPanelPistaBot = pgPistasCtrlr.marginPanelPistaBotNor;
+    }
 
-    void PreparePistaBase() {}
+    void PreparePistaBase() {
+        pgPistasCtrlr.PreparePistaBase();
+    }
 
     void CleanPistas() {
 

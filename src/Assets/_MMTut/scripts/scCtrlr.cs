@@ -895,6 +895,7 @@ public class scCtrlr : MonoBehaviour
     [ContextMenu("WriteFile Collect Lang List")]
     void WriteFileGruposSelectors()
     {
+        DiscoLangs.Escribe(name + "/collectLangList", collectLangList);
     }
 
 
@@ -929,6 +930,7 @@ public class scCtrlr : MonoBehaviour
     [ContextMenu("Load Lang Corregido")]
     public void LoadCorrectLangs()
     {
+        collectLangCorrect = DiscoLangs.LeeLista(name + "/collectLangCorrect", collectLangCorrect);
     }
     
     //===========================================
@@ -1001,6 +1003,11 @@ public class scCtrlr : MonoBehaviour
     [ContextMenu("Load Languages")]
     public void LoadLangs()
     {
+        int numLangs = arrLangs != null ? arrLangs.Length : 0;
+        for (int i = 0; i < numLangs; i++)
+        {
+            LoadLangFromDisk(i);
+        }
     }
 
 
@@ -1009,6 +1016,7 @@ public class scCtrlr : MonoBehaviour
     
     private void LoadLangFromDisk(int qDicc, string filename = "")
     {
+        DiscoLangs.LeeDicc(arrLangs, qDicc, filename == "" ? name + "/" + player.langs0[qDicc] : filename);
     }
 
 

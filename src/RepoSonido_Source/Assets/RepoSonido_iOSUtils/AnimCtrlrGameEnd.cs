@@ -627,7 +627,7 @@ public class AnimCtrlrGameEnd : MonoBehaviour {
 		LoadSpectrumFromDisk();
 	}
 	public void LoadSpectrumFromDisk(string fromFile = ""){
-
+		AnimCtrlr.LeeSpectrum(fromFile == "" ? Application.dataPath + "/" + nameOnDisk + ".txt" : fromFile, ref rtimes, ref rspectrum);
 	}
 	#endregion Disk Save Load
 

@@ -27,15 +27,31 @@ public partial class PanelAnswerCtrlr : Ireciver {
 
 
 	public void UpdtVrGoldensButton(){
+		int gldAvail = GetGoldenAvailables();
+		btUseGolden.enabled = gldAvail > 0;
+		txBtUseGolden.enabled = gldAvail > 0;
+		txBtNoGolden.enabled = gldAvail <= 0;
+		txNumGolden.text = gldAvail.ToString();
+		goPanelVrFondoNoGoldens.SetActive(gldAvail <= 0);
 	}
 
 
 	public void WatchVideoReward(){
-
+		if (Advertisement.IsReady("rewardedVideo")) {
+			player.PauseAudio(true);
+			player.GstUpdt_Incr("nVRShown", null);
+			ShowOptions options = new ShowOptions { resultCallback = VideoRewardCallback };
+			Advertisement.Show("rewardedVideo", options);
+		}
 	}
 
 	public void CancelVideoReward(){
-
+		if (coShowVideoVr != null) {
+			StopCoroutine(coShowVideoVr);
+			coShowVideoVr = null;
+		}
+		CloseVideoReward();
+		panelGameCtrlr.ExternalSelectBut(sSelectablePpal);
 	}
 
 	public void btGotoAdvPagFromReward(int qPag){
@@ -44,6 +60,14 @@ public partial class PanelAnswerCtrlr : Ireciver {
 	}
 
 	public void UseGoldenReward(){
+		if (player.GetGolden() < 0) {
+			player.PlayAudioHud(player.queNo);
+			return;
+		}
+		player.GstUpdt_Incr("nComodGolden", null);
+		if (dimeoksActual > 0) dimeoksActual--;
+		ChkEstadoComodines();
+		CloseVideoReward();
 	}
 
 	public void GetPromo1Golden(){
@@ -69,7 +93,20 @@ public partial class PanelAnswerCtrlr : Ireciver {
 
 	}
 	public void VideoRewardCallback(ShowResult result){
-		
+		if (result == ShowResult.Finished) {
+			player.GstUpdt_Incr("nVROk", null);
+			player.sessionVRs++;
+			player.lastTimeVR = Time.realtimeSinceStartup;
+			GetPromo1GoldenVr();
+			UpdtVrGoldensButton();
+		} else if (result == ShowResult.Skipped) {
+			player.GstUpdt_Incr("nVRCancel", null);
+			CloseVideoReward();
+		} else if (result == ShowResult.Failed) {
+			player.GstUpdt_Incr("nVRErr", null);
+			IsFailAdvRecived();
+		}
+		player.PauseAudio(false);
 	}
 
 

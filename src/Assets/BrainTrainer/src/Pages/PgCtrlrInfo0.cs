@@ -114,7 +114,7 @@ public class PgCtrlrInfo0 : MonoBehaviour
     }
 
     public void OnReady() {
-
+        RecalcScreenPos();
     }
     #endregion
 }

@@ -169,7 +169,7 @@ public class Panel_Invite : Ilang, IDpSource
     [ContextMenu("Send Invite")]
     public void SendInvite()
     {
-        inviteContrlr.SendInvite(groupSelected);
+        inviteContrlr.SendInvite(isSelectGame ? string.Empty : groupSelected);
         Activar(false);
     }
 

@@ -253,6 +253,11 @@ public class InvitesCtrlr : MonoBehaviour
         HandleInviteGroup(qurl);
     }
 
+    void Start()
+    {
+        PrepReceiveInvites();
+    }
+
     public void PrepReceiveInvites()
     {
         FirebaseInvites.InviteReceived -= OnInviteReceived;

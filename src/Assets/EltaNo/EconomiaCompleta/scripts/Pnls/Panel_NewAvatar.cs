@@ -978,6 +978,10 @@ public class Panel_NewAvatar : Ilang, IDpSource
 
     void Chk()
     {
+        if (prepToSave)
+        {
+            StopPrepToSave();
+        }
     }
 
     void SetCntnrSize()

@@ -2087,6 +2087,8 @@ public class SolverEye : MonoBehaviour
 			int iNum = lsSymbs[n].isims.Length;
 			for (int m=0;m<iNum;m++)
 			{
+				if (lsSymbs[n].isims[m].idVar!=qvar)
+					continue;
 				if (ip==-1) //cualquier elemento en alguna de sus posiciones con este idValorSec
 				{
 					if (lsSymbs[n].isims[m].idValorSec==iss)
