@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// The player's typed input: tap, type, select, toggle, key, wait, show, quit (one command a line)
+	// The player's typed input: tap, type, select, toggle, slide, key, wait, show, quit (one command a line)
 	public class Commands
 	{
 		readonly TextWriter outp;
@@ -34,6 +34,7 @@ namespace GameHost
 					case "type": Field<InputField>(target).text = arg ?? ""; break;
 					case "select": Field<Dropdown>(target).value = int.Parse(arg); break;
 					case "toggle": Field<Toggle>(target).isOn = arg == "on"; break;
+					case "slide": Field<Slider>(target).value = Num(arg); break;
 					case "key": Keys.Press((KeyCode)Enum.Parse(typeof(KeyCode), target)); break;
 					case "wait": Loop.Run(Num(target)); return !Loop.quit;
 					case "show": Show(target); return true;

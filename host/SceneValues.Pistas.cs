@@ -33,9 +33,19 @@ namespace GameHost
 			g2.pistasBase = frames.Select((n, i) => BasePista("PgCtrlrGame2.pistasBase" + i, n, false)).ToArray();
 			g2.pistasBaseAlt = frames.Select((n, i) => BasePista("PgCtrlrGame2.pistasBaseAlt" + i, n, false)).ToArray();
 			g2.pistasBaseAnot = frames.Select((n, i) => BasePista("PgCtrlrGame2.pistasBaseAnot" + i, n, true)).ToArray();
-			g2.pistasBaseResumen = frames.Select((n, i) => BasePista("PgCtrlrGame2.pistasBaseResumen" + i, n, false)).ToArray();
-			foreach (RectTransform rt in g2.pistasBaseResumen)
-				rt.gameObject.AddComponent<SymbCtrlr>();
+			g2.pistasBaseResumen = frames.Select((n, i) => BasePista("PgCtrlrGame2.pistasBaseResumen" + i, n, false, true)).ToArray();
+			foreach (RectTransform[] bases in new[] { g2.pistasBase, g2.pistasBaseAlt, g2.pistasBaseAnot, g2.pistasBaseResumen })
+				for (int i = 0; i < bases.Length; i++)
+					bases[i].sizeDelta = g2.pistasBaseSizes[i];
+			// the zoom sliders of the clues (both layouts)
+			foreach (Slider sl in new[] { g2.sliderZoom, g2.s1sliderZoom })
+			{
+				sl.maxValue = g2.zoomMaxPActual;
+				sl.minValue = g2.zoomMinPActual;
+				sl.value = g2.zoomStartPActual;
+			}
+			g2.sliderZoom.onValueChanged.AddListener(g2.SetZoomPistas);
+			g2.s1sliderZoom.onValueChanged.AddListener(g2.SetZoomPistasS1);
 			g2.op.sizeDelta = new Vector2(20, 40);
 			g2.op.gameObject.AddComponent<Image>();
 			g2.fondoListaItemSymbs.gameObject.AddComponent<Image>();
@@ -45,12 +55,18 @@ namespace GameHost
 				for (int i = 0; i < dp.options.Count; i++)
 					dp.options[i].image = Icono(dp.name + i);
 
+			// the image dragged from a true symbol to the answers: four frames, each with its symbol
+			g2.imDragMarcos = Enumerable.Range(0, 4).Select(i => ConHijo<Image>("PgCtrlrGame2.imDragMarcos" + i, g2.rtDragTrues, 1)).ToArray();
+			g2.imDragSymbs = g2.imDragMarcos.Select(m => m.transform.GetChild(0).GetComponent<Image>()).ToArray();
+			g2.rtDragTruesPc.SetParent(g2.rtDragTrues, false);
+
 			// pop-ups (distinct objects in the game panel, hidden until opened): too many clues (two layouts) and wildcard
 			PnlCtrltGame pg = Scene.Get<PnlCtrltGame>();
 			g2.popupMaxPistas = PopUp("PgCtrlrGame2.popupMaxPistas", pg.transform, pg.txWClue);
 			g2.popupMaxPistasS1 = PopUp("PgCtrlrGame2.popupMaxPistasS1", pg.transform, pg.txWClueS1);
 			PanelAnswerCtrlr pa = Scene.Get<PanelAnswerCtrlr>();
 			pa.popupMaxPistas = PopUp("PanelAnswerCtrlr.popupMaxPistas", pg.transform, pg.txWoks);
+			pa.answSelectOk.gameObject.AddComponent<Image>();
 			pa.cAnswOk = new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red, Color.gray };	// by GetAnswerEsOk: ok .. wrong, empty
 
 			// the solver's messages (texts held by the scene) and the solver's explanations (made by its "Prepare Solver Dicc")
@@ -128,26 +144,38 @@ namespace GameHost
 			if (conTexto)
 				Scene.NewComponent<Text>(name + ".text", Scene.NewObject("pistaContentText", rt).transform);
 			BtHelpPista bh = rt.gameObject.AddComponent<BtHelpPista>();
-			bh.player = naveCtrlr.instance ?? Scene.Get<naveCtrlr>();
+			bh.player = Scene.Get<naveCtrlr>();
 			bh.pistahelpCtrlr = Scene.Get<PistasHelp>();
 			bh.gamectrlr = Scene.Get<PnlCtrltGame>();
 			return rt;
 		}
 
-		// a prop base: [annotation toggle], n frames (an image with its symbol image as child 0)
-		static RectTransform BasePista(string name, int n, bool anot)
+		// a prop base: [annotation toggle], n frames (an image with its symbol image as child 0, outlined or shadowed);
+		// in the clues with annotations it is an AnotPropCtrlr, in the summary a SymbCtrlr
+		static RectTransform BasePista(string name, int n, bool anot, bool resumen = false)
 		{
 			RectTransform rt = Scene.NewObject(name, null).GetComponent<RectTransform>();
+			Toggle tg = anot ? Scene.NewComponent<Toggle>(name + ".anotation", rt) : null;
+			Image[] marcos = Enumerable.Range(0, n).Select(i => ConHijo<Image>(name + ".frame" + i, rt, 1)).ToArray();
+			Outline[] outlines = marcos.Select(m => m.gameObject.AddComponent<Outline>()).ToArray();
 			if (anot)
 			{
 				AnotPropCtrlr ap = rt.gameObject.AddComponent<AnotPropCtrlr>();
 				ap.gameCtrlr = Scene.Get<PgCtrlrGame2>();
 				ap.answerCtrlr = Scene.Get<PanelAnswerCtrlr>();
-				ap.propTogle = Scene.NewComponent<Toggle>(name + ".anotation", rt);
-				ap.propTogleImage = ap.propTogle.gameObject.AddComponent<Image>();
+				ap.propTogle = tg;
+				ap.propTogleImage = tg.gameObject.AddComponent<Image>();
+				ap.outlineMarcos = outlines;
+				ap.shadowMarcos = marcos.Select(m => m.gameObject.AddComponent<Shadow>()).ToArray();
 			}
-			for (int i = 0; i < n; i++)
-				ConHijo<Image>(name + ".frame" + i, rt, 1);
+			if (resumen)
+			{
+				SymbCtrlr sc = rt.gameObject.AddComponent<SymbCtrlr>();
+				sc.gameCtrlr = Scene.Get<PgCtrlrGame2>();
+				sc.answerCtrlr = Scene.Get<PanelAnswerCtrlr>();
+				sc.imBrdr = rt.gameObject.AddComponent<Image>();
+				sc.outlineMarcos = outlines;
+			}
 			return rt;
 		}
 	}

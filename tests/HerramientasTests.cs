@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using GameHost;
 using UnityEngine;
 using Xunit;
@@ -95,8 +96,14 @@ public class HerramientasTests
 		Tap("PgCtrlrGame2.SolveBySlvs");
 		Juego.Do("wait 10");
 		Assert.True(g2.solvereye.ChkUserAnswersAllOk());
+		Tap("naveCtrlr.GoGamePanel true");
+		Tap("PgCtrlrGame2.SolveGame");
+		Juego.Do("wait 30");
+		Assert.Contains("panel 5 end", Juego.Do("show"));
 		Tap("PanelAnswerCtrlr.EditorSetGameAnswForProf");
 		Tap("PgCtrlrInfo1.NewGame");
+		Tap("L2Ctrlr.TestPistas");
+		Assert.InRange(Scene.Get<L2Ctrlr>().contentRect.childCount, 1, 4);
 	}
 
 	[Fact]
@@ -167,7 +174,7 @@ public class HerramientasTests
 	[Fact]
 	public void HerramientasDePosicionesYPaneles()
 	{
-		naveCtrlr nc = Juego.Start();
+		Juego.Start();
 		posEPW pe = Scene.Get<posEPW>();
 		pe.rt.anchoredPosition = new Vector2(10, 20);
 		Tap("posEPW.SetEditorScreenPos1");
@@ -178,8 +185,8 @@ public class HerramientasTests
 		Assert.Equal(Vector2.zero, pe.rt.anchoredPosition);
 		Tap("cpitCtrlr.InicPanel");
 		Tap("TimmerCounter.EdStartClck");
-		Juego.Do("wait 1");
-		Tap("TimmerCounter.StopClckInmed");
+		Juego.Do("wait 3");
+		Assert.InRange(((TimmerCounter)Scene.comps["TimmerCounter"]).valor, 2f, 4f);
 	}
 
 	[Fact]
@@ -207,7 +214,7 @@ public class HerramientasTests
 	}
 
 	[Fact]
-	public void SimuladoresDeInvitacionYCompra()
+	public async Task SimuladoresDeInvitacionYCompra()
 	{
 		naveCtrlr nc = Juego.Start();
 		InvitesCtrlr ic = Scene.Get<InvitesCtrlr>();
@@ -215,8 +222,8 @@ public class HerramientasTests
 		Juego.Do("wait 1");
 		Assert.Equal(0, nc.cfgActual.friends?.Length ?? 0);
 		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-			http.PostAsync(Juego.url + "CreateFriendsGroup.php", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> {
-				{ "tGrupo", ic.fr2 }, { "tCto", "0" }, { "tGrad", "1" }, { "tComod", "1" } })).Wait();
+			await http.PostAsync(Juego.url + "CreateFriendsGroup.php", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> {
+				{ "tGrupo", ic.fr2 }, { "tCto", "0" }, { "tGrad", "1" }, { "tComod", "1" } }));
 		Tap("InvitesCtrlr.SimulaReceiveInvites2");
 		Juego.Do("wait 1");
 		Assert.Equal("los lógicos", nc.cfgActual.friends.Single().gName);
@@ -239,5 +246,7 @@ public class HerramientasTests
 		Juego.Do("wait 5");
 		Assert.NotEqual(33f, nc.cfgActual.sensibScrolls);
 		Assert.NotEqual(uid, nc.cfgActual.uid);
+		Assert.Contains("panel 1 start", Juego.Do("show"));
+		Assert.Equal(nc.cfgActual.uid, Juego.Start(false).cfgActual.uid);
 	}
 }

@@ -35,6 +35,7 @@ public static class Juego
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", StartServer());
 		if (fresh || Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+		UnityEngine.Random.InitState(35);	// the same generated games on every run
 		Scene.Start();
 		Assert.True(Scene.RunUntilReady(), "the game did not reach its first panel");
 		return naveCtrlr.instance;

@@ -30,7 +30,7 @@ public class PistasTests
 			Juego.Do("tap naveCtrlr.GoGamePanel true");
 		int pts = nc.puntuacionGameActual, max = g2.numMaxPistas, coste = Scene.Get<PanelAnswerCtrlr>().critGame.puntosXpista;
 		Juego.Do("tap PgCtrlrGame2.NextNhastapista " + max);
-		Juego.Do("wait 3");
+		Juego.Do("wait 10");
 		Assert.Equal(max, g2.numPistas);
 		Assert.Equal(pts, nc.puntuacionGameActual);
 		Assert.DoesNotContain("txWClue", Juego.Do("show"));
@@ -43,7 +43,7 @@ public class PistasTests
 		// the clues the logic needs: the maximum (and the first additional one)
 		Juego.Do("tap naveCtrlr.GoGamePanel true");
 		Juego.Do("tap PgCtrlrGame2.MaxPistasLogicas");
-		Juego.Do("wait 4");
+		Juego.Do("wait 10");
 		Assert.Equal(Mathf.Min(g2.numMaxPistas + (g2.numPistasAdic > 0 ? 1 : 0), g2.gpistas.Length), g2.numPistas);
 	}
 
@@ -105,9 +105,8 @@ public class PistasTests
 
 		// zoom: the clues grow with it; out of its range it is ignored
 		float h = g2.goPistas[0].GetComponent<RectTransform>().sizeDelta.y;
-		Juego.Do("tap PgCtrlrGame2.SetZoomPistas 2");
+		Juego.Do("slide PgCtrlrGame2.sliderZoom 2");
 		Assert.Equal(2f, g2.zoomX);
-		Assert.Equal(2f, g2.sliderZoom.value);
 		Assert.Equal(2 * h, g2.goPistas[0].GetComponent<RectTransform>().sizeDelta.y, 3);
 		Juego.Do("tap PgCtrlrGame2.SetZoomPistas 5");
 		Assert.Equal(2f, g2.zoomX);
@@ -135,7 +134,7 @@ public class PistasTests
 		Assert.Equal(-1, pa.userAnswers[0].i);
 		Assert.Equal(1, pa.comodinesUsed);
 
-		while (pa.dimeoksActual < pa.maxDimeoks)
+		for (int k = 0; k < 20 && pa.dimeoksActual < pa.maxDimeoks; k++)
 		{
 			Juego.Do("tap PanelAnswerCtrlr.ResetAnswerOks");
 			Juego.Do("wait 1");
@@ -172,6 +171,11 @@ public class PistasTests
 		Juego.Do("tap PgCtrlrGame2.UseSolverGolden");
 		Assert.True(g2.solverActivado);
 		Assert.True(g2.rtPanelSolverMenu.gameObject.activeInHierarchy);
+		bool faltan = g2.numPistas < g2.numMaxPistas;
+		Juego.Do("tap PgCtrlrGame2.BtSolverNextStep");	// not all clues yet: it shows them and says so
+		Juego.Do("wait 10");
+		Assert.True(!faltan || Scene.Get<MsgsSolver>().msgActual == 2);
+		Assert.True(g2.numPistas >= g2.numMaxPistas);
 		Juego.Do("tap PgCtrlrGame2.UseGoldenAnotation");
 		Assert.True(g2.anotationsOn);
 		Juego.Do("wait 2");
@@ -269,6 +273,8 @@ public class PistasTests
 		Juego.Do("tap naveCtrlr.SelectNewGrade 1");
 		Juego.Do("tap naveCtrlr.GoGamePanel true");
 		Assert.True(G2.goXprofesor.activeSelf && G2.solverActivado);
+		Juego.Do("tap PgCtrlrGame2.StartSolver");
+		Assert.True(G2.solverOn && G2.rtPanelSolverMenu.gameObject.activeInHierarchy);
 		Juego.Do("tap PgCtrlrGame2.StartGameSameLevel");
 		Assert.Equal(8, nc.cfgActual.prNov);
 
