@@ -39,6 +39,7 @@ public class JuegosTests
 		string juego = Juego.Do("tap naveCtrlr.GoGamePanel true") + Juego.Do("show");
 		Assert.Contains("panel 2 game", juego);
 		Assert.Contains("orden: 1", juego);
+		Assert.True(Scene.Get<PanelInfoOps>().EstaActivo());	// first game: the "howstart" help stays open
 		Assert.True(Pg1.slvs[0].gameObject.activeSelf && Pg1.slvs[0].imagenes[0].gameObject.activeSelf);
 		int malo = Libres()[0];
 		Responde(malo);

@@ -45,6 +45,11 @@ public class PistasTests
 		Juego.Do("tap PgCtrlrGame2.MaxPistasLogicas");
 		Juego.Do("wait 10");
 		Assert.Equal(Mathf.Min(g2.numMaxPistas + (g2.numPistasAdic > 0 ? 1 : 0), g2.gpistas.Length), g2.numPistas);
+		// on to a game without annotations: the panel switch ends (no clue panel left from the other game)
+		Juego.Do("tap naveCtrlr.SelectNewGrade 1");
+		Juego.Do("tap naveCtrlr.GoGamePanel true");
+		Juego.Do("wait 1");
+		Assert.False(g2.anotationsOn || nc.cpc.telonPaneles.gameObject.activeSelf);
 	}
 
 	[Fact]

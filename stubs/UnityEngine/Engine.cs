@@ -209,6 +209,7 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
+			Flush();
 			Networking.UnityWebRequest.Settle();
 			frame++;
 			Time.Advance(Loop.step);
@@ -221,6 +222,12 @@ namespace UnityEngine
 			Each(snap, "LateUpdate", false);
 			Each(snap, "OnGUI", false);
 			Resume(true);
+			Flush();
+		}
+
+		// pending Destroy calls; also at the start of a frame for those made by the host's commands between frames
+		static void Flush()
+		{
 			Object[] dead = toDestroy.ToArray();
 			toDestroy.Clear();
 			foreach (Object o in dead) Destroy(o, true);

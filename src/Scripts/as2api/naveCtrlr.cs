@@ -325,7 +325,7 @@ public partial class naveCtrlr : MonoBehaviour
 
 	public void ShowCpitCentral()
 	{
-		StartCoroutine (WaitShowCpitCentral ());
+		StartCoroutine (MoveVerticalRT (cpitCentralRT, CpitCentralMax ()));
 	}
 
 	void ShowCpitCentralInmed()
@@ -556,11 +556,11 @@ public partial class naveCtrlr : MonoBehaviour
 	// al panel de juego; nuevoGame: crea el game del circuito/grado/circulo/nivel/game seleccionado
 	public void GoGamePanel(bool nuevoGame)
 	{
+		UpadteActivePanels (2);	//game
 		if (nuevoGame || startnewgame) {
 			startnewgame = false;
 			gamedefsCtrlr.StartGameFromCtoIx (circuitSelecc, gradoSelecc, circuloSelecc, levelSelecc, gameSelecc, newgameNumVars);
 		}
-		UpadteActivePanels (2);	//game
 	}
 
 	public void ActiveAdvPag(int qPag)
