@@ -63,7 +63,7 @@ namespace GameHost
 			MonoBehaviour c = Comp(target.Substring(0, p));
 			string mname = target.Substring(p + 1);
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-				.Where(x => x.Name == mname && x.GetParameters().Length <= 1
+				.Where(x => x.Name == mname && !x.IsSpecialName && x.GetParameters().Length <= 1
 					&& (x.IsPublic || x.GetCustomAttributes(typeof(ContextMenuAttribute), true).Length > 0))
 				.OrderBy(x => (x.GetParameters().Length == 1) == (arg != null) ? 0 : 1).FirstOrDefault();
 			if (m == null)

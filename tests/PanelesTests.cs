@@ -136,6 +136,7 @@ public class PanelesTests
 	{
 		naveCtrlr nc = Juego.Start();
 		panelPause pause = nc.cpc.panelESC;
+		Assert.Contains("no method naveCtrlr.set_EsPro", Juego.Do("tap naveCtrlr.set_EsPro true"));	// a button calls no accessor
 		Juego.Do("tap naveCtrlr.UpadteActivePanels 5");	// a panel without the app menu: escape pauses
 		Juego.Do("key RightArrow");
 		Juego.Do("key Escape");
