@@ -166,20 +166,27 @@ public class UsuariosTests
 		Assert.True(s.IndexOf("Lista_Scores.rowTemplate.txFriends: amigos") < s.IndexOf("Lista_Scores.rowTemplate.txFriends: world"));
 
 		Juego.Do("tap Panel_ListCfg.SetPanel 2");
+		Juego.Do("select Panel_ListCfg.dpUser 1");
+		Juego.Do("tap Panel_ListCfg.dpUserClick 1");
 		Juego.Do("tap Panel_ListCfg.btDelete x");
-		Assert.Contains("Panel_ListCfg.txDeletion: bea", Juego.Do("show"));
+		Assert.Contains("Panel_ListCfg.txDeletion: ana", Juego.Do("show"));
 		Juego.Do("tap Panel_ListCfg.btDeleteConfirm");
-		Assert.Equal(new[] { "ana" }, nc.cfgActual.users.Select(u => u.uName));
-		Assert.DoesNotContain(nc.cfgActual.wfctos, w => w.uName == "bea");
+		Assert.Equal(new[] { "bea" }, nc.cfgActual.users.Select(u => u.uName));
+		Assert.DoesNotContain(nc.cfgActual.wfctos, w => w.uName == "ana");
 		Juego.Do("wait 1");
 		Assert.False(Scene.Get<Panel_ListCfg>().btDeleteUsr.interactable);
 
+		nc.CreateFriends(new GroupDef("otros", 0, -1, 1));
 		Juego.Do("tap Panel_ListCfg.SetPanel 1");
+		Juego.Do("select Panel_ListCfg.dpFriends 1");
+		Juego.Do("tap Panel_ListCfg.dpFriendsClick 1");
 		Juego.Do("tap Panel_ListCfg.btDelete x");
 		Juego.Do("tap Panel_ListCfg.btDeleteConfirm");
-		Assert.Empty(nc.cfgActual.friends);
-		Assert.DoesNotContain(nc.dGameCircuits.options, o => o.text == "amigos");
-		Assert.Equal(new[] { "ana" }, Juego.Start(false).cfgActual.users.Select(u => u.uName));
+		Assert.Equal("amigos", nc.cfgActual.friends.Single().gName);
+		Assert.DoesNotContain(nc.dGameCircuits.options, o => o.text == "otros");
+		nc = Juego.Start(false);
+		Assert.Equal(new[] { "bea" }, nc.cfgActual.users.Select(u => u.uName));
+		Assert.Equal("amigos", nc.cfgActual.friends.Single().gName);
 	}
 
 	[Fact]

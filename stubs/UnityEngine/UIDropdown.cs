@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Dropdown: options and value; Show clones the template as "Dropdown List" with one Toggle per option.
+// Stand-in for UnityEngine.UI.Dropdown: options and value (kept through ClearOptions, as in Unity 2017); Show clones the template as "Dropdown List" with one Toggle per option.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -51,7 +51,6 @@ namespace UnityEngine.UI
 		public void ClearOptions()
 		{
 			m_Options.Clear();
-			m_Value = 0;
 			RefreshShownValue();
 		}
 
