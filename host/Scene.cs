@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Firebase.Invites;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -37,9 +38,20 @@ namespace GameHost
 			{
 				Loop.Frame();
 				if (naveCtrlr.instance != null && (bool)listo.GetValue(naveCtrlr.instance))
+				{
+					OpenInvite();
 					return true;
+				}
 			}
 			return false;
+		}
+
+		// an app opened from an invite's link (the setting GAME_INVITE): the platform hands the link to the game, which listens by now
+		static void OpenInvite()
+		{
+			string link = Environment.GetEnvironmentVariable("GAME_INVITE");
+			if (!string.IsNullOrEmpty(link))
+				FirebaseInvites.Receive(string.Empty, new Uri(link));
 		}
 
 		public static T Get<T>() where T : MonoBehaviour

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Firebase.Invites;
 using GameHost;
@@ -215,13 +216,18 @@ public class UsuariosTests
 		Grupo(1, grupo);
 		Juego.Do("tap Panel_Invite.Activar true");
 		Juego.Do("tap Panel_Invite.SelectGameOrGroup false");
-		Juego.Do("tap Panel_Invite.SendInvite");
+		TextWriter antes = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { Juego.Do("tap Panel_Invite.SendInvite"); } finally { Console.SetError(antes); }
 		Assert.Contains("InvitesCtrlr.txInviteSent: 1 invites sent successfully.", Juego.Do("show"));
 		Assert.Equal(1, nc.cfgActual.gst.nInvSend);
 
-		nc = Abre();
-		Uri link = new Uri(Scene.Get<InvitesCtrlr>().dlurl + "?Group=" + grupo);
-		FirebaseInvites.Receive("inv1", link);
+		// the friend's game opened from the sent link
+		string enlace = log.ToString().Split('\n').Single(l => l.StartsWith("FirebaseInvites invite link: ")).Substring(29).Trim();
+		Uri link = new Uri(enlace);
+		Environment.SetEnvironmentVariable("GAME_INVITE", enlace);
+		try { nc = Abre(); } finally { Environment.SetEnvironmentVariable("GAME_INVITE", null); }
 		Juego.Do("wait 1");
 		Assert.Contains("accepted, group has been added", Juego.Do("show"));
 		Assert.Contains(nc.dGameCircuits.options, o => o.text == grupo);

@@ -1,7 +1,9 @@
-// Stand-in for Firebase Invites (Firebase.Invites): a sent invite completes at once with one invitation id;
-// InviteReceived is raised only by a call to Receive (nothing here receives invites by itself).
+// Stand-in for Firebase Invites (Firebase.Invites): a sent invite completes at once with one invitation id and
+// becomes the link that opens the app on the friend's device (the deep link, its referral parameters as the query),
+// written to stderr; InviteReceived is raised by Receive (the host calls it for the link the app was opened from).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Firebase.Invites
@@ -51,6 +53,9 @@ namespace Firebase.Invites
 
         public static SendInviteTask SendInviteAsync(Invite invite)
         {
+            string query = invite.ReferralParameters == null ? "" : "?" + string.Join("&",
+                invite.ReferralParameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
+            Console.Error.WriteLine("FirebaseInvites invite link: " + invite.DeepLinkUrl.AbsoluteUri + query);
             return new SendInviteTask(() => new SendInviteResult { InvitationIds = new[] { Guid.NewGuid().ToString() } });
         }
 

@@ -149,7 +149,7 @@ public class InvitesCtrlr : MonoBehaviour
         {
             invite.ReferralParameters = new Dictionary<string, string>
            {
-                { "group", group },
+                { "Group", group },
            };
         }
 
