@@ -37,12 +37,15 @@ namespace GameHost
 
 			// pages and option lists the panels index
 			PnlCtrlAdv adv = Scene.Get<PnlCtrlAdv>();
+			Arr(adv, "LangStrings", 3);
 			Arr(adv, "LangStringsIds", 3);
 			Opciones(adv.dpWarn, 3);
+			Scene.Get<PgCtrlrAdv1>().dpWarn = adv.dpWarn;	// the comments page's warning level: the panel's dropdown (the panel translates its options)
 			Opciones(nc.dpLopAnd, 3);
 			Opciones(nc.dpLopOr, 3);
 			Opciones(nc.dpLopXor, 3);
 			Arr(Scene.Get<PagsCtrlr>(), "pags", 2);
+			Arr(Scene.Get<PnlCtrlInfo>(), "LangStrings", 7);
 			Arr(Scene.Get<PnlCtrlInfo>(), "LangStringsIds", 7);
 			Arr(Scene.Get<PnlCtrlrIndiceAyuda>(), "paneles", 1);
 			Arr(Scene.Get<PnlGameEndCtrlr>(), "txtsToAnim", 2);

@@ -276,6 +276,8 @@ public class AjustesTests
 		Juego.Do("type PgCtrlrAdv1.inpComments me gusta");
 		Juego.Do("tap PgCtrlrAdv1.InpCommentsChange x");
 		Assert.True(pg.bSend.boton.enabled);
+		Juego.Do("select PgCtrlrAdv1.dpWarn 2");
+		Assert.Equal(2, pg.dpWarn.value);	// the warning level posted
 		string log = Log(() => { Juego.Do("tap PgCtrlrAdv1.SendComments"); Juego.Do("wait 1"); });
 		Assert.Contains("comments recibidos ok", log);
 		Assert.True(pg.rtSendOk.gameObject.activeSelf);

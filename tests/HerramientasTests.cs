@@ -112,6 +112,7 @@ public class HerramientasTests
 		naveCtrlr nc = Juego.Start();
 		Tap("naveCtrlr.CollectAllLangs");
 		Tap("naveCtrlr.ResetAllLangs");
+		Tap("naveCtrlr.ListaLangChange 1");
 		Tap("naveCtrlr.WriteFileGruposSelectors");
 		string[] lineas = File.ReadAllLines(Juego.DataFile("Langs/naveCtrlr/collectLangList.txt"));
 		Assert.Equal(nc.collectLangList, lineas);
