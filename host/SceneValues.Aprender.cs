@@ -9,10 +9,21 @@ namespace GameHost
 	{
 		static partial void Aprender(naveCtrlr nc)
 		{
-			// info panel (7): its two pages, learning level 1 and level 2
+			// info panel (7): viewport > content > its two pages, learning level 1 and level 2; its own scroll panel on the scroll view
+			// holding them (set by its editor tool Inic), named for the commands
 			PnlCtrlInfo pi = Scene.Get<PnlCtrlInfo>();
-			Arr(pi, "paneles", 2);
-			pi.numChildPanels = 2;
+			RectTransform vista = (RectTransform)Scene.NewObject("PnlCtrlInfo.viewport", pi.transform).transform;
+			vista.SetSiblingIndex(0);
+			RectTransform content = (RectTransform)Scene.NewObject("PnlCtrlInfo.content", vista).transform;
+			for (int i = 0; i < 2; i++)
+				Scene.NewObject("PnlCtrlInfo.pag" + i, content);
+			ScrollPanel scp = pi.gameObject.AddComponent<ScrollPanel>();
+			scp.scroll = pi.gameObject.AddComponent<ScrollRect>();
+			scp.scroll.viewport = vista;
+			scp.scroll.content = content;
+			Scene.FillFields(scp, "PnlCtrlInfo.scrollCtrlr", pi.transform, 0);
+			Scene.comps["PnlCtrlInfo.scrollCtrlr"] = scp;
+			pi.Inic();
 
 			// level 1: the answer cells (an image with its symbol image as child 0)
 			PanelAnswersInfoCtrlr pai = Scene.Get<PanelAnswersInfoCtrlr>();

@@ -127,6 +127,7 @@ public class AprenderTests
 		Juego.Do("wait 3");
 		Assert.False(sc.canvas.gameObject.activeSelf);
 		Assert.Equal((int)MainPanel.info, nc.panelActivo);
+		Assert.Equal(1, Scene.Get<PnlCtrlInfo>().GetPagActual());	// learning level 2's page
 	}
 
 	// also issue 5: a pop-up opened and closed through the code that calls it
