@@ -75,13 +75,36 @@ namespace GameHost
 			sc.asPanelsMore = Enumerable.Range(0, 2).Select(i => Historia<Sshow>(sc, sc.portada, "scCtrlr.asPanelsMore" + i, 2)).ToArray();
 			sc.gameObject.SetActive(false);
 
-			// learn index (panel 0): tiles of the three tutorials and the two learning levels
+			// learn index (panel 0): tiles of the three tutorials and the two learning levels in their containers (portrait, landscape),
+			// buttons that open them and the d-pad's selectables
 			PgCtrlrInfo0 p0 = Scene.Get<PgCtrlrInfo0>();
 			Arr(p0, "rtTutorials", 3);
 			Arr(p0, "rtMiniApps", 2);
 			Arr(p0, "rtPanelesVideoHalf", 3);
 			Arr(p0, "rtPanelesGamesHalf", 2);
 			Arr(p0, "rtPanelesHalf", 2);
+			p0.panelHorVideo.sizeDelta = p0.panelHorGames.sizeDelta = new Vector2(600, 300);
+			PnlCtrlrIndiceAyuda pia = Scene.Get<PnlCtrlrIndiceAyuda>();
+			pia.selectablesV = Teselas(nc, sc, p0.panelVer, p0.rtTutorials, p0.panelVer, p0.rtMiniApps);
+			pia.selectablesH = Teselas(nc, sc, p0.panelHorVideo, p0.rtPanelesVideoHalf, p0.panelHorGames, p0.rtPanelesGamesHalf);
+			pia.seelctTypes = Enumerable.Repeat("but", 5).ToArray();
+		}
+
+		// the tiles (in their containers, with a height) as buttons: the tutorials open their story, the levels their learning page
+		static Selectable[] Teselas(naveCtrlr nc, scCtrlr sc, RectTransform enTuts, RectTransform[] tuts, RectTransform enNiveles, RectTransform[] niveles)
+		{
+			Selectable[] sel = new Selectable[tuts.Length + niveles.Length];
+			for (int i = 0; i < sel.Length; i++)
+			{
+				int q = i;
+				RectTransform rt = i < tuts.Length ? tuts[i] : niveles[i - tuts.Length];
+				rt.SetParent(i < tuts.Length ? enTuts : enNiveles, false);
+				rt.sizeDelta = new Vector2(0, 200);
+				Button b = rt.gameObject.AddComponent<Button>();
+				b.onClick.AddListener(() => { if (q < tuts.Length) sc.Entradilla(q + 1); else nc.ActiveInfopag(q - tuts.Length); });
+				sel[i] = b;
+			}
+			return sel;
 		}
 
 		static PagsPanel PagsPanel(Transform parent, string cod, int n)

@@ -173,7 +173,9 @@ public class AprenderTests
 		PgCtrlrInfo0 p0 = Scene.Get<PgCtrlrInfo0>();
 		Assert.True(Scene.Get<PnlCtrlrIndiceAyuda>().ready);
 		Assert.True(p0.panelHor.gameObject.activeSelf != p0.panelVer.gameObject.activeSelf);
-		Juego.Do("tap scCtrlr.Entradilla 3");
+		Assert.True(p0.rtPanelesVideoHalf[0].sizeDelta.x > 0);
+		foreach (string k in new[] { "RightArrow", "RightArrow", "RightArrow", "Return" })	// the d-pad to the third tutorial's tile
+			Juego.Do("key " + k);
 		Juego.Do("wait 3");
 		Assert.True(Scene.Get<scCtrlr>().istories[2].gameObject.activeSelf);
 		Assert.Equal(1, nc.cfgActual.gst.nS3);
