@@ -29,6 +29,7 @@ namespace GameHost
 			Button salir = Scene.NewComponent<Button>("ButtonPanel.winPanel.exit", menu.winPanel.transform);
 			salir.onClick.AddListener(() => { menu.ShowPanel(false); nc.Pause(); });
 			nc.selectablesMenu[cpc.panels.Length] = salir;
+			nc.selectablesMenuType = Enumerable.Repeat("but", nc.selectablesMenu.Length).ToArray();
 			nc.selectablesCpit = cpc.cpitButPanels;
 			nc.selectablesCpitType = Enumerable.Repeat("but", cpc.cpitButPanels.Length).ToArray();
 
@@ -64,6 +65,14 @@ namespace GameHost
 			pause.transform.SetParent(canvasPause.transform, false);
 			pause.gameObject.SetActive(false);
 			canvasPause.SetActive(false);
+			// its buttons (also its d-pad selectables): resume, audio, menu, quit
+			Button[] bsPause = new[] { "ButtonResume", "ButtonAudioOnOff", "ButtonMenu", "ButtonQuit" }.Select(n => Scene.NewComponent<Button>(n, pause.winRect)).ToArray();
+			bsPause[0].onClick.AddListener(pause.DesPause);
+			bsPause[1].onClick.AddListener(pause.SwitchAudioOnOff);
+			bsPause[2].onClick.AddListener(pause.Reload);
+			bsPause[3].onClick.AddListener(pause.Quit);
+			nc.selectablesExit = bsPause;
+			nc.selectablesExitType = Enumerable.Repeat("but", bsPause.Length).ToArray();
 			Scene.Get<PauseManager>().enabled = false;
 			PnlGameEndCtrlr fin = Scene.Get<PnlGameEndCtrlr>();
 			fin.selectables = new Selectable[] { Scene.NewComponent<Button>("PnlGameEndCtrlr.butNext", fin.transform) };

@@ -150,6 +150,20 @@ public class PanelesTests
 		Assert.False(pause.gameObject.activeInHierarchy);
 		Assert.True(Scene.root.activeSelf);
 
+		// by keys: the arrows move on the pause window's buttons, return on resume and escape close it
+		Juego.Do("key Escape");
+		Juego.Do("key RightArrow");
+		Assert.Same(nc.selectablesExit[3].gameObject, EventSystem.current.currentSelectedGameObject);
+		Juego.Do("key RightArrow");
+		Assert.Same(nc.selectablesExit[0].gameObject, EventSystem.current.currentSelectedGameObject);
+		Juego.Do("key Return");
+		Assert.False(nc.isPaused);
+		Assert.Equal(5, nc.panelActivo);
+		Juego.Do("key Escape");
+		Assert.True(nc.isPaused);
+		Juego.Do("key Escape");
+		Assert.False(pause.gameObject.activeInHierarchy);
+
 		Juego.Do("tap naveCtrlr.Pause");
 		Juego.Do("tap panelPause.Reload");
 		Juego.Do("wait 1");
@@ -158,8 +172,11 @@ public class PanelesTests
 		Assert.True(nc.icoAppButPanel.winPanel.activeSelf);
 
 		File.Delete(Juego.DataFile("il35.cfg"));
-		Juego.Do("tap naveCtrlr.Pause");
-		Juego.Do("tap panelPause.Quit");
+		Juego.Do("key UpArrow");		// the side menu's exit button opens the pause window; its quit button, by keys
+		Juego.Do("key Return");
+		Assert.True(nc.isPaused);
+		Juego.Do("key RightArrow");
+		Juego.Do("key Return");
 		Juego.Do("wait 3");
 		Assert.True(Loop.quit);
 		Assert.True(File.Exists(Juego.DataFile("il35.cfg")));

@@ -476,6 +476,10 @@ public partial class naveCtrlr : MonoBehaviour
 		UpdateOrientacion ();
 		if (dpaNavApp && dpaNavAppCtrlr == 0)
 			dpaNavCpit ();
+		else if (dpaNavApp && dpaNavAppCtrlr == 1)
+			dpaNavPopUp (selectablesMenu, selectablesMenuType, ref ixMenu);
+		else if (dpaNavApp && dpaNavAppCtrlr == 2)
+			dpaNavPopUp (selectablesExit, selectablesExitType, ref ixExit);
 	}
 
 	public void EditorOrientation()
@@ -1243,6 +1247,47 @@ public partial class naveCtrlr : MonoBehaviour
 		}	//if ikey
 	}	//f:navegar
 
+	// navegar los botones del pop-up que tiene el dpad: 1 menu lateral, 2 panel de salida (pausa)
+	void dpaNavPopUp(Selectable[] sels, string[] tipos, ref int ix)
+	{
+		int ikey = DpaInput();
+		if (ikey == 99)
+			return;
+
+		if (ikey < 0)
+			ikey = -ikey;		//cambio de signo
+
+		if (ikey == 0) {	//salir: cerrar el pop-up
+			if (dpaNavAppCtrlr == 1)
+				icoAppButPanel.CloseWithAudio ();
+			else
+				panelESC.DesPause ();
+			return;
+		}
+
+		int numSel = (sels != null) ? sels.Length : 0;
+		if (numSel == 0)
+			return; //no hay controles
+		if (ix < 0 || ix >= numSel)
+			ix = 0;
+
+		if (ikey == 1 || ikey == 3) {	//izda o arriba
+			PlayAudioHud (click);
+			ix = (ix <= 0) ? numSel - 1 : ix - 1;
+			sels [ix].Select ();
+		} else if (ikey == 2 || ikey == 4) {	//dcha o abajo
+			PlayAudioHud (click);
+			ix = (ix >= numSel - 1) ? 0 : ix + 1;
+			sels [ix].Select ();
+		} else if (ikey == 5) {	//OK: ejecutar el activo, si no es el activo seleccionar el activo
+			PlayAudioHud (click);
+			if (EventSystem.current.currentSelectedGameObject == sels [ix].gameObject && tipos [ix] == "but")
+				ExecuteEvents.Execute (sels [ix].gameObject, new BaseEventData (EventSystem.current), ExecuteEvents.submitHandler);
+			else
+				sels [ix].Select ();
+		}
+	}	//f:navegar pop-up
+
 	void PrepNavMenuLat(int pstart = 0)		//start 0 default = cpit  // -1 puede ser bot derecha = shop
 	{
 		StartCoroutine (WaitPrepMenuLat ());
@@ -1252,6 +1297,8 @@ public partial class naveCtrlr : MonoBehaviour
 	{
 		dpaNavApp = true;
 		yield return new WaitForSeconds(0f);
+		dpaNavApp = true;	//tambien tras un CancelNavCpit del mismo frame
+		dpaNavAppCtrlr = 1;	//el menu lateral tiene el dpad
 		ixMenu = ixMenuInic;
 		int tot = (selectablesMenu != null) ? selectablesMenu.Length : 0;
 		if (modeDpad && ixMenu >= 0 && ixMenu < tot)
@@ -1265,6 +1312,8 @@ public partial class naveCtrlr : MonoBehaviour
 			PrepNavMenuLat ();
 		} else {
 			ixMenu = ixMenuExit;
+			if (dpaNavAppCtrlr == 1)
+				dpaNavAppCtrlr = 0;
 			if (dpaNavAppCtrlr == 0)	//no hay otro pop-up con el dpad
 				CancelNavCpit ();
 		}
@@ -1279,6 +1328,8 @@ public partial class naveCtrlr : MonoBehaviour
 			StartCoroutine (WaitAndSelectExit ());
 		} else {
 			ixExit = ixExitExit;
+			if (dpaNavAppCtrlr == 2)
+				dpaNavAppCtrlr = 0;
 			if (dpaNavAppCtrlr == 0)
 				CancelNavCpit ();
 		}
@@ -1300,6 +1351,8 @@ public partial class naveCtrlr : MonoBehaviour
 	IEnumerator WaitAndSelectExit()
 	{
 		yield return new WaitForSeconds(0f);
+		dpaNavApp = true;	//tambien tras un CancelNavCpit del mismo frame
+		dpaNavAppCtrlr = 2;	//el panel de salida tiene el dpad
 		int tot = (selectablesExit != null) ? selectablesExit.Length : 0;
 		if (modeDpad && ixExit >= 0 && ixExit < tot)
 			selectablesExit [ixExit].Select ();
