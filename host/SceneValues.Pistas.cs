@@ -147,6 +147,7 @@ namespace GameHost
 			bh.player = Scene.Get<naveCtrlr>();
 			bh.pistahelpCtrlr = Scene.Get<PistasHelp>();
 			bh.gamectrlr = Scene.Get<PnlCtrltGame>();
+			rt.gameObject.AddComponent<Button>().onClick.AddListener(bh.OnClick);
 			return rt;
 		}
 

@@ -58,7 +58,7 @@ public class PistasTests
 		Partida();
 		BtHelpPista bh = G2.contentRect.GetComponentsInChildren<BtHelpPista>().First(b => G2.gpistas[b.orden - 1].tipoPista <= TipoPista.Or);
 		PistasHelp ph = Scene.Get<PistasHelp>();
-		bh.OnClick();
+		bh.GetComponent<Button>().onClick.Invoke();	// the clue's own button
 		Assert.True(ph.rtPanel.gameObject.activeSelf);
 		Assert.Equal(bh.orden.ToString(), ph.txOrden.text);
 		Assert.Equal(1, ph.modoActual);

@@ -86,6 +86,7 @@ namespace UnityEngine
 
 		static object Value(object v, Dictionary<Object, Object> map, int depth)
 		{
+			if (v is Delegate d && d.Target is Object to && map.TryGetValue(to, out Object tt)) return Delegate.CreateDelegate(d.GetType(), tt, d.Method);	// a listener on the copy calls the copy
 			if (v == null || v is string || v is Delegate) return v;
 			if (v is Object o) return map.TryGetValue(o, out Object r) ? r : o;
 			Type t = v.GetType();
