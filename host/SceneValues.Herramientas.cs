@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace GameHost
 {
@@ -28,6 +29,26 @@ namespace GameHost
 			// a placed element keeps its five scenes of positions
 			Arr(Scene.Get<posEPW>(), "escenarios", 5);
 			Arr(Scene.Get<PosEPWT>(), "escenarios", 5);
+			// the panels' placed elements (what their "Fill Array Poses" finds): the start button and its label, the levels and scores,
+			// the end panel's score boxes (placed by its scene), the welcome titles
+			PnlCtrlStart ps = Scene.Get<PnlCtrlStart>();
+			PnlGameEndCtrlr fin = Scene.Get<PnlGameEndCtrlr>();
+			PnlCtrlWellcome pw = Scene.Get<PnlCtrlWellcome>();
+			foreach (RectTransform rt in new[] { ps.rtbuttonNextGame, ps.rtLevelsScores, fin.gameScore_rtPnl, fin.gradeScore_rtPnl, fin.ctoScore_rtPnl })
+			{
+				posEPW pe = rt.gameObject.AddComponent<posEPW>();
+				pe.player = nc;
+				pe.rt = rt;
+				pe.escenarios = Enumerable.Range(0, 5).Select(i => new PosesEPW()).ToArray();
+			}
+			foreach (Text tx in new[] { ps.txbuttonNextGame, pw.titUp, pw.titDn })
+			{
+				PosEPWT pt = tx.gameObject.AddComponent<PosEPWT>();
+				pt.player = nc;
+				pt.rt = tx.rectTransform;
+				pt.tx = tx;
+				pt.escenarios = Enumerable.Range(0, 5).Select(i => new PosesEPW()).ToArray();
+			}
 
 			// the tools run on the scene's own clock and on the game's first symbol list
 			Scene.comps["TimmerCounter"] = Contador(typeof(TimmerCounter), "TimmerCounter.reloj", Scene.Get<TimmerCounter>().transform);

@@ -183,6 +183,15 @@ public class HerramientasTests
 		Assert.Equal(new Vector2(10, 20), pe.rt.anchoredPosition);
 		Tap("posEPW.RecalcEditorScreenPos0");
 		Assert.Equal(Vector2.zero, pe.rt.anchoredPosition);
+		// a panel's placed elements: found, saved, and a moved one put back
+		PnlCtrlStart ps = Scene.Get<PnlCtrlStart>();
+		Tap("PnlCtrlStart.FillArrayPoses");
+		Assert.Equal(3, ps.iposes.Length);
+		ps.rtbuttonNextGame.anchoredPosition = new Vector2(10, 20);
+		Tap("PnlCtrlStart.SetEditorScreenPos0");
+		ps.rtbuttonNextGame.anchoredPosition = new Vector2(50, 50);
+		Tap("PnlCtrlStart.GetEditorScreenPos0");
+		Assert.Equal(new Vector2(10, 20), ps.rtbuttonNextGame.anchoredPosition);
 		Tap("cpitCtrlr.InicPanel");
 		Tap("TimmerCounter.EdStartClck");
 		Juego.Do("wait 3");
