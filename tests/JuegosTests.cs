@@ -79,6 +79,8 @@ public class JuegosTests
 		Assert.Equal(0.7f, Pg1.slvs[0].zoomActual);
 		Juego.Do("tap PgCtrlrGame2.SetZoomPistas 1.5");
 		Assert.Equal(1.5f, Scene.Get<PgCtrlrGame2>().zoomX);
+		Juego.Do("tap PanelAnswerCtrlr.SetSliderZoom 0.8");
+		Assert.Equal(0.8f, Pa.zoomActual);
 	}
 
 	[Fact]
