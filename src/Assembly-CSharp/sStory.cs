@@ -149,7 +149,10 @@ public class sStory:Istory
     {
       pags[qPag].Ready();
     }
-    corShow=StartCoroutine(DoShow());
+    if(gameObject.activeInHierarchy)
+    {
+      corShow=StartCoroutine(DoShow());
+    }
   }
 
   // duracion 0: la pagina espera al usuario
