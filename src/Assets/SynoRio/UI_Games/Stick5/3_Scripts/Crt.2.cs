@@ -463,7 +463,7 @@ public partial class Crt : MonoBehaviour
 				for (int j = 0; j < nd; j++)
 				{
 					V2i d = new V2i(Answ(v, k).i, Answ(v, j).i);
-					if (j != k + 1 && !dKDB_P_false_ori[v].Contains(d)) { dKDB_P_false_ori[v].listV2i.Add(d); }
+					if (j != k && j != k + 1 && !dKDB_P_false_ori[v].Contains(d)) { dKDB_P_false_ori[v].listV2i.Add(d); }
 				}
 			}
 
