@@ -147,7 +147,7 @@ public enum ArrsLangsRef
 public enum TipoVar
 {
 	sencilla, doble,
-	tpuStd = sencilla, unitario = sencilla, ent = sencilla
+	tpuStd, unitario, ent
 }
 
 [Serializable]
@@ -167,7 +167,8 @@ public enum TipoAnswers
 {
 	all, xRrows, xCols,
 	xRows, fijos,
-	xColumns = xCols, xColor = all, unaFila = all
+	xColor, unaFila,
+	xColumns = xCols
 }
 
 [Serializable]
@@ -194,7 +195,7 @@ public enum SimulFailStart
 public enum SimulIapProcess
 {
 	startFail, purchaseFail, purcahseOk, deferred, deferredAproved, deferredCanceled,
-	start = startFail
+	start
 }
 
 [Serializable]
@@ -271,7 +272,7 @@ public enum ModoPagina
 {
 	sencilla,
 	doble,
-	pag1Tercio = sencilla, porCinco = sencilla, MpOcupaMedscr = sencilla, CompletoPorPag = sencilla, UnoYMitadMedia = sencilla
+	pag1Tercio, porCinco, MpOcupaMedscr, CompletoPorPag, UnoYMitadMedia
 }
 
 [Serializable]
@@ -286,5 +287,5 @@ public enum ModoEchoTest
 	none,
 	min,
 	max,
-	disable = none
+	disable
 }
