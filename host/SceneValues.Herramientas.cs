@@ -10,6 +10,7 @@ namespace GameHost
 		{
 			// store screenshots: every language is also an App Store language; the video's takes; the store's images
 			nc.langsApple = nc.langs00.Select(l => true).ToArray();
+			Scene.Get<ScreensShotsMngr>().gameObject.AddComponent<Camera>();	// the screenshot tool sits on the camera it captures
 			ScreenVideoMngr sv = Scene.Get<ScreenVideoMngr>();
 			sv.cfgTomas = new[] { Toma("G1", 2, 3), Toma("G2", 1, 2) };
 			CopyToDir cd = Scene.Get<CopyToDir>();

@@ -22,7 +22,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class Camera : Behaviour { }
+	public class Camera : Behaviour
+	{
+		public RenderTexture targetTexture;
+
+		// no renderer: nothing is drawn into the target
+		public void Render() { }
+	}
 
 	public class Texture : Object
 	{
@@ -58,6 +64,13 @@ namespace UnityEngine
 
 		public void Apply() { }
 
+		// copies the active render target's pixels; nothing is drawn into it, so the block read is blank
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			for (int j = 0; j < (int)source.height; j++)
+				Array.Clear(pixels, (destY + j) * width + destX, (int)source.width);
+		}
+
 		// the pixels as stored, bottom row first, in the texture's format
 		public byte[] GetRawTextureData()
 		{
@@ -76,6 +89,8 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
+		public static RenderTexture active;
+
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;

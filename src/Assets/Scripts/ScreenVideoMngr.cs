@@ -223,7 +223,7 @@ public class ScreenVideoMngr : MonoBehaviour {
 		}
 	}
 
-	// un frame de la toma: tras delayFramesToStart, numImgsToSave capturas (el render no se reconstruye: quedan en blanco); luego las guarda y sigue con la toma o el idioma siguiente
+	// un frame de la toma: tras delayFramesToStart, numImgsToSave capturas; luego las guarda y sigue con la toma o el idioma siguiente
 	public bool ControlVideo() {
 		actualFrame++;
 		if (actualFrame <= delayFramesToStart) {
@@ -231,6 +231,14 @@ public class ScreenVideoMngr : MonoBehaviour {
 		}
 		actualFrameImage++;
 		if (actualFrameImage < numImgsToSave) {
+			if (!NoRec) {
+				cam.targetTexture = rt;
+				cam.Render ();
+				RenderTexture.active = rt;
+				ssh.screenshots [actualFrameImage].ReadPixels (new Rect (0, 0, resWidth, resHeight), 0, 0);
+				cam.targetTexture = null;
+				RenderTexture.active = null;
+			}
 			return true;
 		}
 		if (!NoRec) {

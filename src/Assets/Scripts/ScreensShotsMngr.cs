@@ -93,7 +93,7 @@ public class ScreensShotsMngr : MonoBehaviour {
 		return true;
 	}
 
-	// la captura: el lote (idiomas x resoluciones) o una sola; el render no se reconstruye, la imagen sale en blanco al tamaño pedido
+	// la captura: el lote (idiomas x resoluciones) o una sola
 	void LateUpdate() {
 		if (allImages && !takeHiResShot) {
 			if (bresolutions.Count == 0) {
@@ -122,7 +122,15 @@ public class ScreensShotsMngr : MonoBehaviour {
 			allImages = false;
 			return;
 		}
+		RenderTexture rt = new RenderTexture (resWidth, resHeight, txtrDepth);
+		cam.targetTexture = rt;
 		Texture2D screenShot = new Texture2D (resWidth, resHeight, txtrFormat, false);
+		cam.Render ();
+		RenderTexture.active = rt;
+		screenShot.ReadPixels (new Rect (0, 0, resWidth, resHeight), 0, 0);
+		cam.targetTexture = null;
+		RenderTexture.active = null;
+		Destroy (rt);
 		byte[] bytes = saveFormat == SaveImagFormat.png ? screenShot.EncodeToPNG () : saveFormat == SaveImagFormat.jpg ? screenShot.EncodeToJPG () : screenShot.GetRawTextureData ();
 		File.WriteAllBytes (ScreenShotName (), bytes);
 		Debug.Log ("screenshot >> " + ScreenShotName ());
