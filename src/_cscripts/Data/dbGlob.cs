@@ -147,7 +147,7 @@ public enum ArrsLangsRef
 public enum TipoVar
 {
 	sencilla, doble,
-	tpuStd, unitario, ent
+	tpuStd = sencilla, unitario = sencilla, ent = sencilla
 }
 
 [Serializable]
@@ -167,8 +167,7 @@ public enum TipoAnswers
 {
 	all, xRrows, xCols,
 	xRows, fijos,
-	xColor, unaFila,
-	xColumns = xCols
+	xColumns = xCols, xColor = all, unaFila = all
 }
 
 [Serializable]
@@ -195,7 +194,7 @@ public enum SimulFailStart
 public enum SimulIapProcess
 {
 	startFail, purchaseFail, purcahseOk, deferred, deferredAproved, deferredCanceled,
-	start
+	start = startFail
 }
 
 [Serializable]
@@ -272,7 +271,7 @@ public enum ModoPagina
 {
 	sencilla,
 	doble,
-	pag1Tercio, porCinco, MpOcupaMedscr, CompletoPorPag, UnoYMitadMedia
+	pag1Tercio = sencilla, porCinco = sencilla, MpOcupaMedscr = sencilla, CompletoPorPag = sencilla, UnoYMitadMedia = sencilla
 }
 
 [Serializable]
