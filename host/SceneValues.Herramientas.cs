@@ -40,7 +40,7 @@ namespace GameHost
 				posEPW pe = rt.gameObject.AddComponent<posEPW>();
 				pe.player = nc;
 				pe.rt = rt;
-				pe.escenarios = Enumerable.Range(0, 5).Select(i => new PosesEPW()).ToArray();
+				Arr(pe, "escenarios", 5);
 			}
 			foreach (Text tx in new[] { ps.txbuttonNextGame, pw.titUp, pw.titDn })
 			{
@@ -48,7 +48,7 @@ namespace GameHost
 				pt.player = nc;
 				pt.rt = tx.rectTransform;
 				pt.tx = tx;
-				pt.escenarios = Enumerable.Range(0, 5).Select(i => new PosesEPW()).ToArray();
+				Arr(pt, "escenarios", 5);
 			}
 
 			// the tools run on the scene's own clock and on the game's first symbol list

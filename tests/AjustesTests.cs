@@ -18,15 +18,6 @@ public class AjustesTests
 		return nc;
 	}
 
-	static string Log(Action a)
-	{
-		TextWriter antes = Console.Error;
-		StringWriter sw = new StringWriter();
-		Console.SetError(sw);
-		try { a(); } finally { Console.SetError(antes); }
-		return sw.ToString();
-	}
-
 	// a text of the scene translated by its owner's LangTexts (id 1999)
 	static Text Texto(MonoBehaviour c)
 	{
@@ -164,7 +155,7 @@ public class AjustesTests
 		Juego.Do("tap naveCtrlr.UpadteActivePanels 3");
 		Assert.True(File.Exists(fcfg));
 		nc.lastGstatSaved -= 61 * 60;
-		Assert.Contains("DoSendGstats >> respuesta del srvr >> OK", Log(() => { Juego.Do("tap naveCtrlr.UpadteActivePanels 1"); Juego.Do("wait 2"); }));
+		Assert.Contains("DoSendGstats >> respuesta del srvr >> OK", Juego.Log(() => { Juego.Do("tap naveCtrlr.UpadteActivePanels 1"); Juego.Do("wait 2"); }));
 
 		PgCtrlrAdv1 pg = Scene.Get<PgCtrlrAdv1>();
 		Desliza(pg.sliderSensibScrolls, 44);
@@ -244,7 +235,7 @@ public class AjustesTests
 		Assert.True(pr.rtPanelChkFail.gameObject.activeSelf && pr.txChkFailTransac.gameObject.activeSelf);
 
 		Scene.Get<IapCtrlr>().m_restoreTransaccsId = new List<string> { "t-1" };
-		Assert.Contains("DoGetRecoveryInfo  >>  no existe transaccion: t-1", Log(() => { Juego.Do("tap Panel_ResetCfg.StartCheck"); Juego.Do("wait 4"); }));
+		Assert.Contains("DoGetRecoveryInfo  >>  no existe transaccion: t-1", Juego.Log(() => { Juego.Do("tap Panel_ResetCfg.StartCheck"); Juego.Do("wait 4"); }));
 		Assert.True(pr.rtPanelChkFail.gameObject.activeSelf && !pr.rtPanelChkOk.gameObject.activeSelf);
 		Assert.Equal("", nc.cfgActual.prchsrId);
 		Assert.False(nc.EsPro || nc.EsAnotation);
@@ -278,7 +269,7 @@ public class AjustesTests
 		Assert.True(pg.bSend.boton.enabled);
 		Juego.Do("select PgCtrlrAdv1.dpWarn 2");
 		Assert.Equal(2, pg.dpWarn.value);	// the warning level posted
-		string log = Log(() => { Juego.Do("tap PgCtrlrAdv1.SendComments"); Juego.Do("wait 1"); });
+		string log = Juego.Log(() => { Juego.Do("tap PgCtrlrAdv1.SendComments"); Juego.Do("wait 1"); });
 		Assert.Contains("comments recibidos ok", log);
 		Assert.True(pg.rtSendOk.gameObject.activeSelf);
 		Juego.Do("wait 3");
@@ -289,7 +280,7 @@ public class AjustesTests
 	public void WebLinksOpen()
 	{
 		naveCtrlr nc = Ajustes();
-		string log = Log(() => { Juego.Do("tap PgCtrlrAdv1.StartWeb"); Juego.Do("tap PgCtrlrAdv1.StartFacebook"); });
+		string log = Juego.Log(() => { Juego.Do("tap PgCtrlrAdv1.StartWeb"); Juego.Do("tap PgCtrlrAdv1.StartFacebook"); });
 		Assert.Contains("OpenURL: " + nc.webUrl, log);
 		Assert.Contains("OpenURL: " + nc.facebookUrl, log);
 	}

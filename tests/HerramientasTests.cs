@@ -9,15 +9,6 @@ using Xunit;
 // The editor tools ([ContextMenu] entries) run with the host's tap (issue 21)
 public class HerramientasTests
 {
-	static string Log(Action a)
-	{
-		TextWriter antes = Console.Error;
-		StringWriter sw = new StringWriter();
-		Console.SetError(sw);
-		try { a(); } finally { Console.SetError(antes); }
-		return sw.ToString();
-	}
-
 	static string Tap(string what)
 	{
 		string r = Juego.Do("tap " + what);
@@ -36,7 +27,7 @@ public class HerramientasTests
 		Tap("GameDefs.CreateFcircuits1");
 		Assert.Single(gd.circuits);
 		Assert.NotSame(gd.kcircuits[1].grades[0], gd.circuits[0].grades[0]);
-		Assert.Contains("circuits error: 2", Log(() => Tap("GameDefs.CreateFcircuits2")));
+		Assert.Contains("circuits error: 2", Juego.Log(() => Tap("GameDefs.CreateFcircuits2")));
 		Tap("GameDefs.SetAllCriterioGame");
 		Assert.All(gd.circuits[0].grades.SelectMany(g => g.circles).SelectMany(c => c.levels), l => Assert.Equal(100, l.critGame.puntosXsalvavidas));
 		Tap("GameDefs.CreateKcircuits");
@@ -70,7 +61,7 @@ public class HerramientasTests
 		Assert.Equal("avanzado", gd.kcircuits[1].uName);
 		Tap("GameDefs.LoadCircuitsFromDisk " + otro);
 		Assert.Single(gd.kcircuits);
-		Assert.Contains("File not found", Log(() => Tap("GameDefs.LoadCircuitsFromDisk " + Juego.DataFile("no.json"))));
+		Assert.Contains("File not found", Juego.Log(() => Tap("GameDefs.LoadCircuitsFromDisk " + Juego.DataFile("no.json"))));
 		Assert.Single(gd.kcircuits);
 	}
 
@@ -83,11 +74,11 @@ public class HerramientasTests
 		kdb.solsP[0] = null;
 		Tap("Kdb.DbgCreateVarSpace0");
 		Assert.NotEmpty(kdb.solsP[0].listSoluciones);
-		Assert.Contains("KDB_SolverAll", Log(() => Tap("Kdb.DbgRepiteSolver")));
+		Assert.Contains("KDB_SolverAll", Juego.Log(() => Tap("Kdb.DbgRepiteSolver")));
 		Tap("Kdb.TestAllSols");
 		Tap("Kdb.InicPropsRxC");
 		Assert.Equal(new V2i(3, 3).ToString(), kdb.RCxTipoProp[8].ToString());
-		Assert.Matches("juegos ok: [1-9]", Log(() => Scene.Get<GameDefs>().TestGetResultsFromCtoIx(0, 0, 0, 0, 0)));
+		Assert.Matches("juegos ok: [1-9]", Juego.Log(() => Scene.Get<GameDefs>().TestGetResultsFromCtoIx(0, 0, 0, 0, 0)));
 
 		PgCtrlrGame2 g2 = Scene.Get<PgCtrlrGame2>();
 		Tap("PgCtrlrGame2.SolverAllSteps");

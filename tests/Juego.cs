@@ -49,6 +49,16 @@ public static class Juego
 		return salida.ToString();
 	}
 
+	// what the game logs (Debug.Log, the stand-ins) while a is run
+	public static string Log(Action a)
+	{
+		TextWriter antes = Console.Error;
+		StringWriter sw = new StringWriter();
+		Console.SetError(sw);
+		try { a(); } finally { Console.SetError(antes); }
+		return sw.ToString();
+	}
+
 	public static string DataFile(string name)
 	{
 		return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), name);

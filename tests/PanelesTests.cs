@@ -15,16 +15,6 @@ public class PanelesTests
 {
 	static readonly FieldInfo listo = typeof(naveCtrlr).GetField("listo", BindingFlags.NonPublic | BindingFlags.Instance);
 
-	// what the game logs (Debug.Log, Firebase stand-in) while a is run
-	static string Log(Action a)
-	{
-		TextWriter antes = Console.Error;
-		StringWriter sw = new StringWriter();
-		Console.SetError(sw);
-		try { a(); } finally { Console.SetError(antes); }
-		return sw.ToString();
-	}
-
 	static void AssertSoloActivo(naveCtrlr nc, int p)
 	{
 		for (int i = 0; i < nc.cpc.panels.Length; i++)
@@ -56,7 +46,7 @@ public class PanelesTests
 		naveCtrlr nc = Juego.Start();
 		foreach (int p in new[] { 0, 2, 3, 4, 5, 6, 7, 1 })
 		{
-			string log = Log(() => Juego.Do(p == 2 ? "tap naveCtrlr.GoGamePanel true" : "tap naveCtrlr.UpadteActivePanels " + p));
+			string log = Juego.Log(() => Juego.Do(p == 2 ? "tap naveCtrlr.GoGamePanel true" : "tap naveCtrlr.UpadteActivePanels " + p));
 			Assert.False(log.Contains("Exception"), "panel " + p + ": " + log);
 			Assert.Contains("panel " + p + " " + (MainPanel)p, Juego.Do("show"));
 			AssertSoloActivo(nc, p);
@@ -197,7 +187,7 @@ public class PanelesTests
 			string line;
 			while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains("http://")) { }
 			nc.srvUrl = line.Substring(line.IndexOf("http://")).Trim().TrimEnd('/') + "/";
-			string log = Log(() => { Juego.Do("tap naveCtrlr.Caratula"); Juego.Do("wait 8"); });
+			string log = Juego.Log(() => { Juego.Do("tap naveCtrlr.Caratula"); Juego.Do("wait 8"); });
 			Assert.Contains("DoGetAppMsg >>  ret from pag ok >> 000", log);
 			Assert.False(nc.appmsg.rtShowPanel.gameObject.activeSelf);
 		}
@@ -210,11 +200,11 @@ public class PanelesTests
 		naveCtrlr nc = Juego.Start();
 		Juego.Do("tap naveCtrlr.UpadteActivePanels 0");
 		Juego.Do("wait 3");
-		string log = Log(() => Juego.Do("tap naveCtrlr.UpadteActivePanels 1"));
+		string log = Juego.Log(() => Juego.Do("tap naveCtrlr.UpadteActivePanels 1"));
 		Assert.True(nc.cfgActual.gst.tTotLearn >= 3);
 		Assert.Contains("select_content content_type=Learn value=" + nc.cfgActual.gst.tTotLearn, log);
 
-		log = Log(() => { Juego.Do("tap PanelSkipGames.Skip10G"); Juego.Do("tap naveCtrlr.FirebaseProps"); Juego.Do("tap naveCtrlr.SendGstats"); Juego.Do("wait 2"); });
+		log = Juego.Log(() => { Juego.Do("tap PanelSkipGames.Skip10G"); Juego.Do("tap naveCtrlr.FirebaseProps"); Juego.Do("tap naveCtrlr.SendGstats"); Juego.Do("wait 2"); });
 		Assert.Equal(10, nc.cfgActual.gst.nGames);
 		Assert.Contains("FirebaseAnalytics event: level_up level=10", log);
 		Assert.Contains("FirebaseAnalytics user property: games=Games3", log);
@@ -222,7 +212,7 @@ public class PanelesTests
 
 		nc.cfgActual.gst.nDias = 20;
 		nc.cfgActual.gst.tPtos = 150000;
-		log = Log(nc.FirebaseProps);
+		log = Juego.Log(nc.FirebaseProps);
 		Assert.Contains("user property: days=DYS10", log);
 		Assert.Contains("user property: points=PTS100", log);
 	}

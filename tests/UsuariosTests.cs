@@ -216,15 +216,12 @@ public class UsuariosTests
 		Grupo(1, grupo);
 		Juego.Do("tap Panel_Invite.Activar true");
 		Juego.Do("tap Panel_Invite.SelectGameOrGroup false");
-		TextWriter antes = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		try { Juego.Do("tap Panel_Invite.SendInvite"); } finally { Console.SetError(antes); }
+		string log = Juego.Log(() => Juego.Do("tap Panel_Invite.SendInvite"));
 		Assert.Contains("InvitesCtrlr.txInviteSent: 1 invites sent successfully.", Juego.Do("show"));
 		Assert.Equal(1, nc.cfgActual.gst.nInvSend);
 
 		// the friend's game opened from the sent link
-		string enlace = log.ToString().Split('\n').Single(l => l.StartsWith("FirebaseInvites invite link: ")).Substring(29).Trim();
+		string enlace = log.Split('\n').Single(l => l.StartsWith("FirebaseInvites invite link: ")).Substring(29).Trim();
 		Uri link = new Uri(enlace);
 		Environment.SetEnvironmentVariable("GAME_INVITE", enlace);
 		try { nc = Abre(); } finally { Environment.SetEnvironmentVariable("GAME_INVITE", null); }
