@@ -50,8 +50,8 @@ namespace GameHost
 		static void OpenInvite()
 		{
 			string link = Environment.GetEnvironmentVariable("GAME_INVITE");
-			if (!string.IsNullOrEmpty(link))
-				FirebaseInvites.Receive(string.Empty, new Uri(link));
+			if (!string.IsNullOrEmpty(link) && Uri.TryCreate(link, UriKind.RelativeOrAbsolute, out Uri uri))
+				FirebaseInvites.Receive(string.Empty, uri);
 		}
 
 		public static T Get<T>() where T : MonoBehaviour

@@ -218,6 +218,7 @@ public class JuegosTests
 				Assert.True(pg2.numPistas <= pg2.numMaxPistas);
 				Assert.Equal(cmst == dobles ? 1 : 0, g.gamevars.Count(x => x.tipoVar == TipoVar.doble));
 				Assert.DoesNotContain(crt.gPistas.SelectMany(p => p.isimbolos.Where((s, j) => p.pProps[j] == 1)), s => s.arrayInfSim[0].idValorPpal != -1 && s.arrayInfSim[0].idValorPpal == s.arrayInfSim[1].idValorPpal);	// no "X followed by X"
+				Assert.DoesNotContain(crt.gPistas.SelectMany(p => p.isimbolos.Where((s, j) => p.pProps[j] == 4)), s => s.arrayInfSim[2].idValorPpal != -1 && s.arrayInfSim[2].idValorPpal == s.arrayInfSim[3].idValorPpal);	// no block with one symbol twice below
 				int[] orden = nv == 1 ? new[] { 0 } : nv == 2 ? (g.dificultad == 0 ? new[] { 0, 1 } : new[] { 1, 0 })
 					: g.dificultad == 11 ? new[] { 1, 0, 2 } : g.dificultad == 12 ? new[] { 0, 2, 1 } : g.dificultad == 14 ? new[] { 2, 1, 0 } : new[] { 0, 1, 2 };
 				Kdb kdb = crt.kdb;

@@ -900,12 +900,7 @@ public partial class naveCtrlr : MonoBehaviour
 
 	public void PrepNavCpit(int pstart = 0)		//start 0 default = cpit  // -1 noi valido porque no tiene no controlador  , 1 start topanel first visible button
 	{
-		if (pnlInfoOps.gameObject.activeInHierarchy) {
-			pnlInfoOps.Close ();
-		}
-		if (wrecover.gameObject.activeInHierarchy) {
-			wrecover.Close ();
-		}
+		CloseDpPopUps ();
 
 		dpaNavApp = true;
 
@@ -916,6 +911,16 @@ public partial class naveCtrlr : MonoBehaviour
 		}
 
 	}	//prepnavcpit
+
+	void CloseDpPopUps()	//los pop-ups que tienen el dpad lo sueltan antes de tomarlo
+	{
+		if (pnlInfoOps.gameObject.activeInHierarchy) {
+			pnlInfoOps.Close ();
+		}
+		if (wrecover.gameObject.activeInHierarchy) {
+			wrecover.Close ();
+		}
+	}	//f
 
 	void StartNavCpit(int pstart = 0)
 	{
@@ -1295,6 +1300,7 @@ public partial class naveCtrlr : MonoBehaviour
 
 	IEnumerator WaitPrepMenuLat()
 	{
+		CloseDpPopUps ();
 		dpaNavApp = true;
 		yield return new WaitForSeconds(0f);
 		dpaNavApp = true;	//tambien tras un CancelNavCpit del mismo frame
@@ -1323,6 +1329,7 @@ public partial class naveCtrlr : MonoBehaviour
 	public void ExternalExit(bool entering)
 	{
 		if (entering) {
+			CloseDpPopUps ();
 			dpaNavApp = true;
 			ixExit = ixExitInic;
 			StartCoroutine (WaitAndSelectExit ());

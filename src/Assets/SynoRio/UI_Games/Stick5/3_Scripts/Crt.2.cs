@@ -532,7 +532,7 @@ public partial class Crt : MonoBehaviour
 					if (j != k)                      { xf.Add(new XDupla(Sim(v, k), Sim(v + 1, j))); }
 					if (k < nd - 1 && j != k + 1)    { xif.Add(new XDupla(Sim(v, k), Sim(v + 1, j))); }
 					if (k > 0 && j != k - 1)         { xdf.Add(new XDupla(Sim(v, k), Sim(v + 1, j))); }
-					if (k < nd - 1 && j != k + 1)    { lf.Add(new Bxupla(Sim(v, k), Sim(v, k + 1), Sim(v + 1, k), Sim(v + 1, j))); }
+					if (k < nd - 1 && j != k && j != k + 1) { lf.Add(new Bxupla(Sim(v, k), Sim(v, k + 1), Sim(v + 1, k), Sim(v + 1, j))); }
 				}
 			}
 			Toma(xf, xKDB_D_false[v].listXDuplas, nd);
