@@ -44,6 +44,23 @@ namespace GameHost
 			ps.selectPags = new[] { new V2i(0, 0), new V2i(0, 0) };
 			ps.vSelectIx = ps.hSelectIx = ps.vSelectIxR = ps.hSelectIxR = new[] { 0 };
 
+			// the welcome panel: its blinking text (its update, d-pad included, runs with something to animate);
+			// its d-pad selectables: the language list and the button on to the start panel
+			PnlCtrlWellcome pw = Scene.Get<PnlCtrlWellcome>();
+			Arr(pw, "txtsToAnim", 1);
+			Button seguir = Scene.NewComponent<Button>("PnlCtrlWellcome.butStart", pw.transform);
+			seguir.onClick.AddListener(() => nc.UpadteActivePanels((int)MainPanel.start));
+			pw.selectables = new Selectable[] { nc.dListLangsWelcome, seguir };
+			pw.selectablesType = new[] { "drop", "but" };
+			// the language list opens from its template, hidden: a scroll view (viewport > content > the item toggle)
+			Dropdown dl = nc.dListLangsWelcome;
+			ScrollRect plantilla = Scene.NewComponent<ScrollRect>("naveCtrlr.dListLangsWelcome.template", dl.transform);
+			plantilla.viewport = Scene.NewObject("naveCtrlr.dListLangsWelcome.viewport", plantilla.transform).GetComponent<RectTransform>();
+			plantilla.content = Scene.NewObject("naveCtrlr.dListLangsWelcome.content", plantilla.viewport).GetComponent<RectTransform>();
+			Scene.NewComponent<Toggle>("naveCtrlr.dListLangsWelcome.item", plantilla.content);
+			dl.template = plantilla.GetComponent<RectTransform>();
+			dl.template.gameObject.SetActive(false);
+
 			// page dots: sets of 2 to 5 inside the cockpit's pages indicator
 			Image[][] pags = Enumerable.Range(2, 4).Select(n => Enumerable.Range(0, n)
 				.Select(i => Scene.NewComponent<Image>("cpitCtrlr.pags" + n + "." + i, nc.rtPanelIcosPags)).ToArray()).ToArray();

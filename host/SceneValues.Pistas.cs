@@ -20,6 +20,11 @@ namespace GameHost
 			g2.scroll = g2.scrollViewRect.gameObject.AddComponent<ScrollRect>();
 			g2.scroll.viewport = g2.viewPortRect;
 			g2.scroll.content = g2.contentRect;
+			// its own vertical scroll panel (the d-pad scrolls the list with it)
+			g2.scrollpanel = g2.scrollViewRect.gameObject.AddComponent<ScrollPanel>();
+			g2.scrollpanel.scroll = g2.scroll;
+			g2.scrollpanel.direction = SnapDirection.Vertical;
+			g2.scrollpanel.player = nc;
 
 			// clue panel models (outside the scene, as prefabs): icons, text, and text with annotations
 			g2.pistaPanelModelRect = PanelPista("PgCtrlrGame2.pistaPanelModelRect", false, false, out g2.pistaContentPanelModelRect, out g2.pistaContentTextOrden);

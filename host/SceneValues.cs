@@ -52,9 +52,9 @@ namespace GameHost
 			Arr(Scene.Get<PgCtrlrAdv1>(), "mainPanelsScrolls", 1);
 			Arr(adv, "mbButtonsRt", 1);
 
-			// the answer cells: an image with its symbol image as child 0
+			// the answer cells: an image with its symbol image as child 0, inside the answers' panel
 			PanelAnswerCtrlr pa = Scene.Get<PanelAnswerCtrlr>();
-			pa.imagenes = Enumerable.Range(0, 24).Select(i => ConHijo<Image>("PanelAnswerCtrlr.imagenes" + i, pa.transform, 1)).ToArray();
+			pa.imagenes = Enumerable.Range(0, 24).Select(i => ConHijo<Image>("PanelAnswerCtrlr.imagenes" + i, pa.panelRect, 1)).ToArray();
 			pa.imagenesRect = pa.imagenes.Select(im => im.rectTransform).ToArray();
 
 			// each score/time counter of the scene is an object of its own, with its six digit rollers

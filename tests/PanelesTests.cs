@@ -102,6 +102,36 @@ public class PanelesTests
 		Juego.Do("wait 1");
 		AssertSoloActivo(nc, (int)MainPanel.game);
 
+		// the game panel: escape closes the first game's help; the first arrow lands on the answers' zoom, the next on the answers:
+		// return enters them, right and return select a cell; down past the last row goes to a symbol list, where return answers the cell;
+		// right through the following lists goes to the clue list, where return opens a clue's help; escape, escape: back to the cockpit
+		PnlCtrltGame pg = Scene.Get<PnlCtrltGame>();
+		PanelAnswerCtrlr pa = Scene.Get<PanelAnswerCtrlr>();
+		PistasHelp ph = Scene.Get<PistasHelp>();
+		Juego.Do("key Escape");
+		Juego.Do("key RightArrow");
+		Juego.Do("key RightArrow");
+		Juego.Do("key Return");
+		Juego.Do("key RightArrow");
+		Juego.Do("key Return");
+		Assert.Equal(1, pa.answerSelect);
+		for (int i = 0; i < pa.rowsAnswrs; i++)
+			Juego.Do("key DownArrow");
+		Assert.Equal(pg.firstSlvSelctableIx + pg.slvIx, pg.ixSelectableActivo);
+		Juego.Do("key DownArrow");
+		Juego.Do("key Return");
+		Assert.Equal(1, pa.userAnswers[1].i);
+		for (int i = pg.slvIx; i < Scene.Get<PgCtrlrGame1>().numGameSlvs; i++)
+			Juego.Do("key RightArrow");
+		Assert.Equal(pg.selectablePistasIx, pg.ixSelectableActivo);
+		Juego.Do("key DownArrow");
+		Assert.Contains("click pista: 2", Juego.Log(() => Juego.Do("key Return")));
+		Assert.Equal(2, ph.orden);
+		Assert.NotEqual(0, ph.modoActual);
+		Juego.Do("key Escape");
+		Juego.Do("key Escape");
+		Assert.True(nc.dpaNavApp);
+
 		Juego.Do("tap naveCtrlr.UpadteActivePanels 1");
 		Juego.Do("key Escape");			// the start panel hands the d-pad to the cockpit
 		Assert.True(nc.dpaNavApp);
