@@ -12,7 +12,10 @@ namespace GameHost
 		{
 			// the language lists show the language names; right-to-left languages
 			foreach (Dropdown d in new[] { nc.dListLangs, nc.dListLangsWelcome })
+			{
 				d.AddOptions(nc.langs0.Select(l => new Dropdown.OptionData(l)).ToList());
+				d.onValueChanged.AddListener(nc.ListaLangChange);	// a language picked in the list
+			}
 			nc.idiomasRL = new[] { "Arabic", "Hebrew" };
 
 			// the settings panel's pop-ups translated with it; their messages in the language table (as the editor's collector left them)

@@ -25,6 +25,7 @@ namespace GameHost
 			g2.scrollpanel.scroll = g2.scroll;
 			g2.scrollpanel.direction = SnapDirection.Vertical;
 			g2.scrollpanel.player = nc;
+			g2.butMoreClues.onClick.AddListener(g2.MorePistas);	// the "more clues" button
 
 			// clue panel models (outside the scene, as prefabs): icons, text, and text with annotations
 			g2.pistaPanelModelRect = PanelPista("PgCtrlrGame2.pistaPanelModelRect", false, false, out g2.pistaContentPanelModelRect, out g2.pistaContentTextOrden);

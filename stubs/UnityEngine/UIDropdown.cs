@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.UI.Dropdown: options and value (kept through ClearOptions, as in Unity 2017); Show clones the template as "Dropdown List" with one Toggle per option.
+// Stand-in for UnityEngine.UI.Dropdown: options and value (kept through ClearOptions, as in Unity 2017), onValueChanged; Show clones the template as "Dropdown List" with one Toggle per option.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -19,6 +20,9 @@ namespace UnityEngine.UI
 			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
 		}
 
+		public class DropdownEvent : UnityEvent<int> { }
+
+		public DropdownEvent onValueChanged = new DropdownEvent();
 		public RectTransform template;
 		public Image captionImage;
 		List<OptionData> m_Options = new List<OptionData>();
@@ -39,6 +43,7 @@ namespace UnityEngine.UI
 				if (value == m_Value || m_Options.Count == 0) return;
 				m_Value = Math.Clamp(value, 0, m_Options.Count - 1);
 				RefreshShownValue();
+				onValueChanged.Invoke(m_Value);
 			}
 		}
 
