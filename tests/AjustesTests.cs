@@ -54,8 +54,7 @@ public class AjustesTests
 		pe.langRLAnchorsL = new[] { TextAnchor.UpperLeft };
 		pe.langRLAnchorsR = new[] { TextAnchor.UpperRight };
 
-		Juego.Do("select naveCtrlr.dListLangs 1");
-		Juego.Do("tap naveCtrlr.ListaLangChange 1");
+		Juego.Do("select naveCtrlr.dListLangs 1");	// picking it in the list applies it
 		Assert.All(ts, t => Assert.Equal("Hola", t.text));
 		Assert.Equal("Hola", aw.asArray[0].arrayStrings[0]);
 		Assert.Equal(TextAnchor.UpperLeft, ts[3].alignment);
@@ -63,7 +62,6 @@ public class AjustesTests
 		Assert.True(nc.idiomaEsRL);
 		Assert.Equal(TextAnchor.UpperRight, ts[3].alignment);
 		Juego.Do("select naveCtrlr.dListLangsWelcome 2");
-		Juego.Do("tap naveCtrlr.ListaLangChange 2");
 		Assert.False(nc.idiomaEsRL);
 
 		nc = Juego.Start(false);
