@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// The player's typed input: tap, type, select, toggle, slide, key, wait, show, quit (one command a line)
+	// The player's typed input: tap, type, select, toggle, slide, key, screen, wait, show, quit (one command a line)
 	public class Commands
 	{
 		readonly TextWriter outp;
@@ -36,6 +36,7 @@ namespace GameHost
 					case "toggle": Field<Toggle>(target).isOn = arg == "on"; break;
 					case "slide": Field<Slider>(target).value = Num(arg); break;
 					case "key": Keys.Press((KeyCode)Enum.Parse(typeof(KeyCode), target)); break;
+					case "screen": Screen(new Vector2(Num(target), Num(arg))); break;
 					case "wait": Loop.Run(Num(target)); return !Loop.quit;
 					case "show": Show(target); return true;
 					case "quit": return false;
@@ -54,6 +55,13 @@ namespace GameHost
 		static float Num(string s)
 		{
 			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+
+		// the device turns: as Unity does, the screen's canvases (the cockpit's and the tutorial's) take the screen's size
+		static void Screen(Vector2 size)
+		{
+			Scene.Get<cpitCtrlr>().GetComponent<RectTransform>().sizeDelta = size;
+			Scene.Get<scCtrlr>().GetComponent<RectTransform>().sizeDelta = size;
 		}
 
 		// what a wired button does: the scene component's public method, with at most one argument

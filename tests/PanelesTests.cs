@@ -80,7 +80,7 @@ public class PanelesTests
 		Assert.Equal(640f, pro.paneles[0].sizeDelta.x);
 		Juego.Do("tap naveCtrlr.SwitchModoPag");
 		Assert.Equal(1280f, pro.paneles[0].sizeDelta.x);
-		nc.cpc.GetComponent<RectTransform>().sizeDelta = new Vector2(720, 1280);
+		Juego.Do("screen 720 1280");
 		Juego.Do("wait 1");
 		Assert.True(nc.isVertical);
 		Assert.Equal(720f, pro.paneles[0].sizeDelta.x);
