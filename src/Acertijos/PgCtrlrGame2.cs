@@ -427,8 +427,8 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 			}
 		} else if (numV == 2) { //2 Vars
 			profAnsw_ActualVar = profAnsw_modoPS;
+			if (profAnsw_ActualVar < 0 || profAnsw_ActualVar > 1) profAnsw_ActualVar = 0;
 			profAnsw_FirstVar = profAnsw_ActualVar;
-			if (profAnsw_FirstVar < 0 || profAnsw_FirstVar > 1) profAnsw_FirstVar = 0;
 			profAnsw_SecondVar = -1;
 			bool gsenci = solvereye.EsSenci(profAnsw_ActualVar);
 			if (gsenci) {
@@ -455,6 +455,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 				profAnsw_SecondVar = 1;
 			}
 			if (profAnsw_FirstVar < 0 || profAnsw_FirstVar > 2) profAnsw_FirstVar = 0;
+			if (profAnsw_ActualVar < 0) profAnsw_ActualVar = profAnsw_FirstVar;
 			bool gsenci = solvereye.EsSenci(profAnsw_ActualVar);
 			if (gsenci) {
 				Chk2VarsSenci(numD, profAnsw_ActualVar);
@@ -462,12 +463,20 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 				Chk2VarsDoble(numD, profAnsw_ActualVar);
 			}
 			if (profAnsw_SecondVar >= 0) {
+				List<int> firstSymbs = profAnsw_varNext_dsymbs;
+				string firstExplic1 = profAnsw_CodExplicac1;
+				string firstExplic3 = profAnsw_CodExplicac3;
 				gsenci = solvereye.EsSenci(profAnsw_SecondVar);
 				if (gsenci) {
 					Chk2VarsSenci(numD, profAnsw_SecondVar);
 				} else {
 					Chk2VarsDoble(numD, profAnsw_SecondVar);
 				}
+				profAnsw_varNext_dsymbs2 = profAnsw_varNext_dsymbs;
+				profAnsw_CodExplicac2 = profAnsw_CodExplicac1;
+				profAnsw_varNext_dsymbs = firstSymbs;
+				profAnsw_CodExplicac1 = firstExplic1;
+				profAnsw_CodExplicac3 = firstExplic3;
 			}
 		}
 		Debug.Log("profAnsw_CodExplicac3: " + profAnsw_CodExplicac3);
