@@ -15,6 +15,6 @@ public class ArrayCfgUsersCtos
     }
     public ArrayCfgUsersCtos Clone()
     {
-        return new ArrayCfgUsersCtos(arrayCfgUsersCtos);
+        return new ArrayCfgUsersCtos(arrayCfgUsersCtos == null ? null : (CfgUsersCtos[])arrayCfgUsersCtos.Clone());
     }
 }
