@@ -297,7 +297,8 @@ public class sPag:MonoBehaviour
 
     if(aCtrlr!=null)
     {
-      aCtrlr.Update(normtime);
+      aCtrlr.Play(lanims[0].name, -1, normtime );
+      aCtrlr.Update(0f);
     }
 
   }
