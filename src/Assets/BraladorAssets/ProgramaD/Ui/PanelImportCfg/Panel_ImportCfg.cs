@@ -169,6 +169,7 @@ public class Panel_ImportCfg : Ilang, IDpSource
         imExporting.transform.localEulerAngles = Vector3.zero;
 
         StopAllCoroutines();
+        activatingPanel = false;
 
         inpFileName.text = player.cfgActual.exportName;
         inpFileCheck.text = player.cfgActual.exportCheck;
@@ -213,6 +214,7 @@ public class Panel_ImportCfg : Ilang, IDpSource
         string cve2 = inpFileCheck.text.Trim();
         string uId = player.cfgActual.uid;
         StopAllCoroutines();
+        activatingPanel = false;
         Debug.Log("ImportFile start >> claveN: " + clave + "    claveC: " + cve2 + "    claveU: " + uId );
         StartCoroutine(QueryImport(clave, cve2, uId));
     }
@@ -278,7 +280,11 @@ public class Panel_ImportCfg : Ilang, IDpSource
 
                 if (wop.isDone && w.isDone)
                 {
-                    if (string.IsNullOrEmpty(w.downloadHandler.text)) continue;
+                    if (string.IsNullOrEmpty(w.downloadHandler.text))
+                    {
+                        yield return new WaitForSecondsRealtime(0f);
+                        continue;
+                    }
 
                     estimeout = false;
                     if (!player.waitTimeout) break;
