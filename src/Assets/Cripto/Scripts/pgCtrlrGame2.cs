@@ -492,14 +492,14 @@ public partial class PgCtrlrGame2 : MonoBehaviour
             qIx = ii;
             ii = lim + 1;// break
         }
-        lim = contentRect.transform.childCount;
+        lim = rtContent.transform.childCount;
         if (qIx < 0 || qIx >= lim) return false;
 
         float contentHeight = rtContent.rect.height;
         float viewportHeight = rtViewPort.rect.height;
         float scroll_inferior = (contentHeight - viewportHeight) * sr.normalizedPosition.y - contentHeight;
         float scroll_superior = scroll_inferior + viewportHeight;
-        RectTransform pistaActualRect = contentRect.transform.GetChild(qIx).GetComponent<RectTransform>();
+        RectTransform pistaActualRect = rtContent.transform.GetChild(qIx).GetComponent<RectTransform>();
         float posUp = pistaActualRect.anchoredPosition.y;
         float posDn = posUp - pistaActualRect.sizeDelta.y - sepVerListaPistas * zoomX;
         bool esVisible = true;
