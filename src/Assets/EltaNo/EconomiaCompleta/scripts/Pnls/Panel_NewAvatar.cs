@@ -872,7 +872,7 @@ public class Panel_NewAvatar : Ilang, IDpSource
 
             if (pareceActual && presCol)
             {
-                sicavs = seleccionado + repoAvatars.IntToS0((int)icavs[0].indiceColor) + " " + sicavs.Substring(5);
+                sicavs = seleccionado + repoAvatars.IntToS0((int)icavs[0].indiceColor) + " " + (sicavs.Length >= 5 ? sicavs.Substring(5) : string.Empty);
             }
             else if (presCol)
             {
