@@ -309,6 +309,9 @@ public class RepoAvatars : MonoBehaviour {
 			}else{
 				int indiceSp = S2ToInt(s1);
 				int indiceColor = S2ToInt(s.Substring(i * 5 + 2, 2));
+				if (GetAvInfo(i, indiceSp) == null){
+					indiceSp = 0;
+				}
 				iavs[i] = new InfoCreateAvSprite(false, i, indiceSp, indiceColor, GetAvInfo(i, indiceSp), GetTint(i, indiceSp, indiceColor));
 			}
 		}
