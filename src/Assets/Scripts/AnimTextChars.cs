@@ -125,28 +125,26 @@ public class AnimTextChars : MonoBehaviour {
                     resul[ii] = "<color=#" + colhex + ">" + texto[ii] + "</color>";
 
                     if (ii > 0) {
-                        t = t - deltaTime;
+                        t = ctime / duration - deltaTime;
                         if (t < 0) {
                             t = 0;
                         }
-                        if (t > duration) {
-                            t = duration;
+                        if (t > 1f) {
+                            t = 1f;
                         }
-                        t = ctime / duration;
                         c = gColors.Evaluate(ac.Evaluate(t));
                         colhex = ColorUtility.ToHtmlStringRGBA(c);
                         resul[ii - 1] = "<color=#" + colhex + ">" + texto[ii - 1] + "</color>";
                     }
 
                     if (ii < nChars - 1) {
-                        t = t + deltaTime;
+                        t = ctime / duration + deltaTime;
                         if (t < 0) {
                             t = 0;
                         }
-                        if (t > duration) {
-                            t = duration;
+                        if (t > 1f) {
+                            t = 1f;
                         }
-                        t = ctime / duration;
                         c = gColors.Evaluate(ac.Evaluate(t));
                         colhex = ColorUtility.ToHtmlStringRGBA(c);
                         resul[ii + 1] = "<color=#" + colhex + ">" + texto[ii + 1] + "</color>";
