@@ -136,7 +136,11 @@ public class AnimAudioRec : MonoBehaviour
 
         while (ctime < rdur)
         {
+            float prevTime = ctime;
             ctime = audiosource.time;
+            if (ctime < prevTime && !audiosource.isPlaying)
+                break;
+            ixSlot = -1;
             for (int i = 0; i < (rslots - 1); i++)
             {
                 if ((ctime >= rtimes[i]) && (ctime < rtimes[i + 1]))
@@ -144,11 +148,11 @@ public class AnimAudioRec : MonoBehaviour
                     ixSlot = i;
                     break;
                 }
-
-                ixSlot += desfaseAnimAudio;
-                if (ixSlot < 0) ixSlot = 0;
-                if (ixSlot >= rslots) ixSlot = rslots - 1;
             }
+
+            ixSlot += desfaseAnimAudio;
+            if (ixSlot < 0) ixSlot = 0;
+            if (ixSlot >= rslots) ixSlot = rslots - 1;
 
             if (ixSlot != lastSlot)
             {
