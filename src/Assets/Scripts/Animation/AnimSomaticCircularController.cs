@@ -232,6 +232,7 @@ public class AnimCtrlr : MonoBehaviour {
 
 		while (clipTime < rdur)
 		{
+			if (au.time < clipTime && !au.isPlaying) break;
 			clipTime = au.time;
 
             float value = GetAnimValue(clipTime, times, values, desfase,ref ixSlot);
@@ -269,7 +270,10 @@ public class AnimCtrlr : MonoBehaviour {
 
 		while (clipTime < rdur)
 		{
+			if (au.time < clipTime && !au.isPlaying) break;
 			clipTime = au.time;
+
+			GetAnimValue(clipTime, times, values, desfase, ref ixSlot);
 
 			if (ixSlot != lastSlot)
 			{
