@@ -179,7 +179,7 @@ public class GameDefs : MonoBehaviour {
 	    fTtoTrues2var[8] = new fTtoTrues(12, 16, 5, 2, 50, 100);
 
 	    fTtoTrues2var[9] = new fTtoTrues(10, 10, 6, 0, 0, 0);
-	    fTtoTrues2var[10] = new fTtoTrues(10, 15, 6, 1, 0, 500);
+	    fTtoTrues2var[10] = new fTtoTrues(10, 15, 6, 1, 0, 50);
 	    fTtoTrues2var[11] = new fTtoTrues(15, 20, 6, 2, 50, 100);
 
 	    fTtoTrues3var = new fTtoTrues[16];
@@ -1779,7 +1779,7 @@ public class GameDefs : MonoBehaviour {
 		clipboard = critmst.Clone();
 	}
 	
-	public void PasteCriterio(CriterioMst critmst) {
+	public void PasteCriterio(ref CriterioMst critmst) {
 		critmst = clipboard.Clone();
 	}
 	
