@@ -136,7 +136,13 @@ public class PagsCtrlr : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginDra
 		} else if (rawPag == 1f) {
 			newPag = numPags-1;
 		} else {
-			newPag = Mathf.RoundToInt(rawPag * (numPags * 1f));
+			if (numPags > 2) {
+				float borde = (1f / (numPags * 1f));
+				float interv = (1f - borde - borde) / (numPags - 1);
+				newPag = Mathf.RoundToInt((rawPag - borde) / interv);
+			} else {
+				newPag = Mathf.RoundToInt(rawPag * (numPags * 1f));
+			}
 		}
 		if (newPag >= numPags) {
 			newPag = numPags - 1;
