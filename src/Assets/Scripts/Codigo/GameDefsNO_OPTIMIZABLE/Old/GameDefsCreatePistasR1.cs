@@ -315,7 +315,7 @@ public class GameDefsCreatePistasR1 {
         InfProp proFalseA = propsFalse[0];
         InfProp proFalseB = propsFalse[1];
         InfProp proFalseC = propsFalse[2];
-        InfProp proFalseD = propsFalse[2];
+        InfProp proFalseD = propsFalse[3];
         bool left = UnityEngine.Random.Range(0, 2) == 0;
         int r = UnityEngine.Random.Range(0, 2);
         if (r == 0) {
@@ -1065,7 +1065,7 @@ public class GameDefsCreatePistasR1 {
     public static void FillPistas_1t2f(List<Pista> tpistas, InfProp[] propsTrue, InfProp[] propsFalse, int tipoE) {
         InfProp proTrueA = propsTrue[0];
         InfProp proFalseA = propsFalse[0];
-        InfProp proFalseB = propsFalse[0];
+        InfProp proFalseB = propsFalse[1];
         bool left = UnityEngine.Random.Range(0, 2) == 0;
         int r = UnityEngine.Random.Range(0, 2);
         if (r == 0) {
