@@ -14,8 +14,8 @@ public partial class naveCtrlr : MonoBehaviour
 		Cfg0 qCfg = new Cfg0();
 		qCfg.idVersion = 200;
 		qCfg.uid = CreateUid ();
-		cfgActual.exportName = string.Empty;
-		cfgActual.exportCheck = string.Empty;
+		qCfg.exportName = string.Empty;
+		qCfg.exportCheck = string.Empty;
 
 
 		qCfg.lenguaje = "English";
