@@ -191,7 +191,7 @@ public partial class Kdb : MonoBehaviour {
       }
 
       if (qjtype == TipoAnswers.xColumns) {
-        kAnsw[idvar].arrayV2i[ind] = pgamePistasInic[ind];
+        kAnsw[idvar].arrayV2i[GameDefs.indiceToRow(pgame, ind)] = pgamePistasInic[ind];
       } else if (qjtype == TipoAnswers.xRrows) {
         kAnsw[idvar].arrayV2i[GameDefs.indiceToCol(pgame, ind)] = pgamePistasInic[ind];
       } else {
