@@ -434,6 +434,8 @@ public class Criterio2Vars
       crit.varsPS = varsPS;
       if (varsPS == -1)
          crit.varPPal = UnityEngine.Random.Range(0, 2);
+      else
+         crit.varPPal = varPPal;
       if (varPPal < 0)
          crit.varPPal = 0;
       if (varPPal > 1)
@@ -444,8 +446,8 @@ public class Criterio2Vars
       crit.varDtpc = varDtpc;
       crit.varNonDF = varNonDF;
 
-      CriterioSelectorsMultiVar csp = varPPal == 0 ? crit.cvar1 : crit.cvar2;
-      CriterioSelectorsMultiVar sec = varPPal == 0 ? crit.cvar2 : crit.cvar1;
+      CriterioSelectorsMultiVar csp = crit.varPPal == 0 ? crit.cvar1 : crit.cvar2;
+      CriterioSelectorsMultiVar sec = crit.varPPal == 0 ? crit.cvar2 : crit.cvar1;
 
       if (varRobusta == 1 || varRobusta == 2)
       {
@@ -473,14 +475,16 @@ public class Criterio2Vars
       crit.incrEPmax = incrEPmax;
       crit.incrECmin = incrECmin;
       crit.incrECmax = incrECmax;
-      cvar1.incrEPmin = incrEPmin;
-      cvar1.incrEPmax = incrEPmax;
-      cvar1.incrECmin = incrECmin;
-      cvar1.incrECmax = incrECmax;
-      cvar2.incrEPmin = incrEPmin;
-      cvar2.incrEPmax = incrEPmax;
-      cvar2.incrECmin = incrECmin;
-      cvar2.incrECmax = incrECmax;
+      crit.cvar1.incrEPmin = incrEPmin;
+      crit.cvar1.incrEPmax = incrEPmax;
+      crit.cvar1.incrECmin = incrECmin;
+      crit.cvar1.incrECmax = incrECmax;
+      crit.cvar2.incrEPmin = incrEPmin;
+      crit.cvar2.incrEPmax = incrEPmax;
+      crit.cvar2.incrECmin = incrECmin;
+      crit.cvar2.incrECmax = incrECmax;
+
+      crit.factorSinPi = factorSinPi;
 
       crit.ForceLineal = ForceLineal;
       crit.vpFijosMin = vpFijosMin;
@@ -732,6 +736,8 @@ public class Criterio2Vars
       crit.varsPS = varsPS;
       if (varsPS == -1)
          crit.varPPal = UnityEngine.Random.Range(0, 2);
+      else
+         crit.varPPal = varPPal;
       if (varPPal < 0)
          crit.varPPal = 0;
       if (varPPal > 1)
@@ -742,8 +748,8 @@ public class Criterio2Vars
       crit.varDtpc = varDtpc;
       crit.varNonDF = varNonDF;
 
-      CriterioSelectorsMultiVar sec =  varPPal == 0 ? crit.cvar1 : crit.cvar2;
-      CriterioSelectorsMultiVar csp = varPPal == 0 ? crit.cvar2 : crit.cvar1;
+      CriterioSelectorsMultiVar sec =  crit.varPPal == 0 ? crit.cvar1 : crit.cvar2;
+      CriterioSelectorsMultiVar csp = crit.varPPal == 0 ? crit.cvar2 : crit.cvar1;
 
       if (varRobusta == 1 || varRobusta == 2)
       {
@@ -771,14 +777,16 @@ public class Criterio2Vars
       crit.incrEPmax = incrEPmax;
       crit.incrECmin = incrECmin;
       crit.incrECmax = incrECmax;
-      cvar1.incrEPmin = incrEPmin;
-      cvar1.incrEPmax = incrEPmax;
-      cvar1.incrECmin = incrECmin;
-      cvar1.incrECmax = incrECmax;
-      cvar2.incrEPmin = incrEPmin;
-      cvar2.incrEPmax = incrEPmax;
-      cvar2.incrECmin = incrECmin;
-      cvar2.incrECmax = incrECmax;
+      crit.cvar1.incrEPmin = incrEPmin;
+      crit.cvar1.incrEPmax = incrEPmax;
+      crit.cvar1.incrECmin = incrECmin;
+      crit.cvar1.incrECmax = incrECmax;
+      crit.cvar2.incrEPmin = incrEPmin;
+      crit.cvar2.incrEPmax = incrEPmax;
+      crit.cvar2.incrECmin = incrECmin;
+      crit.cvar2.incrECmax = incrECmax;
+
+      crit.factorSinPi = factorSinPi;
 
       crit.ForceLineal = ForceLineal;
       crit.vpFijosMin = vpFijosMin;
