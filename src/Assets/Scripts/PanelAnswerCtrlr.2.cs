@@ -276,7 +276,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 		if (esVarSencilla) {
 			int refP = pgCtrlr.gamedef.gamevars[ivr].refToRepoP;
 			userAnswers[ix] = new V2i(qValor.i, qValor.f);
-			if (qValor.i >= pgCtrlr.gamedef.gamevars[ivr].numElements) {
+			if ((qValor.i < 0) || (qValor.i >= pgCtrlr.gamedef.gamevars[ivr].numElements)) {
 				imgSimbolo.sprite   = spriteQuestion;
 			} else {
 				imgSimbolo.sprite   = repoSprites.gameSprites[refP].arraySprites[qValor.i];
@@ -290,7 +290,7 @@ public partial class PanelAnswerCtrlr : Ireciver {
 			int reffactor = ((ff < 0) || (refF < 0))? refP : refF;
 
 			userAnswers[ix] = new V2i(qValor.i, qValor.f);
-			if (qValor.i >= pgCtrlr.gamedef.gamevars[ivr].numElements) {
+			if ((qValor.i < 0) || (qValor.i >= pgCtrlr.gamedef.gamevars[ivr].numElements)) {
 				imgSimbolo.sprite   = (qValor.f < 0) ? spriteQuestion : spriteQuestionLight;
 			} else {
 				imgSimbolo.sprite   = repoSprites.gameSprites[reffactor].arraySprites[qValor.i];
