@@ -91,8 +91,8 @@ public class ScreenVideoMngr : MonoBehaviour {
 				blanguages.Add (i);
 			}
 		}
-		PrepareLang ();
 		recActivo = true;
+		PrepareLang ();
         
 	}
 
@@ -120,9 +120,9 @@ public class ScreenVideoMngr : MonoBehaviour {
 				}
 			}
 		}
+		ReStartScreenShots ();
 		PrepareIm (bimages [0]);
 		bimages.RemoveAt (0);
-		ReStartScreenShots ();
 
 	}
 
@@ -245,9 +245,9 @@ public class ScreenVideoMngr : MonoBehaviour {
 			SaveScreenShots (numImgsToSave);
 		}
 		if (bimages.Count > 0) {
+			ReStartScreenShots ();
 			PrepareIm (bimages [0]);
 			bimages.RemoveAt (0);
-			ReStartScreenShots ();
 			return recActivo;
 		}
 		if (blanguages.Count > 0) {
@@ -287,8 +287,8 @@ public class ScreenVideoMngr : MonoBehaviour {
 				resWidth = 1080;  
 				resHeight = 1920;
 			} else if (resolution == VideoResolution.res1600x1200) {
-				resWidth = 1600;  
-				resHeight = 1200;		
+				resWidth = 1200;  
+				resHeight = 1600;		
 			}
 		}
 	}
