@@ -47,6 +47,7 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 
 	public Transform dpaNavPanel;
 	private int jumpTo = -1;
+	private Coroutine snapRoutine;
 	public float freeScrollVeloc    = 0.3f;
 
 	public void UpdateModoPag(int numPanels, bool modohorExpandido = false, int gotoPag = -1) {
@@ -161,7 +162,7 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 	public int ActualPosition () {
 		startNormal = direction == SnapDirection.Horizontal ? 
 			scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition;
-		return Mathf.RoundToInt (startNormal / delta);
+		return delta == 0 ? 0 : Mathf.RoundToInt (startNormal / delta);
 	}
 
 	public void ScrollToScreen(int qScreen) {
@@ -171,11 +172,11 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 		if (qScreen < 0 || qScreen >= screens) {
 			return;
 		}
-		StopCoroutine (SnapRect ());
+		if (snapRoutine != null) StopCoroutine (snapRoutine);
 		targetOnBeginDrag = ActualPosition ();
 		jumpTo = qScreen; 
 		if (gameObject.activeInHierarchy) {
-			StartCoroutine (SnapRect ());
+			snapRoutine = StartCoroutine (SnapRect ());
 		}
 		player.ShowPags (screens, qScreen);
 	}
@@ -230,10 +231,10 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 		if (qScreen >= screens) {
 			return;
 		}
-		StopCoroutine (SnapRect ());
+		if (snapRoutine != null) StopCoroutine (snapRoutine);
 		targetOnBeginDrag = ActualPosition ();
 		jumpTo = qScreen;
-		StartCoroutine (SnapRect ());
+		snapRoutine = StartCoroutine (SnapRect ());
 		player.ShowPags (screens, qScreen);
 	}
 
@@ -245,17 +246,17 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 		if (qScreen < 0) {
 			return;
 		}
-		StopCoroutine (SnapRect ());
+		if (snapRoutine != null) StopCoroutine (snapRoutine);
 		targetOnBeginDrag = ActualPosition ();
 		jumpTo = qScreen;
-		StartCoroutine (SnapRect ());
+		snapRoutine = StartCoroutine (SnapRect ());
 		player.ShowPags (screens, qScreen);
 	}
 
 	public int ScreenActual() {
 		float coordenada = direction == SnapDirection.Horizontal ? 
 			scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition;
-		return Mathf.RoundToInt (coordenada / delta);
+		return delta == 0 ? 0 : Mathf.RoundToInt (coordenada / delta);
 	}
 
 	public void OnPointerDown (PointerEventData eventData) {
@@ -266,7 +267,7 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 	}
 
 	public void OnBeginDrag(PointerEventData eventData) {
-		StopCoroutine (SnapRect ());
+		if (snapRoutine != null) StopCoroutine (snapRoutine);
 		targetOnBeginDrag = ActualPosition ();
 		jumpTo = -1;
 		if (pnlCtrlr != null) {
@@ -302,7 +303,7 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 			}
 		}
 		if (doScroll && screens > 1 ) {
-			StartCoroutine (SnapRect ());
+			snapRoutine = StartCoroutine (SnapRect ());
 		}
 	}
 
@@ -319,11 +320,12 @@ public class ScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler, IBeginD
 			scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition;
 		if (jumpTo < 0) { 
 			target = Mathf.RoundToInt (startNormal / delta);
-			if (Mathf.Abs (deltax) > scrollDeltaToSnapNext && targetOnBeginDrag == target) {
-				if (deltax < 0 && target < (screens - 1)) {
+			float dragDelta = direction == SnapDirection.Horizontal ? deltax : deltay;
+			if (Mathf.Abs (dragDelta) > scrollDeltaToSnapNext && targetOnBeginDrag == target) {
+				if (dragDelta < 0 && target < (screens - 1)) {
 					target++;
 				}
-				if (deltax > 0 && target > 0) {
+				if (dragDelta > 0 && target > 0) {
 					target--;
 				}
 			}
