@@ -164,8 +164,8 @@ public class pistaInfoCtrlr : MonoBehaviour {
         contentTransf = pistaContentRect.transform;
         Vector3 animScale = new Vector3(zoomX, zoomX, zoomX);
 
-        linsWH = new Vector2[maxLins];
-        propOfLIn = new V2i[maxLins];
+        linsWH = new Vector2[Mathf.Max(maxLins, contentTransf.childCount + 1)];
+        propOfLIn = new V2i[Mathf.Max(maxLins, contentTransf.childCount + 1)];
 
         int n = contentTransf.childCount;
 
