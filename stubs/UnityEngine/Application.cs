@@ -21,6 +21,7 @@ namespace UnityEngine
 		public static string persistentDataPath => Dir();
 		public static string identifier => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "";
 		public static int targetFrameRate { get; set; } = -1;
+		public static bool isPlaying => true;
 		public static bool genuineCheckAvailable => true;
 		public static bool genuine
 		{

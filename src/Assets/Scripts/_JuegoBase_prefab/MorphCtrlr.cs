@@ -182,7 +182,7 @@ public class MorphCtrlr : MonoBehaviour {
     }
 
     void DeleteMims(Transform panelParent, Image imTemplate){
-        bool ED = false;
+        bool ED = !Application.isPlaying;
 
         //1) BUS CAR LOS MIM1 (Son childs del PanelParent y no son el mim0 (clonador)
         List<Transform> lchilds = new List<Transform>();
