@@ -233,6 +233,7 @@ public class Wrecovery : MonoBehaviour
 			}
 			else
 			{
+				if (ixSel < 0 || ixSel >= ll) ixSel = ixSelInic;
 				if (EventSystem.current.currentSelectedGameObject == selectables[ixSel].gameObject)
 					ExecuteEvents.Execute(selectables[ixSel].gameObject,
 						new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
