@@ -420,6 +420,10 @@ public class L2Ctrlr : MonoBehaviour {
 				linsHtoAdd+= linSizeY + sepLins * zoomX;
 
 				lins++;
+				if (lins > propOfLIn.Length) {
+					System.Array.Resize (ref propOfLIn, lins);
+					System.Array.Resize (ref linsWH, lins);
+				}
 				linSizeY= pistasBaseSizes [ppropps [j]].y * zoomX;
 				linSizeX= ((j > 0 ? opWH.x : 0f) + pistasBaseSizes [ppropps [j]].x) * zoomX;
 
@@ -1283,6 +1287,10 @@ public class L2Ctrlr : MonoBehaviour {
 					linsHtoAdd+= linSizeY + sepLins * zoomX;
 
 					lins++;
+					if (lins > propOfLIn.Length) {
+						System.Array.Resize (ref propOfLIn, lins);
+						System.Array.Resize (ref linsWH, lins);
+					}
 					linSizeY= pistaArr1.sizeDelta.y * zoomX;
 					linSizeX= pistaArr1.sizeDelta.x * zoomX;
 
