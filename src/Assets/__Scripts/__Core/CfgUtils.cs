@@ -450,13 +450,13 @@ public class ArrayGameVarsSprites
         {
             nArr.descrip = this.descrip + " - " + (this.repoElements.Length + 1);
             nArr.isMain = false;
-            this.repoElements = new int[0];
+            nArr.repoElements = new int[0];
         }
         else
         {
             nArr.descrip = this.descrip + " - Dup";
             nArr.isMain = false;
-            this.repoElements = new int[0];
+            nArr.repoElements = new int[0];
         }
         return nArr;
     }//FIN DUPLICA
@@ -523,7 +523,7 @@ public class GameDef
         this.numSlvs = 2;
         this.gameslvs = new GameSlv[this.numSlvs];
         GameSlv nSlvP = new GameSlv(refToVar: 0, tipoVar: TipoVar.doble, tipoSlv: TipoSlv.principal, tipoAnswrs: tipoAnswrs, rowcol: -1, repoId: nVar.refToRepoP, maxSprites: nVar.numElements);
-        GameSlv nSlvC = new GameSlv(refToVar: 1, tipoVar: TipoVar.doble, tipoSlv: TipoSlv.secundario, tipoAnswrs: tipoAnswrs, rowcol: -1, repoId: nVar.refToSlvC, maxSprites: nVar.numSecundarios);
+        GameSlv nSlvC = new GameSlv(refToVar: 0, tipoVar: TipoVar.doble, tipoSlv: TipoSlv.secundario, tipoAnswrs: tipoAnswrs, rowcol: -1, repoId: nVar.refToRepoC, maxSprites: nVar.numSecundarios);
 
         this.gameslvs[0] = nSlvP;
         this.gameslvs[1] = nSlvC;
@@ -641,7 +641,7 @@ public class GameVar
         this.rowcol = o.rowcol;
         this.numElements = o.numElements;
         this.numSecundarios = o.numSecundarios;
-        this.numVariants = this.numElements * this.numSecundarios;
+        this.numVariants = o.numVariants;
         this.refToRepoP = o.refToRepoP;
         this.refToRepoC = o.refToRepoC;
         this.refToRepoF = o.refToRepoF;
@@ -823,7 +823,7 @@ public class GameCircuit
         this.qCto = 0;
         this.gGrad = gGrad;
         if (this.wf == "w") { this.gGrad = -1;}
-        this.sGrad = string.Empty;
+        this.sGrad = sGrad;
         this.fComods = fComods;
         if (this.wf == "w") {
             this.qCto = this.kCto;
@@ -854,7 +854,10 @@ public class GameCircuit
     }
     public GameCircuit Clone()
     {
-        return new GameCircuit(wf, kCto, gGrad, sGrad, cName, fComods);
+        GameCircuit nCto = new GameCircuit(wf, kCto, gGrad, sGrad, cName, fComods);
+        nCto.qCto = this.qCto;
+        nCto.ixIco = this.ixIco;
+        return nCto;
     }
 
 }//Fin de la clase GameCircuit V0.2
