@@ -276,6 +276,8 @@ public class CriterioSelectors
     public CriterioSelectorsMultiVar ToCritSelMultiVar ()
     {
         CriterioSelectorsMultiVar iClone = new CriterioSelectorsMultiVar();
+        iClone.lMIn = this.lMIn;
+        iClone.lMax = this.lMax;
        
         iClone.filtroVar = this.filtroVar;
 
@@ -363,9 +365,9 @@ public class CriterioSelectors
             factorPL = qValue;
         else if (qVar == "varP_elemsMax")
             varP_elemsMax = qValue;
-        else if (qVar == "enIds")
-            varC_elemsMax = qValue;
         else if (qVar == "varC_elemsMax")
+            varC_elemsMax = qValue;
+        else if (qVar == "dtomPctgMin")
             dtomPctgMin = qValue;
         else if (qVar == "dtomPctgMax")
             dtomPctgMax = qValue;
@@ -510,7 +512,7 @@ public class CriterioSelectors
 
     public string GetTipoVar(string qVar)
     {
-        string varIntList = ";pasosMin;pasosMax;lMIn;lMax;factorPL;varP_elemsMax;varC_elemsMax;dtomPctgMax;minDfLogMin;maxDfLogMax;factorTF;digitsMin;digitsMax;propsAdicMin;propsExtraMin;deF;dtpc;dtMin;dtMax;dfMin;dfLogMin;dFLogMax;nPropsMin;nPropsMax;p_elemsMin;p_elemsMax;p_dtMin;p_dtMax;p_dfMax;p_dFLogMax;c_elemsMin;c_elemsMax;c_dtMin;c_dtMax;c_dfMax;c_dFLogMax;allowAddEf;allowElimDf;incrEPmin;incrEPmax;enIds;incrECmin;repoid;factorSinPi;factorPistas1x1;factorPistas1x3;factorPistas1x2;allowPistas1x1Trues;allowPistas1x31T2F;factorStart2Props;allowStartTrues;factorNumPistasEfs;factorEfToDFL;factorLinfoDoble;";
+        string varIntList = ";pasosMin;pasosMax;lMIn;lMax;factorPL;varP_elemsMax;varC_elemsMax;dtomPctgMin;dtomPctgMax;minDfLogMin;maxDfLogMax;factorTF;digitsMin;digitsMax;propsAdicMin;propsExtraMin;deF;dtpc;dtMin;dtMax;dfMin;dfLogMin;dFLogMax;nPropsMin;nPropsMax;p_elemsMin;p_elemsMax;p_dtMin;p_dtMax;p_dfMax;p_dFLogMax;c_elemsMin;c_elemsMax;c_dtMin;c_dtMax;c_dfMax;c_dFLogMax;allowAddEf;allowElimDf;incrEPmin;incrEPmax;incrECmin;incrECmax;repoid;factorSinPi;factorPistas1x1;factorPistas1x3;factorPistas1x2;allowPistas1x1Trues;allowPistas1x31T2F;factorStart2Props;allowStartTrues;factorNumPistasEfs;factorEfToDFL;factorLinfoDoble;";
         string varBoolList = ";filtrarXadic;usePesos;dtomAllds;";
         string varStringList = ";noIds;enIds;p_eFmin;c_eFmin;";
         string varSeleccDtoMList = ";dtomxNoDD;dtomxDD;";
@@ -553,9 +555,9 @@ public class CriterioSelectors
             return factorPL;
         else if (qVar == "varP_elemsMax")
             return varP_elemsMax;
-        else if (qVar == "enIds")
-            return varC_elemsMax;
         else if (qVar == "varC_elemsMax")
+            return varC_elemsMax;
+        else if (qVar == "dtomPctgMin")
             return dtomPctgMin;
         else if (qVar == "dtomPctgMax")
             return dtomPctgMax;
@@ -873,7 +875,7 @@ public class CriterioSelectorsMultiVar
         string varIntList = ";digitsMin;digitsMax;deF;dtpc;" +
             "varP_elemsMax;varC_elemsMax;" +
             "p_elemsMin;p_elemsMax;p_dtMin;p_dtMax;p_dfMax;p_dFLogMax;" +
-            "c_elemsMin;c_elemsMax;p_dtMin;p_dtMax;p_dfMax;p_dFLogMax;propsAdicMin;propsExtraMin;lMIn;lMax;" +
+            "c_elemsMin;c_elemsMax;c_dtMin;c_dtMax;c_dfMax;c_dFLogMax;propsAdicMin;propsExtraMin;lMIn;lMax;" +
             "incrEPmin;incrEPmax;incrECmin;incrECmax;allowAddEf;allowElimDf;";
         string varBoolList = string.Empty;
         string varStringList = ";noIds;enIds;p_eFmin;c_eFmin;";
