@@ -82,6 +82,7 @@ public class CounterAnim : MonoBehaviour
 		
 		public void SetN(int toNum) 
 		{
+           Stop();
            Reset();		
 		   int n0 = n;
 		   if(toNum==n0) {
@@ -99,7 +100,7 @@ public class CounterAnim : MonoBehaviour
 		   	  if(toNum <n0) {
 				jumps = n0 - toNum;
 		   	  } else {
-				jumps = (n0+10) - toNum;
+				jumps = ((n0<0?0:n0)+10) - toNum;
 		   	  }
 		   }
 		   StartCoroutine(FastJump(jumps));
@@ -113,7 +114,9 @@ public class CounterAnim : MonoBehaviour
 		[ContextMenu("Incr")]
 		public void Incr() 
 		{
+           AcabaPaso();
            adelante = true;		
+           Stop();
 	       Reset();
 		   StartCoroutine(DoIncr(timeAnim));
 		}
@@ -121,9 +124,18 @@ public class CounterAnim : MonoBehaviour
 		[ContextMenu("Decr")]
 		public void Decr() 
 		{
+           AcabaPaso();
            adelante = false;		
+           Stop();
 	       Reset();
 		   StartCoroutine(DoDecr(timeAnim));
+		}
+
+		// un paso a medias cuenta como dado antes de empezar otro
+		void AcabaPaso() 
+		{
+           if(!animOn) return;
+           n = adelante ? (n<9?(n+1):0) : (n>0?(n-1):9);
 		}
 
 		[ContextMenu("Stop Anim")]
