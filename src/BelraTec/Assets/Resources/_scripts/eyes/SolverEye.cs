@@ -403,7 +403,7 @@ public class SolverEye : MonoBehaviour
           	
           	int rowBase = k * colsN;
           	
-            for (int n = 0; n < colsN-1; n++)
+            for (int n = 0; n < colsN; n++)
             {
                 V2i item = eval[rowBase + n];
                 if (item.f == qItemColor)
@@ -715,7 +715,7 @@ public class SolverEye : MonoBehaviour
           	
           	int rowBase = k * colsN;
           	
-            for (int n = 0; n < colsN-1; n++)
+            for (int n = 0; n < colsN; n++)
             {
                 V2i item = eval[rowBase + n];
                 if (item.f == qItemColor)
@@ -2376,11 +2376,11 @@ public int KnownCuaDuplaVerFalso(InfSim isim1, InfSim isim2, InfSim isim3, InfSi
 		//   caso 1:  desconocidos del TIPO COLOR a los que afecta esta prueba
 		
      	int qvar = isim1.idVar;	
-        if (qvar < 0)
+        if (qvar < 0 && isim2.idVar < 0)
            return -1;
 		
      	int qvar2 = isim2.idVar;	
-        if (qvar2 < 0)
+        if (qvar2 < 0 && qvar < 0)
            return -1;
 
      	int qvar3 = isim3.idVar;	
