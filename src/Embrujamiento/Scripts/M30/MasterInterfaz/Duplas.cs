@@ -305,7 +305,11 @@ public class ArrayListBxuplas
         int xd12p = xd.d12.idValorPpal;
         int xd12s = xd.d12.idValorSec;
         int xd21v = xd.d21.idVar;
+        int xd21p = xd.d21.idValorPpal;
+        int xd21s = xd.d21.idValorSec;
         int xd22v = xd.d22.idVar;
+        int xd22p = xd.d22.idValorPpal;
+        int xd22s = xd.d22.idValorSec;
 
         int numbs = this.listBxuplas.Count;
         for (int i = 0; i < numbs; i++)
@@ -318,11 +322,11 @@ public class ArrayListBxuplas
             if (xd12p               != -1 && xd12p          != curXd.d12.idValorPpal)     continue;
             if (xd12s               != -1 && xd12s          != curXd.d12.idValorSec)      continue;
             if (xd21v               != curXd.d21.idVar)                         continue;
-            if (xd11p               != -1 && xd11p          != curXd.d21.idValorPpal)     continue;
-            if (xd11s               != -1 && xd11s          != curXd.d21.idValorSec)      continue;
+            if (xd21p               != -1 && xd21p          != curXd.d21.idValorPpal)     continue;
+            if (xd21s               != -1 && xd21s          != curXd.d21.idValorSec)      continue;
             if (xd22v               != curXd.d22.idVar)                         continue;
-            if (xd12p               != -1 && xd12p          != curXd.d22.idValorPpal)     continue;
-            if (xd12s                       != -1 && xd12s                  != curXd.d22.idValorSec)      continue;
+            if (xd22p               != -1 && xd22p          != curXd.d22.idValorPpal)     continue;
+            if (xd22s                       != -1 && xd22s                  != curXd.d22.idValorSec)      continue;
             return true;
         }
         return false;
