@@ -203,6 +203,7 @@ public class Panel_ExportCfg : Ilang, IDpSource
 		imExporting.transform.localEulerAngles = Vector3.zero;
 
 		StopAllCoroutines();
+		activatingPanel = false;
 
 		inpFileName.text = player.cfgActual.exportName;
 		inpFileCheck.text = player.cfgActual.exportCheck;
@@ -261,6 +262,7 @@ public class Panel_ExportCfg : Ilang, IDpSource
 		Cfg0 cfg = player.cfgActual.Clone();
 
 		StopAllCoroutines();
+		activatingPanel = false;
 		Debug.Log("ExportFile start >> claveN: " + claveN + "    claveC: ***    claveU: " + claveU);
 		StartCoroutine(QueryExport(claveN, claveC, claveU, cfg));
 	}
