@@ -36,6 +36,8 @@ public class PlayMemJuego : MonoBehaviour
             {
                 StopAllCoroutines();
                 corutSecuenciador = null;
+                game2ctrlr.videoshow = false;
+                ResetCanvas();
                 return;
             }
             StartSecuenciador();
