@@ -350,8 +350,8 @@ public class AnimCtrlrGameEnd : MonoBehaviour {
 					float alfa = ac4a_alfa.Evaluate(0f);
 					ps4a_colorMax.a = alfa;
 					 ps4a_mm.startColor = Color.Lerp(ps4a_colorMin, ps4a_colorMax, Random.Range(0f, 1f));
-					ps4a_go.SetActive(true);
 				}
+				ps4a_go.SetActive(true);
 			}
 			if(celebLevel >= 5){
 				ps4b_go.SetActive(false);
@@ -738,7 +738,7 @@ public class AnimCtrlrGameEnd : MonoBehaviour {
 		for(int z=0;z<animArrayTarget.Length;z++){
 			fadeImgs[z].color = fadeFrom;
 		}
-		panelQuecos.gameObject.SetActive(true);
+		panelQuecos.gameObject.SetActive(on);
 
 		if(player.isVertical){
 			panelQuecos.anchoredPosition = new Vector2(panelQuecos.anchoredPosition.x, quecosPosY_vert);
@@ -790,6 +790,7 @@ public class AnimCtrlrGameEnd : MonoBehaviour {
 		int ixSlot = -1;
 
 		while (clipTime < rdur) {
+			if (au.time < clipTime && !au.isPlaying) break;
 			clipTime = au.time;
 			float valor = GetAnimValue(clipTime,times,values, desfase, ref ixSlot);
 			if(ixSlot != lastSlot){
@@ -817,7 +818,9 @@ public class AnimCtrlrGameEnd : MonoBehaviour {
 		int ixSlot = -1;
 
 		while (clipTime < rdur) {
+			if (au.time < clipTime && !au.isPlaying) break;
 			clipTime = au.time;
+			GetAnimValue(clipTime,times,values, desfase, ref ixSlot);
 			if(ixSlot != lastSlot){
 				lastSlot = ixSlot;
 				for(int z=0; z<ll; z++){
