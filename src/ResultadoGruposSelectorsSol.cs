@@ -111,6 +111,7 @@ public class ResultadoGruposSelectorsSol
     }
     public string CabeceraToString()
     {
+        if (grupo == null) return "grupo no valido";
 
         return grupo.CabeceraToString() + ";pcdTmin;pcdTmax;dTmin;dTmax;dFmin_p;dFmin_c;dFmin;dfLogMin;dFLogMax;bonusMin;bonusMax;peso;nPropsMin;nPropsMax;pasosMin;pasosMax;lMin;lMax;dFAdicMax;rdT;rDf;rDfLog;rPasos;rLprops;rPeF;rCeF;rPI";
 
