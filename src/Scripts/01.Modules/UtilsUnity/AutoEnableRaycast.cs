@@ -8,6 +8,6 @@ public class AutoEnableRaycast : MonoBehaviour
     void OnEnable()
     {
         if (imToEnable != null)
-            imToEnable.raycastTarget = false;
+            imToEnable.raycastTarget = true;
     }
 }
