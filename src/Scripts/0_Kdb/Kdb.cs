@@ -758,7 +758,7 @@ public partial class Kdb : MonoBehaviour
             }
         }
 
-        ok = solsD[qvar].listSoluciones.Count == 0;
+        ok = solsD[qvar].listSoluciones.Count == 1;
 
         return ok;
     }
