@@ -227,12 +227,12 @@ public class GrupoSelectorsSolDoble
     {
         return id
             + ";" + idP + ";" + idC + ";" + digits + ";" + dtpc + ";" + nDD + ";" + nDE + ";" + deF + ";" + PI + ";" + nsols
-            + ";" + solP.FormatToStringShort() + ";" + solC.FormatToStringShort();
+            + ";" + solP.FormatToStringShort() + ";" + ((solC == null) ? ";;;;;;;;;;;" : solC.FormatToStringShort());
     }
 
     public string CabeceraToString()
     {
-        return "id;idP;idC;digits;dtpc;nDD;nDE;deF;PI;nSols;" + solP.CabeceraToStringShort() + ";" + solC.CabeceraToStringShort();
+        return "id;idP;idC;digits;dtpc;nDD;nDE;deF;PI;nSols;" + solP.CabeceraToStringShort() + ";" + ((solC == null) ? solP.CabeceraToStringShort() : solC.CabeceraToStringShort());
     }
 
 } // GrupoSelectorsSolDoble
