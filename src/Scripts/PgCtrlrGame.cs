@@ -497,7 +497,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
             }
         } else if (rtPanelAnotMenu.gameObject.activeInHierarchy) {
             PreparePanelAnotMenu();
-            yield return StartCoroutine(DoFillOutPanel(rtPanelAnotActivate,timeAnimOff));
+            yield return StartCoroutine(DoFillOutPanel(rtPanelAnotMenu,timeAnimOff));
         }
     }
     private void PreparePanelAnotActivate() {
