@@ -155,11 +155,12 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
         
             target      = (int)Mathf.RoundToInt(startNormal / delta);
         
-            if ((Mathf.Abs(deltax) > scrollDeltaToSnapNext) && (targetOnBeginDrag == target)) {
-                if (deltax < 0f && target < (screens -1)) {
+            float dragDelta = (((int)direction == 0) ? deltax : deltay);
+            if ((Mathf.Abs(dragDelta) > scrollDeltaToSnapNext) && (targetOnBeginDrag == target)) {
+                if (dragDelta < 0f && target < (screens -1)) {
                     target ++;
                 }
-                if (deltax > 0f && target > 0) {
+                if (dragDelta > 0f && target > 0) {
                     target --;
                 }
             }
