@@ -66,7 +66,7 @@ public partial class PgCtrlrGame2 : MonoBehaviour
             {
                 if (gpistas[nP].pistaSymbsIx[nS] == qIxlSymb)
                 {
-                    return nS; //aixo nomes kan trobi un simbol a pista la emprimera vegada QUE ES LA UNICA QUE DEURNA HAVER
+                    return nP; //aixo nomes kan trobi un simbol a pista la emprimera vegada QUE ES LA UNICA QUE DEURNA HAVER
                 }
             }
         }
