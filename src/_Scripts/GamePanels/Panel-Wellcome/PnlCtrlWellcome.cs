@@ -495,7 +495,7 @@ public class PnlCtrlWellcome : IpanelCtrlr{
         //chkeo de orientacion
         if(player.isVertical){ 
 
-            if(numTxtsToAnim == 0 && numImagsToAnim == 0){ 
+            if(numTxtsToAnim == 0){ 
                 return;
             }
 
@@ -512,7 +512,7 @@ public class PnlCtrlWellcome : IpanelCtrlr{
                     starttime = Time.time;
                     inicciclo = true;
                     
-                    if(ix >= numImagsToAnim){ 
+                    if(ix >= numTxtsToAnim){ 
                         ix =0;
                     }
                         
@@ -527,7 +527,7 @@ public class PnlCtrlWellcome : IpanelCtrlr{
 
         }else{
 
-            if(numTxtsToAnim == 0 && numImagsToAnim == 0){ 
+            if(numTxtsToAnim == 0){ 
                 return;
             }
 
@@ -545,7 +545,7 @@ public class PnlCtrlWellcome : IpanelCtrlr{
                     starttime = Time.time;
                     inicciclo = true;
                     
-                    if(ix >= numImagsToAnim){ 
+                    if(ix >= numTxtsToAnim){ 
                         ix =0;
                     }
                         
