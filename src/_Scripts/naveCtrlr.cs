@@ -285,7 +285,7 @@ public partial class naveCtrlr : MonoBehaviour {
 
             if (wop.isDone && w.isDone) {
 
-                if (string.IsNullOrEmpty(w.downloadHandler.text)) { continue; }
+                if (string.IsNullOrEmpty(w.downloadHandler.text)) { yield return new WaitForSecondsRealtime(0); continue; }
 
                 estimeout = false;
                 break;
@@ -442,7 +442,7 @@ public partial class naveCtrlr : MonoBehaviour {
                 imHsCommOn.transform.localEulerAngles = qy2;
 
                 if (wop.isDone && w.isDone) {
-                    if (string.IsNullOrEmpty(w.downloadHandler.text)) { continue; }
+                    if (string.IsNullOrEmpty(w.downloadHandler.text)) { yield return new WaitForSecondsRealtime(0); continue; }
                     estimeout = false;
                     break;
                 }
