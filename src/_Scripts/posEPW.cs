@@ -45,6 +45,12 @@ public class posEPW : Ipos
 
         PosesEPW ese = escenarios[qEscenerio];
 
+        if (ese == null)
+        {
+            Debug.Log("posEPW  >> RecalcScreenPos >> " + name + "  >> escenario nulo");
+            return;
+        }
+
         if (rt == null)
         {
             rt = GetComponent<RectTransform>();
