@@ -131,6 +131,7 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
  private float tsA;
  private bool sldrManualChange;
  private bool readyDp;
+ private bool panelFillIn;             // animación de apertura del panel en curso
  private void InicPagsThumb()
  {
   if (sldrPags==null){
@@ -558,6 +559,11 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
    return;
   }
   StopAllCoroutines();
+  if (panelFillIn){
+   panelFillIn=false;
+   float f=pagsPanelActual.resizable ? (player.isVertical ? scV : scH) : 1f;
+   rt.localScale=new Vector3(f,f,1);
+  }
   StartCoroutine(DoAnimSetPag());
  }
  public void GotoPage(int qPage)
@@ -841,6 +847,7 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
  }
  private IEnumerator DoFillInPanel(RectTransform rt, float timeToFill, bool applyScale=true)
  {
+  panelFillIn=true;
   float duration = timeToFill;
   float starttime = Time.time ;
   float sc=applyScale
@@ -865,9 +872,11 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
    yield return new WaitForSeconds(0);
   }
   rt.localScale=new Vector3( sc,sc, 1 );
+  panelFillIn=false;
  }
  private IEnumerator DoFillOutPanel(RectTransform rt, float timeToFill, bool desactivaOnEnd, bool applyScale=true)
  {
+  panelFillIn=false;
   float duration = timeToFill;
   float starttime = Time.time ;
   float sc=applyScale
