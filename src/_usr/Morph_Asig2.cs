@@ -503,7 +503,7 @@ public class Morph : MonoBehaviour
 
     public void DeleteMims(Transform panelParent, Image imTemplate)
     {
-        bool usarDestroyInmediato = false;
+        bool usarDestroyInmediato = !Application.isPlaying;
 
         List<Transform> ls = new List<Transform>();
         int cc = panelParent.childCount;
