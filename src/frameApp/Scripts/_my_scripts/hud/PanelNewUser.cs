@@ -219,7 +219,7 @@ public class PanelNewUser : Ilang,IDpSource
 		l=LangTexts.Length;
 		for (int n=0;n<l;n++)
 			{
-			LangTexts[n].text=player.dicc1[LangTextsIds[n]];
+			if (LangTextsIds[n]>=0) LangTexts[n].text=player.dicc1[LangTextsIds[n]];
 		}
 
 		l=LangStrings.Length;
@@ -230,10 +230,10 @@ public class PanelNewUser : Ilang,IDpSource
 		}
 		txMsgs.text=s;
 
-		wrnNoEmpty=player.dicc1[wrnNoEmptyId];
-		wrnExiste=player.dicc1[wrnExisteId];
-		wrnTooLong=player.dicc1[wrnTooLongId];
-		wrnErrChars=player.dicc1[wrnErrCharsId];
+		if (wrnNoEmptyId>=0) wrnNoEmpty=player.dicc1[wrnNoEmptyId];
+		if (wrnExisteId>=0) wrnExiste=player.dicc1[wrnExisteId];
+		if (wrnTooLongId>=0) wrnTooLong=player.dicc1[wrnTooLongId];
+		if (wrnErrCharsId>=0) wrnErrChars=player.dicc1[wrnErrCharsId];
 
 	}
 	//-----------coleccion idiomas-----------
