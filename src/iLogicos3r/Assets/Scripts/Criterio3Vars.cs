@@ -530,7 +530,7 @@ public class Criterio3Vars  {
                     rr.cvar2.c_eFmin = "*";
                 }
             }
-            if (rr.varsPS == 3) {
+            if (rr.varsPS == 4) {
                 rr.cvar2.deF = varDef;
                 rr.cvar2.dtpc = varDtpc;
                 rr.cvar3.deF = varDef;
@@ -548,20 +548,20 @@ public class Criterio3Vars  {
         rr.incrECmin = incrECmin;
         rr.incrECmax = incrECmax;
         // para cada var
-        this.cvar1.incrEPmin = incrEPmin;
-        this.cvar1.incrEPmax = incrEPmax;
-        this.cvar1.incrECmin = incrECmin;
-        this.cvar1.incrECmax = incrECmax;
+        rr.cvar1.incrEPmin = incrEPmin;
+        rr.cvar1.incrEPmax = incrEPmax;
+        rr.cvar1.incrECmin = incrECmin;
+        rr.cvar1.incrECmax = incrECmax;
 
-        this.cvar2.incrEPmin = incrEPmin;
-        this.cvar2.incrEPmax = incrEPmax;
-        this.cvar2.incrECmin = incrECmin;
-        this.cvar2.incrECmax = incrECmax;
+        rr.cvar2.incrEPmin = incrEPmin;
+        rr.cvar2.incrEPmax = incrEPmax;
+        rr.cvar2.incrECmin = incrECmin;
+        rr.cvar2.incrECmax = incrECmax;
 
-        this.cvar3.incrEPmin = incrEPmin;
-        this.cvar3.incrEPmax = incrEPmax;
-        this.cvar3.incrECmin = incrECmin;
-        this.cvar3.incrECmax = incrECmax;
+        rr.cvar3.incrEPmin = incrEPmin;
+        rr.cvar3.incrEPmax = incrEPmax;
+        rr.cvar3.incrECmin = incrECmin;
+        rr.cvar3.incrECmax = incrECmax;
 
         rr.ForceLineal = ForceLineal;
 
@@ -657,7 +657,7 @@ public class Criterio3Vars  {
 
         for (int i = 0; i < arrTAsignaciones.Length; i++) {
 
-            if (dtMin <= arrTAsignaciones[i].imax && dtMax <= arrTAsignaciones[i].imax)
+            if (dtMin <= arrTAsignaciones[i].imax && arrTAsignaciones[i].imax <= dtMax)
                 posAcceptadas_idx.Add(i);
         }
 
@@ -888,7 +888,7 @@ public class Criterio3Vars  {
                     rr.cvar2.c_eFmin = "*";
                 }
             }
-            if (rr.varsPS == 3) {
+            if (rr.varsPS == 4) {
                 rr.cvar2.deF = varDef;
                 rr.cvar2.dtpc = varDtpc;
                 rr.cvar3.deF = varDef;
@@ -907,20 +907,20 @@ public class Criterio3Vars  {
         rr.incrECmin = incrECmin;
         rr.incrECmax = incrECmax;
         // para cada var
-        this.cvar1.incrEPmin = incrEPmin;
-        this.cvar1.incrEPmax = incrEPmax;
-        this.cvar1.incrECmin = incrECmin;
-        this.cvar1.incrECmax = incrECmax;
+        rr.cvar1.incrEPmin = incrEPmin;
+        rr.cvar1.incrEPmax = incrEPmax;
+        rr.cvar1.incrECmin = incrECmin;
+        rr.cvar1.incrECmax = incrECmax;
 
-        this.cvar2.incrEPmin = incrEPmin;
-        this.cvar2.incrEPmax = incrEPmax;
-        this.cvar2.incrECmin = incrECmin;
-        this.cvar2.incrECmax = incrECmax;
+        rr.cvar2.incrEPmin = incrEPmin;
+        rr.cvar2.incrEPmax = incrEPmax;
+        rr.cvar2.incrECmin = incrECmin;
+        rr.cvar2.incrECmax = incrECmax;
 
-        this.cvar3.incrEPmin = incrEPmin;
-        this.cvar3.incrEPmax = incrEPmax;
-        this.cvar3.incrECmin = incrECmin;
-        this.cvar3.incrECmax = incrECmax;
+        rr.cvar3.incrEPmin = incrEPmin;
+        rr.cvar3.incrEPmax = incrEPmax;
+        rr.cvar3.incrECmin = incrECmin;
+        rr.cvar3.incrECmax = incrECmax;
 
         rr.ForceLineal = ForceLineal;
 
