@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -26,6 +27,8 @@ namespace GameHost
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = w[0], target = w.Length > 1 ? w[1] : null, arg = w.Length > 2 ? w[2] : null;
+			SynchronizationContext before = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(Loop.MainThread);
 			try
 			{
 				switch (cmd)
@@ -48,6 +51,7 @@ namespace GameHost
 				Exception ie = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
 				outp.WriteLine("error: " + ie.GetType().Name + ": " + ie.Message);
 			}
+			finally { SynchronizationContext.SetSynchronizationContext(before); }
 			Loop.Run(afterCommand);
 			return !Loop.quit;
 		}

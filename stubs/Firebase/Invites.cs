@@ -35,28 +35,16 @@ namespace Firebase.Invites
         public string ErrorMessage { get; internal set; }
     }
 
-    // A task already completed; its continuation runs at once on the calling (main) thread.
-    public class SendInviteTask : Task<SendInviteResult>
-    {
-        internal SendInviteTask(Func<SendInviteResult> f) : base(f) { RunSynchronously(); }
-
-        public new Task ContinueWith(Action<Task<SendInviteResult>> continuation)
-        {
-            continuation(this);
-            return CompletedTask;
-        }
-    }
-
     public static class FirebaseInvites
     {
         public static event EventHandler<InviteReceivedEventArgs> InviteReceived;
 
-        public static SendInviteTask SendInviteAsync(Invite invite)
+        public static Task<SendInviteResult> SendInviteAsync(Invite invite)
         {
             string query = invite.ReferralParameters == null ? "" : "?" + string.Join("&",
                 invite.ReferralParameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
             Console.Error.WriteLine("FirebaseInvites invite link: " + invite.DeepLinkUrl.AbsoluteUri + query);
-            return new SendInviteTask(() => new SendInviteResult { InvitationIds = new[] { Guid.NewGuid().ToString() } });
+            return Task.FromResult(new SendInviteResult { InvitationIds = new[] { Guid.NewGuid().ToString() } });
         }
 
         // Delivers an invite that opened the app, as the platform would.

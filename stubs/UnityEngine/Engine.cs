@@ -1,8 +1,10 @@
-// Runtime behind the Unity stand-in: object registry, lifecycle messages, coroutine scheduler and frame loop.
+// Runtime behind the Unity stand-in: object registry, lifecycle messages, coroutine scheduler, frame loop and the
+// main thread's synchronization context.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -15,6 +17,14 @@ namespace UnityEngine
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static long frame, tick;
+
+		// Unity's main-thread SynchronizationContext: what is posted to it runs at the start of the next frame.
+		internal sealed class MainThread : SynchronizationContext
+		{
+			internal readonly Queue<(SendOrPostCallback, object)> posted = new Queue<(SendOrPostCallback, object)>();
+			public override void Post(SendOrPostCallback d, object state) { lock (posted) posted.Enqueue((d, state)); }
+		}
+		internal static readonly MainThread mainThread = new MainThread();
 
 		static MethodInfo Find(Type t, string name)
 		{
@@ -209,6 +219,17 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
+			SynchronizationContext before = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(mainThread);
+			try { RunFrame(); }
+			finally { SynchronizationContext.SetSynchronizationContext(before); }
+		}
+
+		static void RunFrame()
+		{
+			(SendOrPostCallback, object)[] posts;
+			lock (mainThread.posted) { posts = mainThread.posted.ToArray(); mainThread.posted.Clear(); }
+			foreach ((SendOrPostCallback d, object state) in posts) d(state);
 			Flush();
 			Networking.UnityWebRequest.Settle();
 			frame++;
@@ -255,6 +276,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			running.Clear();
 			toDestroy.Clear();
+			mainThread.posted.Clear();
 			frame = tick = 0;
 			Time.Reset();
 			Input.Reset();

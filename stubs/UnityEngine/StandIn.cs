@@ -8,6 +8,7 @@ namespace UnityEngine.StandIn
 	{
 		public static float step = 1f / 30f;
 		public static bool quit;
+		public static System.Threading.SynchronizationContext MainThread => Engine.mainThread;	// the game's code runs with it, as on Unity's main thread
 
 		public static void Frame() => Engine.Frame();
 

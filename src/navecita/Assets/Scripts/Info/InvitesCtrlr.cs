@@ -155,7 +155,7 @@ public class InvitesCtrlr : MonoBehaviour
 
 
         FirebaseInvites.SendInviteAsync(invite).
-            ContinueWith(HandleSentInvite);
+            ContinueWith(HandleSentInvite, TaskScheduler.FromCurrentSynchronizationContext());
     }
     public void SimulaInvitesSent(int result)
     {
