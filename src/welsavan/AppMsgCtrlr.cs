@@ -46,6 +46,8 @@ public class AppMsgCtrlr : MonoBehaviour
 
     public void SwitchOn()
     {
+        if (waitandClose != null) StopCoroutine(waitandClose);
+        waitandClose = null;
         rtShowPanel.localScale = new Vector3(0, 1, 1);
         rtShowPanel.gameObject.SetActive(true);
         StartCoroutine(DoFillInPanel(rtShowPanel, timeAnim));
@@ -83,6 +85,7 @@ public class AppMsgCtrlr : MonoBehaviour
        }
        rt.localScale = new Vector3(1, 1, 1);
 
+       if (waitandClose != null) StopCoroutine(waitandClose);
        waitandClose = StartCoroutine(WaitAndExit(timeToAutoClose));
     }
 
