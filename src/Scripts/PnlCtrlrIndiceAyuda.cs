@@ -94,7 +94,7 @@ public class PnlCtrlrIndiceAyuda : IpanelCtrlr {
 	public override void SetLang(){
 		int length = LangTexts.Length;
 		for(int n=0; n<length; n++){
-			LangTexts[n].text = player.dicc1[LangTextsIds[n]];
+			if (LangTextsIds[n] >= 0) LangTexts[n].text = player.dicc1[LangTextsIds[n]];
 		}
 	}
 

@@ -527,14 +527,14 @@ public class Panel_ResetCfg : Ilang, IDpSource
         LL = LangTexts.Length;
         for (int n = 0; n < LL; n++)
         {
-            LangTexts[n].text = player.dicc1[LangTextsIds[n]];
+            if (LangTextsIds[n] >= 0) LangTexts[n].text = player.dicc1[LangTextsIds[n]];
         }
         // textos variables
         LL = LangStrings.Length;
         string sep = "";
         for (int n = 0; n < LL; n++)
         {
-            sep = sep + player.dicc1[LangStringsIds[n]] + ((n < LL - 1) ? "\n\n" : "");
+            sep = sep + ((LangStringsIds[n] >= 0) ? player.dicc1[LangStringsIds[n]] : "") + ((n < LL - 1) ? "\n\n" : "");
         }
 
     }

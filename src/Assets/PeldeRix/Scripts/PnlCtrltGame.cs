@@ -313,7 +313,7 @@ public class PnlCtrltGame : IpanelCtrlr
   public override void SetLang()
   {
     for (int n = 0, ntot = LangTexts.Length; n < ntot; n++){
-      LangTexts[n].text = player.dicc1[LangTextsIds[n]];
+      if (LangTextsIds[n] >= 0) LangTexts[n].text = player.dicc1[LangTextsIds[n]];
     }
     pageProps.SetLang();
 

@@ -1189,8 +1189,12 @@ public class Panel_NewFriends : Ilang, IDpSource {
         if( wrnErrCreateId >= 0 ) {
             wrnErrCreate = player.dicc1[wrnErrCreateId]; 
         }
-        sJoin = player.dicc1[sJoinId];
-        sCreate = player.dicc1[sCreateId];
+        if( sJoinId >= 0 ) {
+            sJoin = player.dicc1[sJoinId];
+        }
+        if( sCreateId >= 0 ) {
+            sCreate = player.dicc1[sCreateId];
+        }
 
     }
 
