@@ -53,6 +53,11 @@ public class PosEPWT : Ipos
 			return;
 
 		PosesEPW PosParam = escenarios[ qEscenerio ];
+		if(PosParam==null)
+		{
+			Debug.Log("posEPW  >> RecalcScreenPos >> "+this.name+"  >> escenario nulo");
+			return;
+		}
 
 
 		if(rt==null)
