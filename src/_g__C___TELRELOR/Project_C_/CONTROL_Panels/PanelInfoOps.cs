@@ -227,6 +227,10 @@ public class PanelInfoOps : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
    ixToUpdt=0;
   }else if (f==1){
    ixToUpdt=numPages-1;
+  } else if (numPages>2){
+   float first=1f/(numPages*1f);
+   float ang=(1f-first-first)/(numPages-1);
+   ixToUpdt=Mathf.RoundToInt((f-first)/ang);
   } else {
    ixToUpdt=Mathf.RoundToInt(f*(numPages*1f));
   }
