@@ -564,7 +564,7 @@ public class Criterio2Vars
 
       for (int q = 0; q < 12; q++ )
       {
-         if (dtMin <= ones[q].imax && dtMax <= ones[q].imax)
+         if (dtMin <= ones[q].imax && ones[q].imax <= dtMax)
             candidatos.Add(q);
 
       }
