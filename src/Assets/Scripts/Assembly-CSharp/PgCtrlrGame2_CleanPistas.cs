@@ -128,6 +128,10 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
                 totalH+= curH + sepLins*zoomX;
 
                 ccc++;
+                if (ccc > propOfLIn.Length) {
+                    System.Array.Resize (ref propOfLIn, ccc);
+                    System.Array.Resize (ref linsWH, ccc);
+                }
 
                 curH = pistasBaseSizes[propsArray[ips]].y*zoomX;
                 curW = ((ips>0?opWH.x:0.0f) + pistasBaseSizes[propsArray[ips]].x)*zoomX;
@@ -406,6 +410,10 @@ public partial class PgCtrlrGame2 : MonoBehaviour {
 
                     totalH+= curH + sepLins*zoomX;
                     ccc++;
+                    if (ccc > propOfLIn.Length) {
+                        System.Array.Resize (ref propOfLIn, ccc);
+                        System.Array.Resize (ref linsWH, ccc);
+                    }
 
                     curH = rtprop.sizeDelta.y*zoomX;
                     curW = rtprop.sizeDelta.x*zoomX;
