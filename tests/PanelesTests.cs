@@ -208,6 +208,10 @@ public class PanelesTests
 		naveCtrlr nc = Juego.Start();
 		Juego.Do("wait 1");
 		Assert.Contains("AppMsgCtrlr.txToShowMsg: hola | mundo", Juego.Do("show"));
+		Juego.Do("wait 8");
+		Juego.Do("tap AppMsgCtrlr.ShowAppMsg otro");	// a second message is shown for its own whole time
+		Juego.Do("wait 7");
+		Assert.Contains("AppMsgCtrlr.txToShowMsg: otro", Juego.Do("show"));
 		Juego.Do("wait 16");					// closes by itself
 		Assert.DoesNotContain("txToShowMsg", Juego.Do("show"));
 
