@@ -206,6 +206,10 @@ public class HerramientasTests
 		Tap("AnimAudioRec.StartAnimtRecording");
 		Juego.Do("wait 1");
 		Assert.True(ar.animPlaying);
+		Juego.Do("wait 4");
+		Assert.False(ar.animPlaying);			// ends with the clip, and plays again
+		Tap("AnimAudioRec.StartAnimtRecording");
+		Assert.True(ar.animPlaying);
 		Tap("AnimCtrlr.edLoadCircuitsFromDisk");
 		Assert.Empty(Scene.Get<AnimCtrlr>().rspectrum);
 		Tap("Morph.CreteImagenes");
