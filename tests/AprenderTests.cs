@@ -56,6 +56,7 @@ public class AprenderTests
 		Assert.Equal(2, l2.l2DificultadActual);
 		Juego.Do("tap L2Ctrlr.BtNewGameL2");
 		Assert.Equal(1, nc.cfgActual.gst.nL2);
+		Assert.DoesNotContain("error", Juego.Do("tap L2Ctrlr.ZoomPistas 3"));
 		Assert.True(l2.numPistas >= 2);
 		Assert.Equal(l2.numPistas, l2.contentRect.childCount);
 		Assert.Equal(1, l2.Xcontainer.childCount);
