@@ -156,6 +156,8 @@ public class JuegosTests
 		Juego.Do("tap PlayMemJuego.StartSecuenciador");
 		Assert.Contains("panel 2 game", Juego.Do("show"));
 		Assert.Equal(guardado.Select(a => a.i + "," + a.f), Pg1.gameAnswers.Select(a => a.i + "," + a.f));
+		Juego.Do("key Space");					// the demo stops and the game's clues are no longer all shown
+		Assert.False(Scene.Get<PgCtrlrGame2>().videoshow);
 	}
 
 	// the answer check compares both parts of every cell; the grade's stars by its thresholds; its last game opens the next grade
