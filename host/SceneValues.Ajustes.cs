@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of the settings: language, audio, sensitivity, clue display, connection, export/import (issue 18)
+	// scene values of the settings: language, audio, sensitivity, clue display, connection, export/import
 	public static partial class SceneValues
 	{
 		static partial void Ajustes(naveCtrlr nc)

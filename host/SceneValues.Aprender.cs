@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of the learning pages, tutorial stories, help browser and learn index (issue 16)
+	// scene values of the learning pages, tutorial stories, help browser and learn index
 	public static partial class SceneValues
 	{
 		static partial void Aprender(naveCtrlr nc)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of the editor tools ([ContextMenu] entries, issue 21)
+	// scene values of the editor tools ([ContextMenu] entries)
 	public static partial class SceneValues
 	{
 		static partial void Herramientas(naveCtrlr nc)

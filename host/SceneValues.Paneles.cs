@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of the start, the panels, the cockpit, pause, d-pad, server messages and the skip-games panel (issues 13, 20)
+	// scene values of the start, the panels, the cockpit, pause, d-pad, server messages and the skip-games panel
 	public static partial class SceneValues
 	{
 		static partial void Paneles(naveCtrlr nc)

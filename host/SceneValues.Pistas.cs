@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of the clues, clue help, wildcards, solver, annotations, summary and professor (issue 15)
+	// scene values of the clues, clue help, wildcards, solver, annotations, summary and professor
 	public static partial class SceneValues
 	{
 		static partial void Pistas(naveCtrlr nc)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace GameHost
 {
-	// scene values of the store, promos and reward videos (issue 19)
+	// scene values of the store, promos and reward videos
 	public static partial class SceneValues
 	{
 		static partial void Tienda(naveCtrlr nc)

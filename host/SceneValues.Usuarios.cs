@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace GameHost
 {
-	// scene values of users, avatars, friends groups and invites (issue 17)
+	// scene values of users, avatars, friends groups and invites
 	public static partial class SceneValues
 	{
 		static partial void Usuarios(naveCtrlr nc)

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Settings: language, audio, sensitivity, clue display, save and reset, export/import, recovery, feedback, links, connection (issue 18)
+// Settings: language, audio, sensitivity, clue display, save and reset, export/import, recovery, feedback, links, connection
 public class AjustesTests
 {
 	static naveCtrlr Ajustes()
@@ -170,7 +170,7 @@ public class AjustesTests
 		Assert.Equal(nc.cfgActual.uid, Juego.Start(false).cfgActual.uid);
 	}
 
-	// issue 11: a config exported then imported through the game's own requests and reply parsing, against the server stand-in
+	// a config exported then imported through the game's own requests and reply parsing, against the server stand-in
 	[Fact]
 	public void ConfigExportedThenImportedThroughServer()
 	{
@@ -306,7 +306,7 @@ public class AjustesTests
 		Assert.Equal(Juego.url, pg.inpHost.text);
 	}
 
-	// issue 5: the config encoded to il35.cfg and decoded at start; an unreadable file gives the factory config
+	// the config encoded to il35.cfg and decoded at start; an unreadable file gives the factory config
 	[Fact]
 	public void ConfigFileIsEncodedAndAnUnreadableOneFallsBackToFactory()
 	{

@@ -3,7 +3,7 @@ using GameHost;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Learning levels 1 and 2, tutorial stories, help browser, learn index (issue 16)
+// Learning levels 1 and 2, tutorial stories, help browser, learn index
 public class AprenderTests
 {
 	static naveCtrlr AlPanel(int p)
@@ -131,7 +131,7 @@ public class AprenderTests
 		Assert.Equal(1, Scene.Get<PnlCtrlInfo>().GetPagActual());	// learning level 2's page
 	}
 
-	// also issue 5: a pop-up opened and closed through the code that calls it
+	// also a pop-up opened and closed through the code that calls it
 	[Fact]
 	public void HelpBrowserOpensByCodeTurnsPagesAndCloses()
 	{

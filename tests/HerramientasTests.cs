@@ -6,7 +6,7 @@ using GameHost;
 using UnityEngine;
 using Xunit;
 
-// The editor tools ([ContextMenu] entries) run with the host's tap (issue 21)
+// The editor tools ([ContextMenu] entries) run with the host's tap
 public class HerramientasTests
 {
 	static string Tap(string what)

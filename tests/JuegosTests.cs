@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Issue 14: play a generated puzzle to its end (and the Crt / Kdb rules it rests on, issues 8 and 9)
+// Play a generated puzzle to its end (and the Crt / Kdb rules it rests on)
 public class JuegosTests
 {
 	static PgCtrlrGame1 Pg1 => Scene.Get<PgCtrlrGame1>();
@@ -196,7 +196,7 @@ public class JuegosTests
 		Assert.Equal(nc.userCto(0, 0).gradPuntos, nc.totUserPtosCto);
 	}
 
-	// issue 9: Kdb re-solves a generated game's clues to exactly its answers, for 1, 2 and 3 variables
+	// Kdb re-solves a generated game's clues to exactly its answers, for 1, 2 and 3 variables
 	[Fact]
 	public void GeneratedGamesAreSolvedByTheirClues()
 	{
@@ -236,7 +236,7 @@ public class JuegosTests
 			}
 	}
 
-	// issue 8: a small puzzle its clues determine, one they don't, and a candidate that breaks a false pair
+	// a small puzzle its clues determine, one they don't, and a candidate that breaks a false pair
 	[Fact]
 	public void KdbSolvesSmallPuzzles()
 	{

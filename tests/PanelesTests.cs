@@ -10,7 +10,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// Start, panels, cockpit, pause, d-pad (issue 13); server messages, statistics, genuine check, skip games (issue 20)
+// Start, panels, cockpit, pause, d-pad; server messages, statistics, genuine check, skip games
 public class PanelesTests
 {
 	static readonly FieldInfo listo = typeof(naveCtrlr).GetField("listo", BindingFlags.NonPublic | BindingFlags.Instance);

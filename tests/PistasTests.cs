@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Clues, clue help, wildcards, solver/annotations/summary and the professor guide (issue 15), played in a game
+// Clues, clue help, wildcards, solver/annotations/summary and the professor guide, played in a game
 public class PistasTests
 {
 	static PgCtrlrGame2 G2 => Scene.Get<PgCtrlrGame2>();

@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Store, owned items, promo codes, rewarded and start-of-game videos (issue 19)
+// Store, owned items, promo codes, rewarded and start-of-game videos
 public class TiendaTests
 {
 	static naveCtrlr Tienda()

@@ -6,7 +6,7 @@ using GameHost;
 using UnityEngine;
 using Xunit;
 
-// Users, avatars, friends groups and invites (issue 17), driven from the config panel (3)
+// Users, avatars, friends groups and invites, driven from the config panel (3)
 public class UsuariosTests
 {
 	static naveCtrlr Abre()
