@@ -50,7 +50,7 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             return;
         }
         if (snapRoutine != null) StopCoroutine(snapRoutine);
-        float ts        = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float ts        = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta     = 1f / (screens-1);
         targetOnBeginDrag = (int)Mathf.RoundToInt(ts / delta);
         jumpTo = qScreen;
@@ -64,7 +64,7 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             return;
         }
         float delta     = 1f / (screens-1);
-        if ((int)direction == 0) {
+        if (direction == SnapDirection.Horizontal) {
             scroll.horizontalNormalizedPosition = qScreen * delta;
         }
         else {
@@ -75,10 +75,10 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
         if (screens <= 1) {
             return;
         }
-        float ts        = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float ts        = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta     = 1f / (screens-1);
         float target    = (int)Mathf.RoundToInt(ts / delta);
-        if ((int)direction == 0) {
+        if (direction == SnapDirection.Horizontal) {
             scroll.horizontalNormalizedPosition = target * delta;
         }
         else {
@@ -94,7 +94,7 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             return;
         }
         if (snapRoutine != null) StopCoroutine(snapRoutine);
-        float d        = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float d        = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta     = 1f / (screens-1);
         targetOnBeginDrag = (int)Mathf.RoundToInt(d / delta);
         jumpTo = ts;
@@ -110,21 +110,21 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             return;
         }
         if (snapRoutine != null) StopCoroutine(snapRoutine);
-        float d        = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float d        = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta     = 1f / (screens-1);
         targetOnBeginDrag = (int)Mathf.RoundToInt(d / delta);
         jumpTo = ts;
         snapRoutine = StartCoroutine(SnapRect());
     }
     public int ScreenActual() {
-        float ts       = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float ts       = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta     = 1f / (screens-1);
         return (int)Mathf.RoundToInt(ts / delta);
     }
 
     public void OnBeginDrag(PointerEventData eventData) {
         if (snapRoutine != null) StopCoroutine(snapRoutine);
-        float startNormal   = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float startNormal   = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta         = 1f / (screens - 1);
         targetOnBeginDrag      = (int)Mathf.RoundToInt(startNormal / delta);
     }
@@ -149,13 +149,13 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             throw new System.Exception("Item count can not menos de uno");
         }
         
-        float startNormal   = (((int)direction == 0) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
+        float startNormal   = ((direction == SnapDirection.Horizontal) ? scroll.horizontalNormalizedPosition : scroll.verticalNormalizedPosition);
         float delta         = 1f / (screens - 1);
         if (jumpTo < 0) {
         
             target      = (int)Mathf.RoundToInt(startNormal / delta);
         
-            float dragDelta = (((int)direction == 0) ? deltax : deltay);
+            float dragDelta = ((direction == SnapDirection.Horizontal) ? deltax : deltay);
             if ((Mathf.Abs(dragDelta) > scrollDeltaToSnapNext) && (targetOnBeginDrag == target)) {
                 if (dragDelta < 0f && target < (screens -1)) {
                     target ++;
@@ -184,7 +184,7 @@ public class snapRectScroll : MonoBehaviour, IEndDragHandler, IDragHandler, IBeg
             }
             float t = ctime / duration;
             float value = Mathf.Lerp(startNormal, endNormal, curve.Evaluate(t));
-            if ((int)direction == 0) {
+            if (direction == SnapDirection.Horizontal) {
                 scroll.horizontalNormalizedPosition = value;
             }
             else {
