@@ -28,7 +28,7 @@ namespace GameHost
 			string[] w = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = w[0], target = w.Length > 1 ? w[1] : null, arg = w.Length > 2 ? w[2] : null;
 			SynchronizationContext before = SynchronizationContext.Current;
-			SynchronizationContext.SetSynchronizationContext(Loop.MainThread);
+			SynchronizationContext.SetSynchronizationContext(Loop.MainThread);	// the command runs on the game's main thread, as in Unity
 			try
 			{
 				switch (cmd)
