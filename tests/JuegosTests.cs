@@ -236,6 +236,46 @@ public class JuegosTests
 			}
 	}
 
+	// the circuit's criterion shares the trues and props among the variables: by its table row, and by each variable's own settings
+	[Fact]
+	public void CriterioMstSharesTruesAndPropsAmongVariables()
+	{
+		Juego.Start();
+		Crt crt = Scene.Get<Crt>();
+		CriterioMst cmst = GameDefs.instance.circuits[0].critMst.Clone();
+		cmst.criterio1v.dFLmin = 0;
+		crt.CreateGameFromCritMst(true, 1, cmst);	// row of 3 simple digits: 2 trues
+		Assert.Equal(crt.pgame.numDigits - 1, crt.criterioW3.propsMin);
+		cmst.criterio2v.fdf_DTmin = cmst.criterio2v.fdf_DTmax = 13;	// row of 6 trues: one double var
+		crt.CreateGameFromCritMst(true, 2, cmst);
+		Assert.Equal(1, crt.pgame.gamevars.Count(x => x.tipoVar == TipoVar.doble));
+		cmst.criterio2v.propsAdicMin = cmst.criterio2v.propsExtraMin = 6;
+		Criterio2Vars c2;
+		do c2 = cmst.ToCriterio2v(); while (c2.varsSD != 4);	// the first var double
+		Assert.Equal(6, c2.cvar1.propsAdicMin + c2.cvar2.propsAdicMin);
+		Assert.Equal(6, c2.cvar1.propsExtraMin + c2.cvar2.propsExtraMin);
+		cmst.criterio2v.digitsMin = cmst.criterio2v.digitsMax = 6;
+		cmst.criterio2v.fdf_DTmin = cmst.criterio2v.fdf_DTmax = 45;	// row of 11 trues in 6 digits: dtom up to 50
+		Assert.Equal(50, cmst.ToCriterio2v().dtomMax);
+
+		CriterioXVar v3 = cmst.criterio3v;
+		v3.forzeDVD = true;
+		v3.varSDmin = v3.varSDmax = 3;	// three double vars
+		v3.varRobusta = 1;
+		v3.varsPS = 4;
+		v3.incrEPmin = 20;
+		cmst.civ1.bloqueda = cmst.civ2.bloqueda = true;	// locks of the two-variable criterion
+		Criterio3Vars c3 = cmst.ToCriterio3v();
+		Assert.InRange(c3.cvar1.lMIn + c3.cvar2.lMIn + c3.cvar3.lMIn, c3.propsMin, c3.propsMin + 5);
+		Assert.Equal(new[] { -1, 3, 3 }, new[] { c3.cvar1.deF, c3.cvar2.deF, c3.cvar3.deF });
+		Assert.Equal(new[] { 20, 20, 20 }, new[] { c3.cvar1.incrEPmin, c3.cvar2.incrEPmin, c3.cvar3.incrEPmin });
+		v3.varsPS = 3;
+		cmst.civ3.bloqueda = true;	// locks the first of the three vars alone
+		c3 = cmst.ToCriterio3v();
+		Assert.Equal(-1, c3.cvar2.deF);
+		Assert.Equal(20, c3.cvar3.incrEPmin);
+	}
+
 	// a small puzzle its clues determine, one they don't, and a candidate that breaks a false pair
 	[Fact]
 	public void KdbSolvesSmallPuzzles()

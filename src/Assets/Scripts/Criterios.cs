@@ -166,9 +166,9 @@ public class CriterioMst
         float pctgMax = selectors.dtomPctgMax/100f;
         int mayorMin = d-1;
         int ser = mayorMin + Mathf.FloorToInt((mayorMin * 1.0f * pctgMin));
-        int dtmin = ((c == SeleccVar.simple) ? mayorMin : ser) + ((db == SeleccVar.simple) ? mayorMin : ser);
+        int dtmin = (selectors.filtroVar == SeleccVar.simple) ? mayorMin : ser;
         ser = mayorMin + Mathf.FloorToInt(mayorMin * 1.0f * pctgMax);
-        int dtmax = ((c == SeleccVar.simple) ? mayorMin : ser) + ((db == SeleccVar.simple) ? mayorMin : ser);
+        int dtmax = (selectors.filtroVar == SeleccVar.simple) ? mayorMin : ser;
         selectors.dtMin = dtmin;
         selectors.dtMax = dtmax;
     }
@@ -360,11 +360,11 @@ public class CriterioMst
 			pf[7] = new fTtoTrues(8, 12, 5, 1, 0, 50);
 			pf[8] = new fTtoTrues(12, 16, 5, 2, 50, 100);
 			pf[9] = new fTtoTrues(10, 10, 6, 0, 0, 0);
-			pf[10] = new fTtoTrues(10, 15, 6, 1, 0, 500);
+			pf[10] = new fTtoTrues(10, 15, 6, 1, 0, 50);
 			pf[11] = new fTtoTrues(15, 20, 6, 2, 50, 100);
 
-			int fdf_DTmin = 4 + Mathf.FloorToInt(16f * v.dtMin / 100f);
-			int fdf_DTmax = 4 + Mathf.FloorToInt(16f * v.dtMax / 100f);
+			int fdf_DTmin = 4 + Mathf.FloorToInt(16f * v.fdf_DTmin / 100f);
+			int fdf_DTmax = 4 + Mathf.FloorToInt(16f * v.fdf_DTmax / 100f);
 			if(fdf_DTmin < 4) fdf_DTmin = 4;
 			if(fdf_DTmin > 20) fdf_DTmin = 20;
 			if(fdf_DTmax < 4) fdf_DTmax = 4;
@@ -543,8 +543,8 @@ public class CriterioMst
 			{
 				cr2v.cvar1.propsAdicMin = int31c * 2;
 				cr2v.cvar1.propsExtraMin = int32c * 2;
-				cr2v.cvar2.propsAdicMin = cr2v.propsAdicMin - int31c;
-				cr2v.cvar2.propsExtraMin = cr2v.propsExtraMin - int32c;
+				cr2v.cvar2.propsAdicMin = cr2v.propsAdicMin - int31c * 2;
+				cr2v.cvar2.propsExtraMin = cr2v.propsExtraMin - int32c * 2;
 			}
         }
         cr2v.dtomxNoDD = v.dtomxNoDD;
@@ -1036,7 +1036,7 @@ public class CriterioMst
 		int nTrues = 3;
 		if(v0 >= 7 && v0 <= 9) nTrues = 4;
 		else if(v0 >= 10 && v0 <= 12) nTrues = 5;
-		else v0 = 6;
+		else if(v0 == 13) nTrues = 6;
 
 		// Escalamos: en % le corresponde el de la variable y el resto se calculan
 		float pLMin = Mathf.CeilToInt(cr3v.propsMin / (nTrues * 1.0f));
@@ -1156,12 +1156,12 @@ public class CriterioMst
                     cr3v.cvar2.c_eFmin = "*";
                 }
             }
-            if(cr3v.varsPS == 3)
+            if(cr3v.varsPS == 4)
             {
                 cr3v.cvar2.deF = cr3v.varDef;
                 cr3v.cvar2.dtpc = cr3v.varDtpc;
-                cr3v.cvar2.deF = cr3v.varDef;
-                cr3v.cvar2.dtpc = cr3v.varDtpc;
+                cr3v.cvar3.deF = cr3v.varDef;
+                cr3v.cvar3.dtpc = cr3v.varDtpc;
                 if(cr3v.varNonDF)
                 {   // c_ No se genera jerga en esta variable.
                     cr3v.cvar2.c_dfMax = 0;
@@ -1179,21 +1179,21 @@ public class CriterioMst
         cr3v.incrEPmax = v.incrEPmax;
         cr3v.incrECmin = v.incrECmin;
         cr3v.incrECmax = v.incrECmax;
-        if(!civ1.bloqueda)
+        if(!civ3.bloqueda)
         {
             cr3v.cvar1.incrEPmin = cr3v.incrEPmin;
             cr3v.cvar1.incrEPmax = cr3v.incrEPmax;
             cr3v.cvar1.incrECmin = cr3v.incrECmin;
             cr3v.cvar1.incrECmax = cr3v.incrECmax;
         }
-        if(!civ2.bloqueda)
+        if(!civ4.bloqueda)
         {
             cr3v.cvar2.incrEPmin = cr3v.incrEPmin;
             cr3v.cvar2.incrEPmax = cr3v.incrEPmax;
             cr3v.cvar2.incrECmin = cr3v.incrECmin;
             cr3v.cvar2.incrECmax = cr3v.incrECmax;
         }
-        if(!civ3.bloqueda)
+        if(!civ5.bloqueda)
         {
             cr3v.cvar3.incrEPmin = cr3v.incrEPmin;
             cr3v.cvar3.incrEPmax = cr3v.incrEPmax;
