@@ -437,8 +437,8 @@ public class Criterio3Vars  {
             tipovarsSD = 4;
         else if (vsds >= 10 && vsds <= 12)    //  10 || 11 || 12 duplas pares 
             tipovarsSD = 5;
-        else
-            vsds = 6;
+        else if (vsds == 13)
+            tipovarsSD = 6;
 
         float fxmin = UnityEngine.Mathf.FloorToInt(factF2MIn / (tipovarsSD * 1f)); // propsmin, variable de PP da mínimo de 3 y 4, SD 7,8,9 al menos 8 props(4+4),SD(10,11,12) 10 props(5/5)
         float fxmax = UnityEngine.Mathf.FloorToInt(factF2Max / (tipovarsSD * 1f)); // propsMax máximo de mismo tipo por si /3.2 = 10 : 3               
@@ -795,8 +795,8 @@ public class Criterio3Vars  {
             tipovarsSD = 4;
         else if (vsds >= 10 && vsds <= 12)    //  10 || 11 || 12 duplas pares 
             tipovarsSD = 5;
-        else
-            vsds = 6;
+        else if (vsds == 13)
+            tipovarsSD = 6;
 
         float fxmin = UnityEngine.Mathf.FloorToInt(factF2MIn / (tipovarsSD * 1f)); // propsmin, variable de PP da mínimo de 3 y 4, SD 7,8,9 al menos 8 props(4+4),SD(10,11,12) 10 props(5/5)
         float fxmax = UnityEngine.Mathf.FloorToInt(factF2Max / (tipovarsSD * 1f)); // propsMax máximo de mismo tipo por si /3.2 = 10 : 3               
